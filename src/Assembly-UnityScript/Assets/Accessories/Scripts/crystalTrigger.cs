@@ -1,0 +1,18 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+
+[Serializable]
+public class crystalTrigger : MonoBehaviour
+{
+	public void Explode()
+	{
+		GameObject gameObject = SmartPool.Spawn("crystalExplosion");
+		gameObject.transform.position = transform.position;
+		this.gameObject.SetActive(false);
+	}
+
+	public void Main()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class drawerTest : MonoBehaviour
+{
+	public EnemyProbability Enemy;
+	public EnemyProbability newEnemy;
+}

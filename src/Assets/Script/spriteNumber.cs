@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class SpriteNumber : MonoBehaviour {
+    public tk2dSprite hundreds;
+    public tk2dSprite tens;
+    public tk2dSprite ones;
+    
+    protected int hun;
+    protected int ten;
+    protected int one;
+    
+    
+    public virtual void SetNumber(int num) {
+        hun = Mathf.FloorToInt(num / 100);
+        ten = Mathf.FloorToInt((num - (100*hun)) / 10);
+        one = (num) - (100*hun)  - (10*ten);
+        
+        tens.renderer.enabled = true;
+        ones.renderer.enabled = true;
+
+        if(hundreds != null) {
+            hundreds.SetSprite("smy"+hun);
+        }
+        if(tens != null) {
+            tens.SetSprite("smy"+ten);
+            if(ten == 0) {
+                tens.renderer.enabled = false;
+            }
+        }
+        if(ones != null)
+            ones.SetSprite("smy"+one);
+    }
+    
+}

@@ -1,0 +1,160 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class VenomChicken : BasicChicken
+{
+	public float spewPerMinute;
+	public GameObject venomTrigger;
+	public ParticleSystem venomParticles;
+	private bool spewInvoked;
+	
+	public override void Update ()
+	{		
+		if(!gameManager.gamePaused)
+		{		
+			if(!spewInvoked)
+			{
+				spewInvoked = true;
+				InvokeRepeating("Spew", spewPerMinute, spewPerMinute);
+			}
+			
+			//do state stuff
+			switch(state)
+			{
+				case "walk":	
+					
+					//did it just land
+					if(Physics.Raycast(transform.position + new Vector3(0,0.08f,0), -Vector3.up, 0.16f, 1024))
+					{
+						//is this a new thing
+						if(onGround == false)
+						{
+							onGround = true;
+							justLanded = true;
+							anim.Play(color + "ChickenRun");
+						}
+						else
+						{
+						
+							justLanded = false;	
+						}
+					}
+					else
+					{
+						onGround = false;
+						justLanded = false;
+					}
+					
+					//figure out which way this guy should be facing
+					if(newDir == 1 && myDir == -1)
+						sprite.SendMessage("FlipX");
+					if(newDir == -1 && myDir == 1)
+						sprite.SendMessage("FlipX");
+					myDir = newDir;
+					
+					float xVel = myDir * speed;
+					Vector3 newVel = rigidbody.velocity;
+					newVel.x = xVel;
+					rigidbody.velocity = newVel;
+					
+					if(rigidbody.velocity.y < -4)
+					{
+						int tempY = -4;
+						Vector3 tempV3 = rigidbody.velocity;
+						tempV3.y = tempY;
+						rigidbody.velocity = tempV3;						
+					}				
+				break;
+				
+				case "jump":
+				break;
+				
+				case "spew":
+				break;
+				
+				case "flyAway":
+					//figure out which way this guy should be facing
+					if(newDir == 1 && myDir == -1)
+						sprite.SendMessage("FlipX");
+					if(newDir == -1 && myDir == 1)
+						sprite.SendMessage("FlipX");
+					myDir = newDir;	
+				
+					//did it just land
+					if(Physics.Raycast(transform.position + new Vector3(0,0.08f,0), -Vector3.up, 0.16f, 1024))
+					{
+						state = "walk";
+					}
+					
+					
+					float tempX = myDir * speed;
+					Vector3 tempV32 = rigidbody.velocity;
+					tempV32.x = tempX;
+					rigidbody.velocity = tempV32;
+					
+					float tempY3 = Mathf.Sin(Time.time - flyStartTime + 1.57f) * maxFlyingPower;					
+					Vector3 tempV34 = rigidbody.velocity;
+					tempV34.y = tempY3;
+					rigidbody.velocity = tempV34;
+				break;
+				
+				case "upsideDown":
+				break;
+				
+				case "flee":
+				break;
+				
+				case "still":
+				break;
+				
+				case "dead":
+				break;
+			}
+		}
+	}
+	
+	public override void Spew()
+	{
+		state = "spew";
+		Debug.Log("Spewing!");
+		venomTrigger.SetActive(true);
+		venomParticles.Emit(100);
+		StartCoroutine(SpewDone());
+	}
+	
+	public override IEnumerator SpewDone()
+	{
+	    yield return new WaitForSeconds(0.1f);
+		venomTrigger.SetActive(false);
+		state = "walk";
+	}
+	
+	public override void UnSpawn()
+	{
+		spewInvoked = false;
+		CancelInvoke();
+		state = "walk";
+		anim.Play(color + "ChickenRun");
+		still = false;
+		flee = false;
+		this.rigidbody.detectCollisions = true;
+		this.rigidbody.useGravity = true;
+		
+		if(upsideDown)
+		{
+			sprite.SendMessage("FlipY");
+			var temp = sprite.transform.localPosition.y - flipYOffset;
+			Vector3 tempV3 = sprite.transform.localPosition;
+			tempV3.y = temp;
+			sprite.transform.localPosition = tempV3;			
+			upsideDown = false;
+		}
+		speed = originalSpeed;
+		rigidbody.velocity = Vector3.zero;
+		
+		takeABreakController.instance.SendMessage("EnemyDead", SendMessageOptions.DontRequireReceiver);
+		
+		SmartPool.Despawn(gameObject);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class nanoProgramSI : MonoBehaviour
+{
+
+    public void ResetItem()
+    {
+        gameObject.SendMessage("RemoveItem");
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ScreenShakeOnEnable : MonoBehaviour {
+
+public string shakeType = "Rumble";
+
+	
+	public virtual void OnEnable () {
+		cameraShake.instance.SendMessage(shakeType);
+	}
+}

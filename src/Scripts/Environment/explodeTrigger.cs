@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class explodeTrigger : MonoBehaviour {
+
+	public void OnTriggerEnter(Collider col){
+		if (col.tag == "biteTarget"){
+			col.transform.parent.gameObject.SendMessage("Explode", SendMessageOptions.DontRequireReceiver);
+		}
+		if (col.tag == "crystal"){
+			col.SendMessage ("Explode", SendMessageOptions.DontRequireReceiver);
+		}
+		
+		col.transform.SendMessage("Explode", SendMessageOptions.DontRequireReceiver);
+	}
+}
