@@ -52,9 +52,33 @@ namespace UnityEngine
 		/// <summary>The physics engine's part: sends a trigger or collision message (OnTriggerEnter, OnCollisionEnter, ...) to each object, naming the other.</summary>
 		public static void Contact(string message, GameObject a, GameObject b)
 		{
+			if (!a.activeInHierarchy || !b.activeInHierarchy || !a.collider.enabled || !b.collider.enabled) return;
 			bool collision = message.StartsWith("OnCollision");
 			a.SendMessage(message, collision ? (object)new Collision(b.collider) : b.collider, SendMessageOptions.DontRequireReceiver);
 			b.SendMessage(message, collision ? (object)new Collision(a.collider) : a.collider, SendMessageOptions.DontRequireReceiver);
+		}
+
+		/// <summary>The scene's part for references the job does not need: each null field of an object type on the tree's
+		/// components gets a blank placeholder (an object named after the field, holding that component).</summary>
+		public static void FillBlanks(GameObject root)
+		{
+			GameObject blanks = null;
+			foreach (GameObject g in root.Tree(false).ToList())
+				foreach (Component c in g.components.ToArray())
+					foreach (System.Reflection.FieldInfo f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+					{
+						if (f.GetValue(c) != null || !typeof(Object).IsAssignableFrom(f.FieldType) || f.IsNotSerialized) continue;
+						if (blanks == null) { blanks = new GameObject("blanks"); blanks.transform.parent = root.transform; }
+						Object blank;
+						if (f.FieldType == typeof(GameObject) || f.FieldType == typeof(Transform) || typeof(Component).IsAssignableFrom(f.FieldType))
+						{
+							GameObject b = new GameObject(f.Name);
+							b.transform.parent = blanks.transform;
+							blank = f.FieldType == typeof(GameObject) ? b : f.FieldType == typeof(Transform) ? (Object)b.transform : b.AddComponent(f.FieldType);
+						}
+						else blank = (Object)Activator.CreateInstance(f.FieldType, true);
+						f.SetValue(c, blank);
+					}
 		}
 
 		public static void Frames(int count) { for (int i = 0; i < count && !quit; i++) Frame(); }
