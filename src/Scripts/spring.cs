@@ -14,7 +14,7 @@ public class springerUnit:BaseUnit
 		this.loaded=true;
 	}
 
-	public override IEnumerator OnTriggerEnter (Collider other)
+	public new IEnumerator OnTriggerEnter (Collider other)
 	{
 		if (other.tag=="chicken"&&this.loaded==true) {
 			this.loaded=false;

@@ -117,6 +117,7 @@ public class devourerController : MonoBehaviour
     
     public void PoofComplete() {
         Reset();
+        takeABreakController.instance.SendMessage("EnemyDead", SendMessageOptions.DontRequireReceiver);
         SmartPool.Despawn(gameObject);
     }
     
@@ -185,7 +186,7 @@ public class devourerController : MonoBehaviour
             
         case "rob":
         
-            other.gameObject.SendMessage("DamageHealth", peckDamage);
+            other.gameObject.SendMessage("DamageHealth", (int)peckDamage);
             
             Peck();
             

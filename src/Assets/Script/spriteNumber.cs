@@ -23,7 +23,7 @@ public class SpriteNumber : MonoBehaviour {
         }
         if(tens != null) {
             tens.SetSprite("smy"+ten);
-            if(ten == 0) {
+            if(ten == 0 && hun == 0) {
                 tens.renderer.enabled = false;
             }
         }

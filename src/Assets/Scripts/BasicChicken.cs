@@ -511,6 +511,7 @@ public class BasicChicken : MonoBehaviour
                     still = true;
                     audio.PlayOneShot(eatenSound, 1);
                     control.instance.SendMessage("AteChicken", color);
+                    UnSpawn();
                 }
                 else{
 
@@ -724,6 +725,14 @@ public class BasicChicken : MonoBehaviour
 
     
 
+
+    public virtual void ShootEggs() { }
+    public virtual void Spew() { }
+    public virtual void SpewDone() { }
+    public virtual void Throw(int dir) { }
+    public virtual void OnTriggerStay(Collider other) { }
+    public virtual void OnTriggerEnter(Collider other) { }
+    public virtual void OnTriggerExit(Collider other) { }
 
     public virtual void SetSnail(GameObject snail)
     {

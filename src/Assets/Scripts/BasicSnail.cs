@@ -89,6 +89,11 @@ public class BasicSnail : MonoBehaviour
         }
     }
 
+    public virtual void OnCollisionEnter(Collision col) { }
+    public virtual void HitAWall() { }
+    public virtual void AttachToChicken(GameObject chick) { }
+    public virtual void IAcceptYou() { }
+
     public virtual void RobIsDone()
     {
         if (!rigidbody.isKinematic)

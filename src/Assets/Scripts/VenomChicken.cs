@@ -123,7 +123,7 @@ public class VenomChicken : BasicChicken
 		StartCoroutine(SpewDone());
 	}
 	
-	public override IEnumerator SpewDone()
+	public new IEnumerator SpewDone()
 	{
 	    yield return new WaitForSeconds(0.1f);
 		venomTrigger.SetActive(false);

@@ -1233,6 +1233,33 @@ public class control : MonoBehaviour {
 
 	}
 
+	public virtual void SetRaptorUpgrade(int upgradeNum)
+	{
+		switch (upgradeNum)
+		{
+		case 0:
+			rocketSkates = true;
+			skates.GetComponent<Renderer>().enabled = true;
+			break;
+		case 1:
+			jumpAttack = true;
+			tail.GetComponent<Renderer>().enabled = true;
+			break;
+		case 2:
+			jetPack = true;
+			jPack.GetComponent<Renderer>().enabled = true;
+			break;
+		case 3:
+			stompAttack = true;
+			legs.GetComponent<Renderer>().enabled = true;
+			break;
+		case 4:
+			laserEyes = true;
+			head.GetComponent<Renderer>().enabled = true;
+			break;
+		}
+	}
+
 	public virtual IEnumerator JumpCollisionGap()
 	{
 		GetComponent<Rigidbody>().detectCollisions = false;
@@ -1379,7 +1406,7 @@ public class control : MonoBehaviour {
 		{
 			Debug.Log ("Combo 10");
 			Ate(200);
-			combo.SendMessage ("ComboEarned", 5);
+			combo.SendMessage ("ComboEarned", 10);
 		}
 
 
@@ -1387,7 +1414,7 @@ public class control : MonoBehaviour {
 		{
 			Debug.Log ("Combo 15");
 			Ate(300);
-			combo.SendMessage ("ComboEarned", 5);
+			combo.SendMessage ("ComboEarned", 15);
 		}
 	}
 

@@ -131,6 +131,7 @@ public class gameManager : MonoBehaviour
 				if (GUI.Button(lvl1Rect, "Play Level 1"))
 				{
 					saveDataManager.instance.NewGame();
+					saveDataManager.instance.GetData();
 					saveDataManager.instance.AdvanceLevel();
 				}
 				if (GUI.Button(lvl2Rect, "Play Level 2"))
@@ -500,7 +501,7 @@ public class gameManager : MonoBehaviour
 
 	public virtual void PauseGame()
 	{
-		gamePaused = true;
+		gamePaused = !gamePaused;
 		uiSoundManager.instance.SendMessage("PlayPauseSound", gamePaused);
 		if (control.withTimeLord)
 		{

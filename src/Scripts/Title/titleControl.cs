@@ -249,7 +249,7 @@ public class titleControl : MonoBehaviour {
 				SendMessage("PlayLayingEgg");
 				SendMessage("PlayEggCrack", 2.4f);
 				anim.Play(currentAnimation);	
-				gameManager.instance.SendMessage("SoftPause", true);
+				gameManager.instance.SoftPause(true, false);
 				BroadcastMessage("PlayAnimation", "LayEgg", SendMessageOptions.DontRequireReceiver);
 				raptorEgg.renderer.enabled = true;
 				raptorEggAnim.Play("eggLaying");

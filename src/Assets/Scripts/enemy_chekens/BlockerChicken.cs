@@ -402,7 +402,7 @@ public class BlockerChicken : MonoBehaviour
         blockerCollider.SetActive(true);
         yield return new WaitForSeconds(dashDuration);
         state = "walk";
-        blockerCollider.SetActive(true);
+        blockerCollider.SetActive(false);
     }
     
     public virtual IEnumerator Jump(bool waitFrame)

@@ -144,7 +144,7 @@ public class TeleporterUnit : BaseUnit {
         teleportParticles.transform.localPosition = orb.transform.localPosition;
         foreach (tk2dSpriteAnimator anim in teleportParticles.GetComponentsInChildren<tk2dSpriteAnimator>())	anim.Play("teleportOut");
        	yield return new WaitForSeconds(0.1f);
-		rigidbody.velocity = Vector3.zero;
+		obj.rigidbody.velocity = Vector3.zero;
         float dX = destinationPosition.x; tempVec = obj.transform.position; tempVec.x = dX; obj.transform.position = tempVec;
         float dY = destinationPosition.y; tempVec = obj.transform.position; tempVec.y = dY; obj.transform.position = tempVec;
        	yield return new WaitForSeconds(0.1f);

@@ -37,7 +37,7 @@ public class KamikazeeChicken : BasicChicken
 			}
 			else if (tag == "rob")
 			{
-				other.gameObject.SendMessage("DamageHealth", peckDamage);
+				other.gameObject.SendMessage("DamageHealth", (int)peckDamage);
 				Explode();
 			}
 			else if (tag == "peckTarget")

@@ -109,7 +109,7 @@ public virtual void Update ()
 				sprite.SendMessage ("FlipXNow");
 				if ( hasSnail )
 				{
-					mySnail.SendMessage ("FlipX", newDir);
+					mySnail.SendMessage ("FlipXNow", newDir);
 				}
 			}
 			if ( newDir == - 1 && myDir == 1 )
@@ -117,7 +117,7 @@ public virtual void Update ()
 				sprite.SendMessage ("FlipXNow");
 				if ( hasSnail )
 				{
-					mySnail.SendMessage ("FlipX", newDir);
+					mySnail.SendMessage ("FlipXNow", newDir);
 				}
 			}
 			myDir = newDir;

@@ -43,7 +43,7 @@ public class OrangeSnail : BasicSnail
 		poppingOff = true;
 	}
 
-	public virtual IEnumerator Kill()
+	public override IEnumerator Kill()
 	{
 		sprite.FlipY = !sprite.FlipY;
 		running = false;

@@ -59,7 +59,7 @@ Debug.Log ("loading level " + gameManager.level);
 	{
 		if(saveDataManager.passivesStatus[i] == 2)
 		{
-			 control.instance.SendMessage("SetUpgrade", i);
+			 control.instance.SendMessage("SetRaptorUpgrade", i);
 		}
 	}
 }

@@ -48,6 +48,7 @@ public virtual void SetupData (){
 	descriptions[13] = "Description";
 	descriptions[14] = "Description";
 	descriptions[15] = "You haven't earned this\nWORK HARDER.";
+	descriptions[16] = "Dude! You already\nhave this";
 
 }
 
@@ -69,7 +70,7 @@ public virtual void SetupScreen (){
 		robotsNumber.SendMessage("SetNumber", gameManager.mechChickens);
 		
 		int i = 0;
-		for(i = 0; i < 14; i++)
+		for(i = 0; i < 15; i++)
 		{
 		int passStatus = passivesStatus[i];
 			if (passStatus == 0)upgrades[i].SendMessage("SetSprite", "locked_upgrade");
@@ -136,8 +137,8 @@ public virtual void SetupDescriptionWindow ( int index  ){
 		else
 		{
 		costParent.SetActive(true);
-		eggCost.SendMessage("SetNumber", upgradePrice[index].x);
-		robotCost.SendMessage("SetNumber", upgradePrice[index].y);
+		eggCost.SendMessage("SetNumber", (int)upgradePrice[index].x);
+		robotCost.SendMessage("SetNumber", (int)upgradePrice[index].y);
 		SetDescription(currentUpgradeNum);
 		}
 }
@@ -154,6 +155,8 @@ public virtual void SelectCurrentUpgrade (){
 				gameManager.extraEggs = (int)(gameManager.extraEggs - upgradePrice[currentUpgradeNum].x);
 				gameManager.mechChickens = (int)(gameManager.mechChickens - upgradePrice[currentUpgradeNum].y);
 				passivesStatus[currentUpgradeNum] = 2; //purchased!
+				PlayerPrefs.SetInt("pass" + currentUpgradeNum, 2);
+				saveDataManager.instance.UpdateSavedEggs();
 				if(currentUpgradeNum < 9 && currentUpgradeNum >= 5)saveDataManager.instance.NewPassiveUnlocked("pass" + (currentUpgradeNum + 1));
 				freezeControl = true;
 				SetupScreen();
@@ -166,7 +169,7 @@ public virtual void SelectCurrentUpgrade (){
 				SetDescription(15); //locked
 			}
 			break;
-			case 2: SetDescription(21); //purchased!
+			case 2: SetDescription(16); //purchased!
 			break;
 		}
 	}

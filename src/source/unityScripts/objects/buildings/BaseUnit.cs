@@ -45,7 +45,7 @@ public class BaseUnit : MonoBehaviour
     public virtual IEnumerator SetUnitType()
     {
         yield return null;
-        unitRef.tileID = ((int)(tileInfo.GetTileID(new Vector2(((GameObject)gameObject).transform.position.x, ((GameObject)gameObject).transform.position.y+0.1f))));
+        unitRef.tileID = tileInfo.GetTileID(new Vector2(((GameObject)gameObject).transform.position.x, ((GameObject)gameObject).transform.position.y+0.1f));
         ((stage)stage.instance).SendMessage("AddUnit", unitRef);
         if (((GameObject)gameObject).transform.position.x%0.2f<0.1f)	
         {
@@ -146,6 +146,16 @@ public class BaseUnit : MonoBehaviour
     { 
         Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("I have to upgrade to a new program named ", program.type), program.level)); 
     }
+
+    public virtual void Update() { }
+    public virtual void OnTriggerEnter(Collider other) { }
+    public virtual void OnCollisionEnter(Collision collision) { }
+    public virtual void OnCollisionExit(Collision collision) { }
+    public virtual void RevertToBaseLevel() { }
+    public virtual IEnumerator CrystalEnergyDischarge() { yield break; }
+    public virtual void NewlySpawned() { }
+    public virtual void GameStarted() { }
+    public virtual IEnumerator SpringChicken(GameObject chick) { yield break; }
 	
 	public virtual GameObject CheckForCrystal()
 	{
