@@ -10,55 +10,21 @@ public class tk2dAnimatedSprite : tk2dSprite
 	public AnimationCompleteDelegate animationCompleteDelegate;
 	public AnimationEventDelegate animationEventDelegate;   // placeholder clips have no frame events
 
+	readonly tk2dClip clip = new tk2dClip();
+
 	/// <summary>Host-facing: the clip last played (Play() plays it again).</summary>
-	public string clipName;
-
-	bool playing;
-	bool paused;
-	int startFrame;
-
-	public bool Playing { get { return playing; } }
-
-	public bool IsPlaying(string name)
-	{
-		return playing && clipName == name;
-	}
-
-	public void Play()
-	{
-		Play(clipName);
-	}
-
-	public void Play(string name)
-	{
-		clipName = name;
-		playing = true;
-		paused = false;
-		startFrame = Time.frameCount;
-	}
-
-	public void Pause()
-	{
-		paused = true;
-	}
-
-	public void Resume()
-	{
-		if (paused) startFrame = Time.frameCount;
-		paused = false;
-	}
-
-	public void Stop()
-	{
-		playing = false;
-		paused = false;
-	}
+	public string clipName { get { return clip.name; } }
+	public bool Playing { get { return clip.playing; } }
+	public bool IsPlaying(string name) { return clip.IsPlaying(name); }
+	public void Play() { clip.Play(clip.name); }
+	public void Play(string name) { clip.Play(name); }
+	public void Pause() { clip.Pause(); }
+	public void Resume() { clip.Resume(); }
+	public void Stop() { clip.Stop(); }
 
 	void Update()
 	{
-		if (!playing || paused || Time.frameCount <= startFrame) return;
-		playing = false;
-		if (animationCompleteDelegate != null)
-			animationCompleteDelegate(this, tk2dSpriteAnimation.ClipId(clipName));
+		if (clip.Ends() && animationCompleteDelegate != null)
+			animationCompleteDelegate(this, tk2dClip.ClipId(clip.name));
 	}
 }

@@ -27,17 +27,7 @@ public class tk2dBaseSprite : MonoBehaviour
 	}
 
 	// Every name is a (blank) sprite: a stable id per name.
-	public int GetSpriteIdByName(string name)
-	{
-		name = name ?? "";
-		int id;
-		if (!spriteIds.TryGetValue(name, out id))
-		{
-			id = spriteIds.Count;
-			spriteIds[name] = id;
-		}
-		return id;
-	}
+	public int GetSpriteIdByName(string name) { return tk2dClip.IdOf(spriteIds, name); }
 
 	public void SetSprite(string name)
 	{

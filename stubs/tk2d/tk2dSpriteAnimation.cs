@@ -1,25 +1,8 @@
-// Stand-in for the tk2d 2D Toolkit plug-in (not here): the animation library, clips and frames.
-// Every clip name is a blank placeholder clip with a stable id.
+// Stand-in for the tk2d 2D Toolkit plug-in (not here): the animation library, clips and frames (names only).
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class tk2dSpriteAnimation : MonoBehaviour
-{
-	static readonly Dictionary<string, int> clipIds = new Dictionary<string, int>();
-
-	internal static int ClipId(string name)
-	{
-		name = name ?? "";
-		int id;
-		if (!clipIds.TryGetValue(name, out id))
-		{
-			id = clipIds.Count;
-			clipIds[name] = id;
-		}
-		return id;
-	}
-}
+public class tk2dSpriteAnimation : MonoBehaviour { }
 
 [Serializable]
 public class tk2dSpriteAnimationClip
@@ -28,6 +11,4 @@ public class tk2dSpriteAnimationClip
 }
 
 [Serializable]
-public class tk2dSpriteAnimationFrame
-{
-}
+public class tk2dSpriteAnimationFrame { }

@@ -7,61 +7,23 @@ public class tk2dSpriteAnimator : MonoBehaviour
 {
 	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
 
+	readonly tk2dClip clip = new tk2dClip();
+
 	/// <summary>Host-facing: the clip last played (Play() plays it again).</summary>
-	public string clipName;
-
-	bool playing;
-	bool paused;
-	int startFrame;
-
+	public string clipName { get { return clip.name; } }
 	public tk2dBaseSprite Sprite { get { return GetComponent<tk2dBaseSprite>(); } }
-
 	// Every name is a (blank) clip.
-	public int GetClipIdByName(string name)
-	{
-		return tk2dSpriteAnimation.ClipId(name);
-	}
-
-	public bool IsPlaying(string name)
-	{
-		return playing && clipName == name;
-	}
-
-	public void Play()
-	{
-		Play(clipName);
-	}
-
-	public void Play(string name)
-	{
-		clipName = name;
-		playing = true;
-		paused = false;
-		startFrame = Time.frameCount;
-	}
-
-	public void Pause()
-	{
-		paused = true;
-	}
-
-	public void Resume()
-	{
-		if (paused) startFrame = Time.frameCount;
-		paused = false;
-	}
-
-	public void Stop()
-	{
-		playing = false;
-		paused = false;
-	}
+	public int GetClipIdByName(string name) { return tk2dClip.ClipId(name); }
+	public bool IsPlaying(string name) { return clip.IsPlaying(name); }
+	public void Play() { clip.Play(clip.name); }
+	public void Play(string name) { clip.Play(name); }
+	public void Pause() { clip.Pause(); }
+	public void Resume() { clip.Resume(); }
+	public void Stop() { clip.Stop(); }
 
 	void Update()
 	{
-		if (!playing || paused || Time.frameCount <= startFrame) return;
-		playing = false;
-		if (AnimationCompleted != null)
-			AnimationCompleted(this, new tk2dSpriteAnimationClip { name = clipName });
+		if (clip.Ends() && AnimationCompleted != null)
+			AnimationCompleted(this, new tk2dSpriteAnimationClip { name = clip.name });
 	}
 }
