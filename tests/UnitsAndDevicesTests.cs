@@ -1,0 +1,104 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class UnitsAndDevicesTests : GameTest
+{
+	// The level's parts stage.OnEnable finds, and a spawn point (with its flow line) that AddUnit/RemoveUnit tell to "FindFlow".
+	static stage Stage()
+	{
+		foreach (string n in new[] { "tm_ground", "tm_level", "tm_walls" }) Make(n);
+		Make("spawnPoint", typeof(visualFlow)).tag = "spawnPoint";
+		return Make("stage", typeof(stage)).GetComponent<stage>();
+	}
+
+	static GameObject BarrierPrefab()
+	{
+		GameObject prefab = Sleeping("barrier", typeof(tk2dSprite), typeof(BoxCollider), typeof(BarrierUnit));
+		Make("peckTarget", prefab, typeof(BoxCollider)).tag = "peckTarget";
+		BarrierUnit unit = prefab.GetComponent<BarrierUnit>();
+		unit.unitRef = new UnitRef(Vector2.zero, UnitType.barrier, 1, null);
+		unit.fullHealth = new float[] { 6, 12 };
+		unit.levelSpecificObjects = new[] { Make("level1", prefab), Make("level2", prefab) };
+		SmartPool.Register("barrier", prefab);
+		return prefab;
+	}
+
+	[Fact]
+	public void APlacedBarrierRegistersItsTileUpgradesAndChickenPecksWearItDownToDespawnWithTheAlertBubble()
+	{
+		stage stage = Stage();
+		Make("baddieManager", typeof(baddieManagerScript)).GetComponent<baddieManagerScript>().spawnPoints = new[] { GameObject.Find("spawnPoint") };
+		GameObject bubbleObject = Sleeping("alertBubble", typeof(alertBubble));
+		Host.FillBlanks(bubbleObject);
+		alertBubble bubble = bubbleObject.GetComponent<alertBubble>();
+		Make("alerts", typeof(alertsManager)).GetComponent<alertsManager>().bubble = bubble;
+		BarrierPrefab();
+		Host.Frame();
+
+		// As control.SetUpgrade does once the raptor's egg hatches a barrier program.
+		baddieManagerScript.instance.SpawnSomething("barrier", new Vector3(1.03f, 0.3f, 0));
+		GameObject barrier = GameObject.Find("barrier");
+		Host.Frames(2); // BaseUnit.ColliderBugFix keeps the barrier's colliders off for its first frame
+		UnitRef placed = Assert.Single(stage.currentUnits);
+		Assert.Same(barrier, placed.gameObject);
+		Assert.Equal(new Vector2(5, 2), placed.tileID);
+		Assert.Equal(1f, barrier.transform.position.x, 3);
+
+		// As control.SetUpgrade sends a met recipe's result to the unit on that tile.
+		barrier.SendMessage("UpgradeUnit", new UnitRef(placed.tileID, UnitType.barrier, 2, barrier));
+		Assert.Equal(2, Assert.Single(stage.currentUnits).level);
+		Assert.True(barrier.transform.Find("level2").gameObject.activeSelf);
+
+		GameObject chicken = Make("chicken", typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(BasicChicken));
+		chicken.transform.position = new Vector3(1.3f, 0.3f, 0);
+		BasicChicken pecker = chicken.GetComponent<BasicChicken>();
+		pecker.sprite = chicken.GetComponent<tk2dSprite>();
+		pecker.anim = chicken.GetComponent<tk2dSpriteAnimator>();
+		pecker.peckDamage = 5;
+		pecker.agression = 1;
+		GameObject chickenSensor = Make("trigger", chicken, typeof(BoxCollider), typeof(chickenTrigger));
+		Host.Contact("OnTriggerEnter", chickenSensor, barrier.transform.Find("peckTarget").gameObject);
+		Assert.True(bubbleObject.activeSelf);
+		Assert.Equal("alertIconExclamation", bubble.contents2_2.spriteName);
+		Assert.Equal("barrier2DMG1", barrier.GetComponent<tk2dSprite>().spriteName);
+
+		Host.Frames(6);
+		Assert.False(barrier.activeSelf);
+		Assert.Empty(stage.currentUnits);
+		Assert.Equal("alertIconProblem", bubble.contents3.spriteName);
+		Assert.Equal("barrier1", barrier.GetComponent<tk2dSprite>().spriteName);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void CanWeUpgradeNeedsAMatchingRecipeItsUnlockedProgramAndTheEggs()
+	{
+		gameManager game = Make("gameManager", typeof(gameManager)).GetComponent<gameManager>();
+		game.unitRecipes = new[] {
+			new UpgradedUnitRecipe { type1 = UnitType.barrier, level1 = 1, type2 = UnitType.barrier, result = UnitType.barrier, resultLevel = 2, price = 2 },
+			new UpgradedUnitRecipe { type1 = UnitType.barrier, level1 = 1, type2 = UnitType.shooter, result = UnitType.shooter, resultLevel = 2, price = 1 } };
+		Make("save", typeof(saveDataManager)).SendMessage("NewUpgrade", "upg0");
+		GameObject ui = Sleeping("ui", typeof(uiManager));
+		ui.GetComponent<uiManager>().availableUnits = new[] { new UnitSelectObject { type = UnitType.barrier } };
+		Host.FillBlanks(ui);
+		Host.FillBlanks(ui);
+		ui.SetActive(true);
+		control raptor = Sleeping("raptor", typeof(control)).GetComponent<control>();
+		control.numOfEggs = 3;
+		UnitRef barrier = new UnitRef(new Vector2(5, 2), UnitType.barrier, 1, null);
+
+		Assert.False(raptor.CanWeUpgrade(barrier, UnitType.shooter, true));
+		Assert.True(Logged("This upgrade is not unlocked 1"));
+		Assert.False(raptor.CanWeUpgrade(new UnitRef(Vector2.zero, UnitType.teleporter, 1, null), UnitType.barrier, true));
+		Assert.Equal(3, control.numOfEggs);
+
+		Assert.True(raptor.CanWeUpgrade(barrier, UnitType.barrier, true));
+		Assert.True(Logged("We can upgrade this unit to a barrier2"));
+		Assert.Equal(1, control.numOfEggs);
+		Assert.Equal("smy1", ui.GetComponent<uiManager>().eggNum.ones.spriteName);
+		Assert.False(raptor.CanWeUpgrade(barrier, UnitType.barrier, false));
+		Assert.True(Logged("1 isn't enough to afford 2 eggs"));
+		Assert.Equal("", Errors());
+	}
+}
