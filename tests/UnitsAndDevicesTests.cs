@@ -12,15 +12,14 @@ public class UnitsAndDevicesTests : GameTest
 		return Make("stage", typeof(stage)).GetComponent<stage>();
 	}
 
-	static GameObject BarrierPrefab()
+	static GameObject UnitPrefab(string pool, System.Type unitClass, UnitType type)
 	{
-		GameObject prefab = Sleeping("barrier", typeof(tk2dSprite), typeof(BoxCollider), typeof(BarrierUnit));
-		Make("peckTarget", prefab, typeof(BoxCollider)).tag = "peckTarget";
-		BarrierUnit unit = prefab.GetComponent<BarrierUnit>();
-		unit.unitRef = new UnitRef(Vector2.zero, UnitType.barrier, 1, null);
+		GameObject prefab = Sleeping(pool, typeof(tk2dSprite), typeof(BoxCollider), unitClass);
+		BaseUnit unit = (BaseUnit)prefab.GetComponent(unitClass);
+		unit.unitRef = new UnitRef(Vector2.zero, type, 1, null);
 		unit.fullHealth = new float[] { 6, 12 };
 		unit.levelSpecificObjects = new[] { Make("level1", prefab), Make("level2", prefab) };
-		SmartPool.Register("barrier", prefab);
+		SmartPool.Register(pool, prefab);
 		return prefab;
 	}
 
@@ -33,7 +32,7 @@ public class UnitsAndDevicesTests : GameTest
 		Host.FillBlanks(bubbleObject);
 		alertBubble bubble = bubbleObject.GetComponent<alertBubble>();
 		Make("alerts", typeof(alertsManager)).GetComponent<alertsManager>().bubble = bubble;
-		BarrierPrefab();
+		Make("peckTarget", UnitPrefab("barrier", typeof(BarrierUnit), UnitType.barrier), typeof(BoxCollider)).tag = "peckTarget";
 		Host.Frame();
 
 		// As control.SetUpgrade does once the raptor's egg hatches a barrier program.
@@ -99,6 +98,61 @@ public class UnitsAndDevicesTests : GameTest
 		Assert.Equal("smy1", ui.GetComponent<uiManager>().eggNum.ones.spriteName);
 		Assert.False(raptor.CanWeUpgrade(barrier, UnitType.barrier, false));
 		Assert.True(Logged("1 isn't enough to afford 2 eggs"));
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void TheContraptionsBatteryDrainsToAShutdownAndTheTreadmillChargesItBackOn()
+	{
+		GameObject root = Sleeping("contraption", typeof(contraptionController));
+		GameObject battery = Make("battery", root, typeof(tk2dSprite), typeof(batteryController));
+		GameObject device = Make("device", root);
+		GameObject subdevice = Make("fan", root, typeof(tk2dAnimatedSprite), typeof(subdeviceController));
+		GameObject treadmill = Make("treadmill", root, typeof(tk2dAnimatedSprite), typeof(treadmillController));
+		contraptionController contraption = root.GetComponent<contraptionController>();
+		contraption.batteries.Add(battery);
+		contraption.device = device;
+		contraption.subdevices.Add(subdevice);
+		contraption.deactivateSubDeviceGO.Add(false);
+		subdevice.GetComponent<subdeviceController>().activeAnimation = "fanOn";
+		subdevice.GetComponent<subdeviceController>().deactiveAnimation = "fanOff";
+		Host.FillBlanks(root);
+		root.SetActive(true);
+		Host.Frame();
+
+		root.BroadcastMessage("GameStarted"); // as gameManager.StartGame broadcasts to the level
+		Host.Wait(4.1f);
+		Assert.Equal("battery8", battery.GetComponent<tk2dSprite>().spriteName);
+		Host.Wait(16.5f);
+		Assert.False(device.activeSelf);
+		Assert.Equal("fanOff", subdevice.GetComponent<tk2dAnimatedSprite>().clipName);
+
+		treadmill.SendMessage("TreadmillRunning", true); // as control does while Francis runs on it
+		Host.Wait(1);
+		treadmill.SendMessage("TreadmillRunning", false);
+		Assert.True(contraption.batteryCharges[0] >= 4);
+		Assert.Equal("battery" + contraption.batteryCharges[0], battery.GetComponent<tk2dSprite>().spriteName);
+		Assert.True(device.activeSelf);
+		Assert.Equal("fanOn", subdevice.GetComponent<tk2dAnimatedSprite>().clipName);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void ScrapDroppedOnTheScrapShooterChargesItAndSetsItsMeter()
+	{
+		Stage();
+		GameObject prefab = UnitPrefab("scrapShooter", typeof(ScrapShooterUnit), UnitType.shooter);
+		prefab.tag = "scrapShooterDropOff";
+		Make("meter", prefab, typeof(tk2dSprite), typeof(meterSet)).GetComponent<meterSet>().sprite = prefab.transform.Find("meter").GetComponent<tk2dSprite>();
+		GameObject shooter = SmartPool.Spawn("scrapShooter");
+		GameObject junk = Make("scrap", typeof(BoxCollider), typeof(scrap));
+		Host.Frames(2); // BaseUnit.ColliderBugFix keeps the shooter's colliders off for its first frame
+
+		Host.Contact("OnTriggerEnter", junk, shooter);
+		Assert.False(junk.activeSelf);
+		Assert.Equal(100, shooter.GetComponent<ScrapShooterUnit>().charge);
+		Assert.Equal("meter04", shooter.transform.Find("meter").GetComponent<tk2dSprite>().spriteName);
+		Assert.False(shooter.collider.enabled);
 		Assert.Equal("", Errors());
 	}
 }

@@ -7,7 +7,7 @@ public class meterSet : MonoBehaviour {
 	
 	//----------
 
-	public void SetMeterPercent (int charge) {
+	public void SetMeterPercent (float charge) {
 		if (charge >= 88)	sprite.SetSprite("meter04");
 		else if (charge >= 63)	sprite.SetSprite("meter03");
 		else if (charge >= 38)	sprite.SetSprite("meter02");
