@@ -50,7 +50,7 @@ public class optionsScreenController : MonoBehaviour {
         contents.SetActive(false);
 
     }
-	public void Update () {
+	public void LateUpdate () {
         if (visible) {
             cam = GameObject.FindGameObjectWithTag("MainCamera").transform;
             this.transform.position = cam.position;
