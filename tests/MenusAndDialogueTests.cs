@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -209,6 +208,90 @@ public class MenusAndDialogueTests : GameTest
 		Assert.True(dialogueManager.instance.waitForEvent);
 		Host.Wait(0.25f);
 		Assert.False(dialogueManager.instance.waitForEvent);
+		Assert.Equal("", Errors());
+	}
+
+	// The dialogue box as the scene holds it: Rob's and Francis's alerts and texts, the black bar, the sounds.
+	static dialogueManager DialogueScene()
+	{
+		Make("uiSoundManager", typeof(uiSoundManager));
+		GameObject g = Sleeping("dialogueManager", typeof(dialogueManager));
+		dialogueManager dialogue = g.GetComponent<dialogueManager>();
+		dialogue.robAlert = Make("robAlert", g, typeof(tk2dSpriteAnimator));
+		Host.FillBlanks(g);
+		foreach (GameObject part in new[] { dialogue.robAlert, dialogue.francisAlert, dialogue.topBlack, dialogue.pressA, dialogue.newProgramAlert }) part.SetActive(false);
+		g.SetActive(true);
+		return dialogue;
+	}
+
+	static GameObject Raptor()
+	{
+		GameObject raptor = Make("Francis", typeof(BoxCollider));
+		raptor.tag = "raptor";
+		return raptor;
+	}
+
+	[Fact]
+	public void DialogueSceneShowsLinesAdvancesOnAAndWaitsForTheEventsItsFunctionLinesStart()
+	{
+		dialogueManager dialogue = DialogueScene();
+		dialogue.newProgramAlert.AddComponent<NewProgAlert>();
+		GameObject programArea = Make("programArea", typeof(BoxCollider), typeof(enterDialogueWaitEventToggle));
+		dialogue.StartCoroutine(dialogue.PlayDialogueScene(dialogue.level3StartDialogue, false));
+		Host.Wait(1);
+		Assert.Equal(dialogue.level3StartDialogue[0].@string, dialogue.robAlertTxt.text.Replace("\n", ""));
+		Assert.Contains("\n", dialogue.robAlertTxt.text);
+		Assert.Equal("robAlert", dialogue.robAlert.GetComponent<tk2dSpriteAnimator>().clipName);
+		Assert.True(dialogue.waitForEvent);
+
+		Host.Contact("OnTriggerEnter", Raptor(), programArea);
+		Host.Wait(0.5f);
+		Assert.False(programArea.activeSelf);
+		Assert.StartsWith("Yeaoooo", dialogue.francisAlertTxt.text);
+		Assert.True(dialogue.francisAlert.activeSelf);
+		Press(KeyCode.A);
+		Host.Wait(0.5f);
+		Assert.True(dialogue.newProgramAlert.activeSelf && dialogue.waitForEvent);
+		Press(KeyCode.A);
+		Host.Wait(0.5f);
+		Assert.False(dialogue.newProgramAlert.activeSelf || dialogue.waitForEvent);
+		Assert.StartsWith("Sweet, now you", dialogue.robAlertTxt.text);
+		Press(KeyCode.A);
+		Host.Wait(0.5f);
+		Assert.StartsWith("Teleporters", dialogue.robAlertTxt.text);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void ChickensHittingRobsForceFieldRaiseItsDialogueOnceAndItsDrainRaisesForceFieldDown()
+	{
+		dialogueManager dialogue = DialogueScene();
+		gameManager.level = 1;
+		GameObject contraption = Sleeping("robsContraption", typeof(contraptionController));
+		contraptionController machine = contraption.GetComponent<contraptionController>();
+		machine.device = Make("robsForceField", contraption, typeof(robsForceField));
+		machine.batteries.Add(Make("battery", contraption, typeof(tk2dSprite), typeof(batteryController)));
+		GameObject field = Make("ffDamageTrigger", machine.device, typeof(BoxCollider), typeof(ffDamageTrigger));
+		contraption.SetActive(true);
+		GameObject chicken = Make("chicken", typeof(BoxCollider));
+		chicken.tag = "chicken";
+
+		Host.Wait(1);
+		Host.Contact("OnTriggerEnter", chicken, field);
+		Host.Frame();
+		Assert.StartsWith("These chickens are", dialogue.robAlertTxt.text.Replace("\n", " "));
+		Press(KeyCode.A);
+		Host.Wait(1);
+		Assert.False(dialogue.robAlert.activeSelf);
+		for (int hit = 2; hit <= 10; hit++)
+		{
+			Assert.False(dialogue.robAlert.activeSelf);
+			Host.Contact("OnTriggerEnter", chicken, field);
+			Host.Wait(0.8f);
+		}
+		Assert.False(machine.device.activeSelf);
+		Assert.Equal("-My FORCE FIELD is down!", dialogue.robAlertTxt.text);
+		Assert.True(dialogue.robAlert.activeSelf);
 		Assert.Equal("", Errors());
 	}
 }

@@ -386,6 +386,16 @@ public class dialogueManager : MonoBehaviour {
 		case "robBigDamage":
 			DialogueDecide (10, 0, 2);
 			break;
+		case "ffDown":
+			DialogueDecide (0, 0, 2);
+			break;
+		case "chickenHitFF":
+			if (!chickenHitFF)
+				chickenHitFF = DialogueDecide (3, 0, 2);
+			break;
+		case "moreMeat":
+			DialogueDecide (4, 0, 1);
+			break;
 		case "computerDestroyed":
 			playingDialogueScene= false;
 			StartCoroutine(PlayDialogueScene(loseGameDialogue,false));
