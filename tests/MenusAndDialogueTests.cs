@@ -86,7 +86,7 @@ public class MenusAndDialogueTests : GameTest
 	public void LevelSelectMovesOverUnlockedLevelsAndPlaysThePickedOne()
 	{
 		PlayerPrefs.SetInt("level", 1);
-		PlayerPrefs.SetInt("highestLevel", 2);
+		PlayerPrefs.SetInt("highestLevel", 4);
 		OpeningScene.Build();
 		levelSelectManager select = gameManager.instance.levelSelect.GetComponent<levelSelectManager>();
 		for (int i = 0; i < select.levelButtons.Length; i++) select.levelButtons[i].transform.position = new Vector3(i % 3, -(i / 3), 0);
@@ -95,13 +95,14 @@ public class MenusAndDialogueTests : GameTest
 		Host.Contact("OnTriggerEnter", GameObject.Find("biteSensor"), GameObject.Find("levelSelectMeat"));
 		Host.Frame();
 		Assert.True(select.gameObject.activeSelf);
-		Assert.Equal(1f, select.levelButtons[2].GetComponent<tk2dSprite>().color.a);
-		Assert.Equal(0.2f, select.levelButtons[3].GetComponentInChildren<TextMesh>().color.a);
+		Assert.Equal(1f, select.levelButtons[4].GetComponent<tk2dSprite>().color.a);
+		Assert.Equal(0.2f, select.levelButtons[5].GetComponentInChildren<TextMesh>().color.a);
 
-		Press(KeyCode.RightArrow); Press(KeyCode.RightArrow); Press(KeyCode.RightArrow);
-		Assert.Equal(0, select.selectedLevel);
 		Press(KeyCode.LeftArrow);
 		Press(KeyCode.DownArrow);
+		Assert.Equal(4, select.selectedLevel);
+		Press(KeyCode.UpArrow);
+		Press(KeyCode.RightArrow);
 		Assert.Equal(2, select.selectedLevel);
 		Host.Wait(0.5f);
 		Assert.Equal(new Vector3(2, 0, 0), select.highlight.transform.position);
