@@ -22,10 +22,6 @@ public static class OpeningScene
 		Child(scene, "musicManager").AddComponent<musicManager>();
 		Child(scene, "uiSoundManager").AddComponent<uiSoundManager>();
 		Child(scene, "dialogueManager").AddComponent<dialogueManager>();
-		optionsScreenController options = Child(scene, "optionsScreen").AddComponent<optionsScreenController>();
-		options.visible = false;
-		Child(scene, "killSwitch").AddComponent<killSwitch>();
-
 		gameManager game = Child(scene, "gameManager").AddComponent<gameManager>();
 		game.titlescreen = Child(scene, "titlescreen");
 		game.levelSelect = Inactive(scene, "levelSelect");
@@ -35,6 +31,10 @@ public static class OpeningScene
 		game.upgradeScreen.AddComponent<upgradeScreenManager>();
 		game.timeLordShop.AddComponent<timeLordShopManager>();
 		game.unlockScreen.AddComponent<unlockScreenManager>();
+		// gameManager's Update runs before the options screen's, so that Tab or Esc there closes it for good.
+		optionsScreenController options = Child(scene, "optionsScreen").AddComponent<optionsScreenController>();
+		options.visible = false;
+		Child(scene, "killSwitch").AddComponent<killSwitch>();
 
 		levelSelectManager levels = game.levelSelect.AddComponent<levelSelectManager>();
 		levels.levelButtons = new GameObject[7];

@@ -99,7 +99,6 @@ public class MenusAndDialogueTests : GameTest
 		Assert.Equal(0.2f, select.levelButtons[5].GetComponentInChildren<TextMesh>().color.a);
 
 		Press(KeyCode.LeftArrow);
-		Press(KeyCode.DownArrow);
 		Assert.Equal(4, select.selectedLevel);
 		Press(KeyCode.UpArrow);
 		Press(KeyCode.RightArrow);

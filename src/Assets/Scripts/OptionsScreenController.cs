@@ -50,7 +50,7 @@ public class optionsScreenController : MonoBehaviour {
         contents.SetActive(false);
 
     }
-	public void LateUpdate () {
+	public void Update () {
         if (visible) {
             cam = GameObject.FindGameObjectWithTag("MainCamera").transform;
             this.transform.position = cam.position;
