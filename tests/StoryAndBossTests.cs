@@ -1,0 +1,172 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StoryAndBossTests : GameTest
+{
+	// The opening scene's managers (game, music, sounds, dialogue, camera, light), with the title screen put away.
+	static GameObject Scene()
+	{
+		GameObject scene = OpeningScene.Build();
+		GameObject.Find("robAlert").AddComponent<tk2dSpriteAnimator>();
+		Host.Frame();
+		GameObject.Find("titlescreen").SetActive(false);
+		return scene;
+	}
+
+	static GameObject Child(GameObject parent, string name, params System.Type[] types)
+	{
+		GameObject g = Sleeping(name, types);
+		g.transform.parent = parent.transform;
+		return g;
+	}
+
+	static void PressA(int times)
+	{
+		for (int i = 0; i < times; i++) { Host.Wait(0.5f); Host.Press(KeyCode.A); Host.Frame(); }
+	}
+
+	static void Until(System.Func<bool> done)
+	{
+		for (int i = 0; i < 1200 && !done(); i++) Host.Frame();
+	}
+
+	[Fact]
+	public void CutsceneTypesItsTextSwitchesShotsAndEscapeSkipsToTheFirstStage()
+	{
+		Scene();
+		gameManager.gameState = GameState.cutscene;
+		saveDataManager.level = 0;
+		GameObject[] shots = { Sleeping("shot0", typeof(shotManager)), Sleeping("shot1"), Sleeping("shot2") };
+		GameObject cutscene = Sleeping("cutscene1", typeof(cutsceneManager));
+		cutscene.GetComponent<cutsceneManager>().scenes = shots;
+		GameObject wipe = Child(shots[0], "wipe", typeof(Renderer), typeof(transition));
+		wipe.GetComponent<transition>().thingToMessage = cutscene;
+		wipe.GetComponent<transition>().messageName = "transition1";
+		shots[0].GetComponent<shotManager>().transition = wipe;
+		GameObject line = Child(shots[0], "line", typeof(TextMesh), typeof(cutsceneText));
+		line.GetComponent<cutsceneText>().txt = "Dalsarix Games";
+		line.SetActive(true);
+
+		cutscene.SetActive(true);
+		Host.Wait(1);
+		Assert.Equal("Dalsarix Games", line.GetComponent<TextMesh>().text);
+
+		shots[0].GetComponent<shotManager>().PlayTransition(); // animation events on the shot's and the wipe's clips
+		wipe.GetComponent<transition>().TransitionTime();
+		Assert.False(shots[0].activeSelf);
+		Assert.True(shots[1].activeSelf);
+
+		Host.Press(KeyCode.Escape);
+		Host.Frame();
+		Assert.False(cutscene.activeSelf);
+		Assert.False(shots[1].activeSelf);
+		Assert.Equal(GameState.game, gameManager.gameState);
+		Assert.Equal("stage0", Host.levelsAsked.Last());
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void CutscenePlayerShowsEachShotAndTypesItsLineThenEndsTheCutscene()
+	{
+		Scene();
+		saveDataManager.level = 7;
+		GameObject player = Make("cutscenePlayer", typeof(allCutscenes), typeof(cutscenePlayer));
+		GameObject[] shots = new GameObject[6];
+		for (int i = 0; i < shots.Length; i++)
+		{
+			shots[i] = Sleeping("shot" + i, typeof(cutsceneShot));
+			shots[i].GetComponent<cutsceneShot>().text = new[] { Make("left", typeof(TextMesh)).GetComponent<TextMesh>(), Make("right", typeof(TextMesh)).GetComponent<TextMesh>() };
+		}
+		player.GetComponent<cutscenePlayer>().cutsceneShots = shots;
+		Host.Frame();
+
+		player.SendMessage("PlayCutscene", player.GetComponent<allCutscenes>().level0_0Win);
+		Host.Wait(2.9f);
+		Assert.True(shots[4].activeSelf);
+		Assert.Equal("What's going on!?\nI thought you\nfinished the game!!", shots[4].GetComponent<cutsceneShot>().text[1].text);
+		Host.Wait(3);
+		Assert.StartsWith("I don't know man", shots[4].GetComponent<cutsceneShot>().text[0].text);
+		Host.Wait(7);
+		Assert.False(shots[4].activeSelf);
+		Assert.Equal("demoFinished", Host.levelsAsked.Last());
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void LevelTwoEndSceneBringsRobInTalksAndForcesTheWin()
+	{
+		Scene();
+		gameManager.gameState = GameState.game;
+		saveDataManager.instance.NewGame();
+		saveDataManager.instance.AdvanceLevel();
+		saveDataManager.instance.AdvanceLevel();
+		GameObject stage = Make("stage");
+		gameManager.instance.gameParent = stage;
+		GameObject endScene = Child(stage, "endScene", typeof(endSceneLevel2));
+		endSceneLevel2 end = endScene.GetComponent<endSceneLevel2>();
+		end.timeTravel = Child(stage, "timeTravel", typeof(Renderer), typeof(tk2dSpriteAnimator));
+		end.midRob = Child(stage, "midRob");
+		Host.FillBlanks(stage);
+		endScene.SetActive(true);
+
+		gameManager.instance.SendMessage("WinGame");
+		Host.Wait(3);
+		Assert.True(end.midRob.activeSelf);
+		Assert.EndsWith("ALL be gone!", GameObject.Find("robAlertTxt").GetComponent<TextMesh>().text);
+		PressA(4);
+		Until(() => Host.levelsAsked.Contains("stage3"));
+		Assert.False(end.midRob.activeSelf);
+		Assert.True(Logged("ForceWinGame() is called"));
+		Assert.Equal(3, saveDataManager.level);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void RobsFailedGameCrashesCountsDownAndRobTimeTravelsOutToTheWin()
+	{
+		Scene();
+		gameManager.gameState = GameState.game;
+		saveDataManager.instance.NewGame();
+		GameObject stage = Make("stage");
+		gameManager.instance.gameParent = stage;
+		GameObject raptor = Child(stage, "raptor", typeof(Renderer), typeof(tk2dSpriteAnimator), typeof(tk2dSprite), typeof(Rigidbody), typeof(BoxCollider), typeof(control));
+		GameObject rob = Child(stage, "rob", typeof(Renderer), typeof(tk2dSpriteAnimator), typeof(tk2dSprite), typeof(robControl));
+		rob.GetComponent<robControl>().timeTravel = Child(rob, "timeTravel", typeof(Renderer), typeof(tk2dSpriteAnimator));
+		GameObject trigger = Child(stage, "timeTravelOutTrigger", typeof(BoxCollider), typeof(timeTravelOutTrigger));
+		GameObject laptop = Child(stage, "laptop", typeof(AudioSource), typeof(failedGameScreenManager));
+		failedGameScreenManager screen = laptop.GetComponent<failedGameScreenManager>();
+		screen.logo = Child(laptop, "logo", typeof(dinoLogoJS));
+		screen.gameMenu = Child(laptop, "gameMenu", typeof(failedGameMenu));
+		screen.BSOD = Child(laptop, "BSOD", typeof(bsod));
+		laptop.SetActive(true);
+		laptop.SetActive(false);
+		dialogueManager.instance.laptopScreen = laptop;
+		Host.FillBlanks(stage);
+		foreach (GameObject g in new[] { raptor, rob, trigger, screen.logo, screen.gameMenu, screen.BSOD }) g.SetActive(true);
+		Host.Wait(4);
+
+		Host.Contact("OnTriggerEnter", trigger, raptor);
+		dialogueManager.instance.DialogueEvent("gameCompleted");
+		PressA(2);
+		Host.Wait(1);
+		Assert.True(laptop.activeSelf);
+		Assert.True(screen.logo.activeSelf);
+		screen.logo.GetComponent<dinoLogoJS>().Done(); // animation events on the logo's and the menu's clips
+		Assert.True(screen.gameMenu.activeSelf);
+		Assert.Same(screen.gameMusic, laptop.audio.clip);
+		screen.gameMenu.GetComponent<failedGameMenu>().Crash();
+		Assert.True(screen.BSOD.activeSelf);
+		Assert.StartsWith("Wowzers", screen.BSOD.GetComponent<bsod>().mainText.text);
+		Host.Wait(1.1f);
+		Assert.Equal("3...2", screen.BSOD.GetComponent<bsod>().countdownText.text);
+		Host.Wait(2);
+		Assert.False(laptop.activeSelf);
+		PressA(1);
+		Until(() => Host.levelsAsked.Contains("stage1"));
+		Assert.False(raptor.activeSelf);
+		Assert.True(Logged("WinGame() is called"));
+		Assert.Equal(1, saveDataManager.level);
+		Assert.Equal("", Errors());
+	}
+}
