@@ -169,4 +169,53 @@ public class StoryAndBossTests : GameTest
 		Assert.Equal(1, saveDataManager.level);
 		Assert.Equal("", Errors());
 	}
+
+	// A boss arm with one segment per section, its control panel and its sparks.
+	static GameObject Arm(GameObject boss, string name, System.Type type)
+	{
+		GameObject arm = Child(boss, name, type);
+		Component c = arm.GetComponent(type);
+		foreach (string section in new[] { "arm1", "arm2", "arm3" })
+			type.GetField(section).SetValue(c, new[] { Make(section, arm, typeof(Rigidbody)).transform });
+		type.GetField("myController").SetValue(c, Make("controlPanel", arm, typeof(AudioSource), typeof(boss1ControlPanel)));
+		type.GetField("sparks").SetValue(c, Make("sparks", arm, typeof(ParticleSystem)));
+		return arm;
+	}
+
+	[Fact]
+	public void BreakingTheFourTethersDestroysBossOneItsArmsAndPlaysTheWinDialogue()
+	{
+		Scene();
+		GameObject.Find("dialogueManager").AddComponent<lvl6DialogueFunctions>();
+		Make("baddieManager", typeof(baddieManagerScript));
+		GameObject explosion = Make("explosion");
+		explosion.SetActive(false);
+		SmartPool.Register("explosion", explosion);
+		GameObject stage = Make("stage");
+		gameManager.instance.gameParent = stage;
+		GameObject bossObject = Child(stage, "boss1", typeof(AudioSource), typeof(boss1Controller));
+		boss1Controller boss = bossObject.GetComponent<boss1Controller>();
+		boss.leftArm = Arm(bossObject, "leftArm", typeof(boss1ArmControlLEFT));
+		boss.rightArm = Arm(bossObject, "rightArm", typeof(boss1ArmControl));
+		boss.tethers = Enumerable.Range(0, 4).Select(i => Make("tether" + i, stage, typeof(Rigidbody))).ToArray();
+		tetherAnchor[] anchors = Enumerable.Range(0, 4).Select(i => Make("anchor" + i, stage, typeof(tetherAnchor)).GetComponent<tetherAnchor>()).ToArray();
+		for (int i = 0; i < 4; i++) anchors[i].tetherNum = i;
+		Host.FillBlanks(stage);
+		Host.FillBlanks(GameObject.Find("dialogueManager"));
+		foreach (GameObject g in new[] { bossObject, boss.leftArm, boss.rightArm }) g.SetActive(true);
+		Host.Frames(2);
+
+		stage.BroadcastMessage("GameStarted"); // as gameManager.StartGame does
+		for (int i = 0; i < 4; i++) anchors[i].gameObject.SetActive(false); // the scene's tether anchors break away
+		Assert.True(Logged("Boss is defeated, you winn!!!!"));
+		Assert.False(boss.fire.activeSelf);
+		Host.Wait(1);
+		Assert.StartsWith("Francis you did it!", GameObject.Find("robAlertTxt").GetComponent<TextMesh>().text);
+		Host.Wait(5);
+		Assert.Equal(armState.disabled, boss.leftArmState);
+		Assert.Equal(armState.disabled, boss.rightArmState);
+		Assert.False(boss.tethers[3].activeSelf);
+		Assert.True(Logged("the boss is defeated"));
+		Assert.Equal("", Errors());
+	}
 }
