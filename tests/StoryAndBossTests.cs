@@ -21,6 +21,28 @@ public class StoryAndBossTests : GameTest
 		return g;
 	}
 
+	static GameObject Raptor(GameObject stage)
+	{
+		return Child(stage, "raptor", typeof(Renderer), typeof(tk2dSpriteAnimator), typeof(tk2dSprite), typeof(Rigidbody), typeof(BoxCollider), typeof(control));
+	}
+
+	static GameObject Pooled(string pool, string tag, params System.Type[] types)
+	{
+		GameObject prefab = Sleeping(pool, types);
+		prefab.tag = tag;
+		SmartPool.Register(pool, prefab);
+		return prefab;
+	}
+
+	// One press of Space fires one bullet from the player's cube; the physics engine meets it with the target.
+	static void Shoot(GameObject target)
+	{
+		Host.Press(KeyCode.Space);
+		Host.Frame();
+		Host.Contact("OnTriggerEnter", GameObject.FindGameObjectsWithTag("landmine").Last(), target);
+		Host.Wait(0.4f);
+	}
+
 	static void PressA(int times)
 	{
 		for (int i = 0; i < times; i++) { Host.Wait(0.5f); Host.Press(KeyCode.A); Host.Frame(); }
@@ -130,7 +152,7 @@ public class StoryAndBossTests : GameTest
 		saveDataManager.instance.NewGame();
 		GameObject stage = Make("stage");
 		gameManager.instance.gameParent = stage;
-		GameObject raptor = Child(stage, "raptor", typeof(Renderer), typeof(tk2dSpriteAnimator), typeof(tk2dSprite), typeof(Rigidbody), typeof(BoxCollider), typeof(control));
+		GameObject raptor = Raptor(stage);
 		GameObject rob = Child(stage, "rob", typeof(Renderer), typeof(tk2dSpriteAnimator), typeof(tk2dSprite), typeof(robControl));
 		rob.GetComponent<robControl>().timeTravel = Child(rob, "timeTravel", typeof(Renderer), typeof(tk2dSpriteAnimator));
 		GameObject trigger = Child(stage, "timeTravelOutTrigger", typeof(BoxCollider), typeof(timeTravelOutTrigger));
@@ -216,6 +238,58 @@ public class StoryAndBossTests : GameTest
 		Assert.Equal(armState.disabled, boss.rightArmState);
 		Assert.False(boss.tethers[3].activeSelf);
 		Assert.True(Logged("the boss is defeated"));
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void AngryCubesWavesAndBigAngryShotDownUnlockTheDash()
+	{
+		Scene();
+		gameManager.gameState = GameState.game;
+		GameObject stage = Make("stage", typeof(squolmesGames));
+		gameManager.instance.gameParent = stage;
+		GameObject raptor = Raptor(stage);
+		GameObject squolmes = Make("squolmes", stage, typeof(BoxCollider));
+		squolmes.tag = "squolmesGame";
+		Pooled("baddie", "baddie", typeof(Renderer), typeof(tk2dSprite), typeof(Rigidbody), typeof(BoxCollider), typeof(cube_enemy));
+		Pooled("bullet", "Untagged", typeof(tk2dSprite), typeof(Rigidbody), typeof(BoxCollider));
+		Pooled("cubesExplosion", "Untagged", typeof(tk2dAnimatedSprite));
+		Pooled("missle", "Untagged", typeof(Rigidbody), typeof(missleJS));
+		GameObject game = Make("squolmesGame", typeof(AudioSource), typeof(AngryCubesGame));
+		GameObject big = Child(game, "bigAngry", typeof(Renderer), typeof(Rigidbody), typeof(BoxCollider), typeof(bigAngryController));
+		AngryCubesGame cubes = game.GetComponent<AngryCubesGame>();
+		cubes.sounds = new AudioClip[10];
+		cubes.playAgainScreen = Child(game, "playAgain");
+		cubes.WinScreen = Child(game, "youWin");
+		cubes.bigAngry = big;
+		big.GetComponent<bigAngryController>().speed = new Vector3(0.5f, -0.5f, 0);
+		GameObject[] arms = { Make("leftArm", big, typeof(Renderer), typeof(tk2dSprite), typeof(BoxCollider), typeof(angryArm)), Make("rightArm", big, typeof(Renderer), typeof(tk2dSprite), typeof(BoxCollider), typeof(angryArm)) };
+		arms[0].GetComponent<angryArm>().whichSideAmI = "left";
+		arms[1].GetComponent<angryArm>().whichSideAmI = "right";
+		Make("player", game, typeof(tk2dSprite), typeof(BoxCollider), typeof(cubeControl));
+		Host.FillBlanks(stage);
+		Host.FillBlanks(game);
+		raptor.SetActive(true);
+		Host.Wait(3);
+
+		Host.Contact("OnTriggerEnter", raptor, squolmes);
+		Host.Press(KeyCode.Tab);
+		Host.Wait(4.5f);
+		for (int wave = 1; wave <= 3; wave++)
+		{
+			GameObject[] enemies = GameObject.FindGameObjectsWithTag("baddie");
+			Assert.Equal(wave, enemies.Length);
+			foreach (GameObject enemy in enemies) for (int hit = 0; hit < 3; hit++) Shoot(enemy);
+			Host.Frame();
+		}
+		Assert.True(big.activeSelf);
+		foreach (GameObject arm in arms) for (int hit = 0; hit < 10; hit++) Shoot(arm);
+		Assert.True(big.GetComponent<bigAngryController>().vaulnerable);
+		for (int hit = 0; hit < 3; hit++) Shoot(big);
+		Host.Wait(4.5f);
+		Assert.False(GameObject.Find("squolmesGame"));
+		Assert.Equal(1, saveDataManager.passivesStatus[11]);
+		Assert.True(control.instance.dash);
 		Assert.Equal("", Errors());
 	}
 }
