@@ -292,4 +292,96 @@ public class StoryAndBossTests : GameTest
 		Assert.True(control.instance.dash);
 		Assert.Equal("", Errors());
 	}
+
+	[Fact]
+	public void LateNightChatStepsWithAAndABiteOnTheSwitchTogglesTheDark()
+	{
+		GameObject room = Sleeping("lateNightAtWork", typeof(AudioSource), typeof(lateNightAtWorkController));
+		lateNightAtWorkController night = room.GetComponent<lateNightAtWorkController>();
+		night.black = Make("black", room, typeof(tk2dSprite)).GetComponent<tk2dSprite>();
+		night.windowRob = Child(room, "windowRob");
+		night.windowFrancis = Child(room, "windowFrancis");
+		night.robText = Make("robText", room, typeof(TextMesh)).GetComponent<TextMesh>();
+		night.francisText = Make("francisText", room, typeof(TextMesh)).GetComponent<TextMesh>();
+		night.nightOverlay = Make("nightOverlay", room, typeof(Renderer));
+		GameObject lightSwitch = Make("switch", room, typeof(BoxCollider));
+		lightSwitch.tag = "biteTarget";
+		GameObject rob = Make("rob", room, typeof(AudioSource), typeof(tk2dSpriteAnimator), typeof(LNWrobType));
+		rob.GetComponent<LNWrobType>().anim = rob.GetComponent<tk2dSpriteAnimator>();
+		GameObject bite = Make("biteSensor", typeof(BoxCollider), typeof(biteSensor));
+		Host.FillBlanks(room);
+		room.SetActive(true);
+
+		bool robPaused = false;
+		for (int i = 0; i < 10; i++) { Host.Wait(0.5f); robPaused |= !rob.GetComponent<LNWrobType>().typing; }
+		Assert.True(robPaused);
+		Assert.True(night.windowRob.activeSelf);
+		Assert.StartsWith("Francis! Someone", night.robText.text);
+		Host.Press(KeyCode.A);
+		Host.Frame();
+		Assert.False(night.windowRob.activeSelf);
+		Assert.Equal("Woah! Cool!  I wonder who it is?", night.francisText.text.Replace("\n", ""));
+
+		bool dark = night.nightOverlay.renderer.enabled;
+		Host.Contact("OnTriggerEnter", bite, lightSwitch);
+		Assert.NotEqual(dark, night.nightOverlay.renderer.enabled);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void ShakesPansAndLightsAnswerTheGamesMessages()
+	{
+		Scene();
+		GameObject cam = GameObject.Find("Main Camera");
+		GameObject hit = Sleeping("hit", typeof(ScreenShakeOnEnable));
+		hit.GetComponent<ScreenShakeOnEnable>().shakeType = "BigHit";
+		hit.SetActive(true);
+		Host.Frame();
+		Assert.True(cameraShake.shake);
+		Assert.InRange(cam.camera.orthographicSize, 1.5f, 1.8f);
+		Host.Wait(0.5f);
+		Assert.False(cameraShake.shake);
+		Assert.Equal(2f, cam.camera.orthographicSize);
+
+		cameraMoves moves = cam.GetComponent<cameraMoves>();
+		moves.leftPipe = Make("leftPipe").transform;
+		dialogueManager.instance.PanToLeftPipe();
+		Assert.Same(moves.leftPipe, cam.GetComponent<CameraController2D>().target);
+
+		GameObject light = GameObject.Find("globalLight");
+		globalLight.instance.SendMessage("GreenFlash"); // as an eaten nano program sends it
+		bool shown = false, hidden = false;
+		for (int i = 0; i < 30; i++) { Host.Frame(); shown |= light.renderer.enabled; hidden |= !light.renderer.enabled; }
+		Assert.True(shown && hidden);
+		Host.Wait(1);
+		Assert.False(light.renderer.enabled);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void BackgroundFadesToPurpleRustTintsAndParallaxFollowsTheCamera()
+	{
+		Scene();
+		GameObject background = Make("background", typeof(backgroundManager));
+		tk2dSprite sky = Make("sky", background, typeof(tk2dSprite)).GetComponent<tk2dSprite>();
+		GameObject far = Make("far", background, typeof(parallax));
+		GameObject rusty = Sleeping("rustyPipe", typeof(rust));
+		rusty.GetComponent<rust>().rustColor = new Color(0.6f, 0.3f, 0.1f, 1);
+		tk2dSprite pipe = Make("pipe", rusty, typeof(tk2dSprite)).GetComponent<tk2dSprite>();
+		rusty.SetActive(true);
+		Assert.Equal(new Color(0.6f, 0.3f, 0.1f, 1), pipe.color);
+
+		dialogueManager.instance.SendMessage("FadeToPurple");
+		Host.Wait(1);
+		Assert.NotEqual(Color.white, sky.color);
+		Host.Wait(1.1f);
+		Assert.Equal(backgroundManager.instance.purple, sky.color);
+
+		Vector3 start = far.transform.position;
+		GameObject.Find("Main Camera").transform.position += new Vector3(1, 0.5f, 0);
+		Host.Frame();
+		Assert.Equal(start.x + 0.2f, far.transform.position.x, 3);
+		Assert.Equal(start.y + 0.1f, far.transform.position.y, 3);
+		Assert.Equal("", Errors());
+	}
 }
