@@ -10,6 +10,7 @@ public class RaptorAndLevelTests : GameTest
 		GameObject root = Sleeping("managers");
 		foreach (Type t in new[] { typeof(saveDataManager), typeof(musicManager), typeof(uiSoundManager) })
 			Child(root, t.Name).AddComponent(t);
+		Child(root, "globalLight", typeof(Renderer), typeof(globalLight));
 		Child(root, "dialogue").AddComponent<dialogueManager>().robAlert = Child(root, "robAlert", typeof(tk2dSpriteAnimator));
 		gameManager game = Child(root, "gameManager").AddComponent<gameManager>();
 		game.titlescreen = Child(root, "titlescreen");
@@ -58,11 +59,13 @@ public class RaptorAndLevelTests : GameTest
 			typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource), typeof(raptorSounds), typeof(control));
 		control c = raptor.GetComponent<control>();
 		c.biteSensor = Child(raptor, "biteSensor", typeof(BoxCollider), typeof(biteSensor)).GetComponent<BoxCollider>();
+		c.jumpAttackSensor = Child(raptor, "jumpAttackSensor", typeof(BoxCollider), typeof(biteSensor)).GetComponent<BoxCollider>();
 		GameObject[] parts = new GameObject[10];
 		string[] names = { "eatenChicken", "raptorEgg", "slash", "raptorScan", "skates", "tail", "jPack", "legs", "head", "carryMouth" };
 		for (int i = 0; i < parts.Length; i++)
 			parts[i] = Child(raptor, names[i], typeof(Renderer), typeof(tk2dAnimatedSprite), typeof(tk2dSpriteAnimator), typeof(spriteFlipper));
 		c.eatenChicken = parts[0]; c.raptorEgg = parts[1]; c.slash = parts[2]; c.raptorScan = parts[3]; c.skates = parts[4];
+		parts[5].AddComponent<upgradeJumpAttack>();
 		c.tail = parts[5]; c.jPack = parts[6]; c.legs = parts[7]; c.head = parts[8]; c.carryMouth = parts[9];
 
 		comboUI combo = Child(raptor, "combo").AddComponent<comboUI>();
@@ -73,7 +76,21 @@ public class RaptorAndLevelTests : GameTest
 		return s;
 	}
 
-	static GameObject Raptor() { return control.instance.gameObject; }
+	// Something Francis can bite: the object and its child collider tagged biteTarget.
+	static GameObject Biteable(string name, params Type[] types)
+	{
+		GameObject g = Make(name, types);
+		Child(g, "biteTarget", typeof(BoxCollider)).tag = "biteTarget";
+		return g;
+	}
+
+	static void Bite(GameObject target)
+	{
+		Host.Press(KeyCode.S);   // in the air (the host's physics has no ground): a jump bite
+		Host.Frame();
+		Collider sensor = control.instance.jumpAttack ? control.instance.jumpAttackSensor : control.instance.biteSensor;
+		Host.Contact("OnTriggerEnter", sensor.gameObject, target.transform.Find("biteTarget").gameObject);
+	}
 
 	[Fact]
 	public void WinningAdvancesTheSaveAndLoadsTheNextStageWhoseTimerTheHudShows()
@@ -101,5 +118,69 @@ public class RaptorAndLevelTests : GameTest
 		Host.Wait(2.05f);
 		Assert.Equal("88", uiManager.instance.timer.GetComponent<TextMesh>().text);
 		System.IO.File.WriteAllText("/tmp/b-errs.txt", string.Join("\n", Host.log)); Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void FrancisTurnsBitesBaitEarnsEggsAndCombosAndLaysAMineAfterAKamikazee()
+	{
+		Managers();
+		Stage(60);
+		Child(Make("SmartPools"), "baitPoolGO", typeof(SmartPool));
+		GameObject bait = Biteable("bait", typeof(tk2dSpriteAnimator), typeof(Rigidbody), typeof(AudioSource), typeof(blink), typeof(baitController));
+		GameObject mine = Sleeping("landmine");
+		SmartPool.Register("landmine", mine);
+		Host.Wait(3);   // Francis time-travels in, then has control
+		control francis = control.instance;
+
+		Host.Hold(KeyCode.RightArrow);
+		Host.Frame();
+		Host.Release(KeyCode.RightArrow);
+		Assert.Equal(1, francis.myDir);
+		Assert.True(francis.GetComponent<tk2dSprite>().FlipX);
+		Assert.True(francis.eatenChicken.GetComponent<tk2dSprite>().FlipX);
+		Assert.Equal(francis.speed, francis.rigidbody.velocity.x);
+
+		Bite(bait);
+		Assert.Equal("raptorJumpSlash", francis.anim.clipName);
+		Assert.Equal("bait4", bait.GetComponent<tk2dSpriteAnimator>().clipName);
+		Assert.Equal(10, control.fullness);
+
+		for (int i = 0; i < 10; i++) francis.SendMessage("ComboCount");   // as bitten chickens do
+		Assert.Equal(3, control.numOfEggs);
+		Assert.Equal("smy3", uiManager.instance.eggNum.ones.spriteName);
+		SpriteNumber shown = francis.combo.GetComponent<comboUI>().number;
+		Assert.Equal(new[] { "smy1", "smy0" }, new[] { shown.tens.spriteName, shown.ones.spriteName });
+		Assert.True(shown.tens.renderer.enabled);
+
+		francis.SendMessage("AteChicken", "kamikazee");
+		Host.Frames(3);
+		Assert.Equal(francis.transform.position.x - 0.1f, GameObject.Find("landmine").transform.position.x, 3);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void EatingANanoProgramUnlocksItsUpgradeAndASavedTailActsInPlay()
+	{
+		Managers();
+		PlayerPrefs.SetInt("pass1", 2);   // the tail was bought in an earlier game
+		saveDataManager.instance.GetData();
+		stage level = Stage(60);
+		GameObject program = Biteable("nanoProgram", typeof(NanoProgram));
+		program.GetComponent<NanoProgram>().upgradeNumber = 3;
+		program.GetComponent<NanoProgram>().giveEggs = 1;
+		Host.Frame();
+		level.SendMessage("LoadLevelData");   // as gameManager.CutsceneDone does
+		Assert.True(control.instance.jumpAttack);
+		Assert.True(control.instance.tail.renderer.enabled);
+		Host.Wait(3);
+
+		Bite(program);
+		Assert.Equal("raptorJumpAttack", control.instance.anim.clipName);
+		Assert.True(control.instance.tail.GetComponent<upgradeJumpAttack>().jumpAttackSprite.renderer.enabled);
+		Assert.Equal(1, PlayerPrefs.GetInt("upg3"));
+		Assert.Equal(1, saveDataManager.upgradeStatus[3]);
+		Assert.Equal(1, control.numOfEggs);
+		Assert.False(program.activeSelf);
+		Assert.Equal("", Errors());
 	}
 }
