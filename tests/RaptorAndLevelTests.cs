@@ -21,6 +21,12 @@ public class RaptorAndLevelTests : GameTest
 		return game;
 	}
 
+	static System.Collections.IEnumerator InTheNextFrame(Action action)
+	{
+		yield return null;
+		action();
+	}
+
 	static GameObject Child(GameObject parent, string name, params Type[] types)
 	{
 		GameObject g = new GameObject(name);
@@ -39,7 +45,7 @@ public class RaptorAndLevelTests : GameTest
 	}
 
 	// A level scene as the host loads it: stage with its level data, the HUD, the baddie manager and Francis.
-	static stage Stage(int duration)
+	static stage Stage(int duration, int robHealth = 25)
 	{
 		GameObject root = Sleeping("stage", typeof(stage));
 		stage s = root.GetComponent<stage>();
@@ -48,6 +54,11 @@ public class RaptorAndLevelTests : GameTest
 		s.levelData.typeCurve = new AnimationCurve();
 		s.levelData.chickenGenRate = 0.001f;
 		foreach (string n in new[] { "tm_ground", "tm_level", "tm_walls" }) Child(root, n);
+		Child(root, "takeABreak", typeof(takeABreakController));
+		GameObject rob = Child(root, "rob", typeof(Renderer), typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(AudioSource), typeof(BoxCollider), typeof(robControl));
+		rob.GetComponent<robControl>().fullHealth = robHealth;
+		rob.GetComponent<robControl>().damage1 = Child(rob, "damage", typeof(damageController));
+		rob.GetComponent<robControl>().timeTravel = Child(rob, "timeTravel", typeof(tk2dSpriteAnimator));
 		Child(root, "baddieManager", typeof(baddieManagerScript)).GetComponent<baddieManagerScript>().baitAmt = 0;
 
 		uiManager ui = Child(root, "ui").AddComponent<uiManager>();
@@ -151,6 +162,9 @@ public class RaptorAndLevelTests : GameTest
 		SpriteNumber shown = francis.combo.GetComponent<comboUI>().number;
 		Assert.Equal(new[] { "smy1", "smy0" }, new[] { shown.tens.spriteName, shown.ones.spriteName });
 		Assert.True(shown.tens.renderer.enabled);
+		uiManager.instance.eggNum.SetNumber(105);
+		Assert.Equal(new[] { "smy1", "smy0", "smy5" }, new[] { uiManager.instance.eggNum.hundreds.spriteName, uiManager.instance.eggNum.tens.spriteName, uiManager.instance.eggNum.ones.spriteName });
+		Assert.True(uiManager.instance.eggNum.tens.renderer.enabled);
 
 		francis.SendMessage("AteChicken", "kamikazee");
 		Host.Frames(3);
@@ -181,6 +195,38 @@ public class RaptorAndLevelTests : GameTest
 		Assert.Equal(1, saveDataManager.upgradeStatus[3]);
 		Assert.Equal(1, control.numOfEggs);
 		Assert.False(program.activeSelf);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void ChickenHitsWreckRobsComputerAndTheLostLevelReloadsWithFrancisKeepingHisEggs()
+	{
+		gameManager game = Managers();
+		game.StartCoroutine(game.CutsceneDone());
+		Stage(60, 5);
+		Host.Frame();
+		game.StartCoroutine(game.StartGame());   // as the level's start dialogue does
+		Host.Wait(2.05f);
+		Assert.Equal(2, robControl.progress);
+		control.instance.SendMessage("Ate", 250);
+
+		GameObject chicken = Make("chicken", typeof(BoxCollider));
+		chicken.tag = "chicken";
+		Host.Contact("OnTriggerEnter", robControl.instance.gameObject, chicken);
+		Assert.Equal(2, robControl.instance.state);   // swats
+		Host.Contact("OnTriggerEnter", robControl.instance.gameObject, chicken);
+		Host.Contact("OnTriggerEnter", robControl.instance.gameObject, chicken);
+		Assert.Equal(3, robControl.instance.state);   // falls: three hits and five more
+		Assert.Equal(999, gameManager.timer);   // health gone: the timer stops
+		Assert.Contains("destruct", dialogueManager.instance.robAlertTxt.text);   // the lose dialogue
+
+		game.StartCoroutine(InTheNextFrame(game.LoseGame));   // as the lose dialogue's last line does
+		Host.Frame();
+		Assert.Equal(new[] { "stage0", "stage0" }, Host.levelsAsked);
+		Stage(60);
+		Host.Wait(0.2f);
+		Assert.Equal(2, control.numOfEggs);
+		Assert.Equal("smy2", uiManager.instance.eggNum.ones.spriteName);
 		Assert.Equal("", Errors());
 	}
 }
