@@ -18,6 +18,7 @@ public class RaptorAndLevelTests : GameTest
 		game.timeLordShop.SetActive(false);
 		Host.FillBlanks(root);
 		root.SetActive(true);
+		Host.Frame();   // the title menu starts
 		return game;
 	}
 
@@ -128,7 +129,7 @@ public class RaptorAndLevelTests : GameTest
 		Assert.Equal(90, gameManager.timer);
 		Host.Wait(2.05f);
 		Assert.Equal("88", uiManager.instance.timer.GetComponent<TextMesh>().text);
-		System.IO.File.WriteAllText("/tmp/b-errs.txt", string.Join("\n", Host.log)); Assert.Equal("", Errors());
+		Assert.Equal("", Errors());
 	}
 
 	[Fact]
@@ -227,6 +228,136 @@ public class RaptorAndLevelTests : GameTest
 		Host.Wait(0.2f);
 		Assert.Equal(2, control.numOfEggs);
 		Assert.Equal("smy2", uiManager.instance.eggNum.ones.spriteName);
+		Assert.Equal("", Errors());
+	}
+
+	static GameObject CostBox(GameObject parent, string name)
+	{
+		GameObject box = Child(parent, name);
+		shoppeCostBox costs = box.AddComponent<shoppeCostBox>();
+		shoppeCardNumber[] cards = new shoppeCardNumber[3];
+		for (int i = 0; i < 3; i++)
+		{
+			cards[i] = Child(box, "card" + i, typeof(tk2dSprite), typeof(shoppeCardNumber)).GetComponent<shoppeCardNumber>();
+			cards[i].topFront = cards[i].bottomFront = cards[i].topBack = cards[i].bottomBack = cards[i].GetComponent<tk2dSprite>();
+		}
+		costs.hundreds = cards[0]; costs.tens = cards[1]; costs.ones = cards[2];
+		return box;
+	}
+
+	[Fact]
+	public void TheTimeBaronSellsStartingEggsForSavedEggsAndRefusesWhatCannotBePaid()
+	{
+		Managers();
+		Stage(60);
+		Host.Frame();
+		gameManager.extraEggs = 5;
+		GameObject shop = Sleeping("shoppe", typeof(shoppeManager));
+		shoppeManager shoppe = shop.GetComponent<shoppeManager>();
+		shoppe.eggCostBox = CostBox(shop, "eggCost");
+		shoppe.robotCostBox = CostBox(shop, "robotCost");
+		shoppe.beads = Child(shop, "beads", typeof(tk2dSpriteAnimator));
+		shoppe.chain = Child(shop, "chain", typeof(tk2dSpriteAnimator));
+		shoppe.shoppeItemPrefabs = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+			shoppe.shoppeItemPrefabs[i] = Child(shop, "item" + i, typeof(Animation), typeof(shoppeItemSprites));
+		shoppe.shoppeItemPrefabs[2].GetComponent<shoppeItemSprites>().item = new ShoppeItem("landmine1", 9, 0);
+		startWithEggsSI eggs = shoppe.shoppeItemPrefabs[0].AddComponent<startWithEggsSI>();
+		eggs.startWithEggsItemRef = new[] { new ShoppeItem("egg1", 2, 0), new ShoppeItem("egg2", 4, 0), new ShoppeItem("egg3", 6, 0) };
+		shoppe.currentItem = eggs.startWithEggsItemRef[0];
+		Host.FillBlanks(shop);
+		shop.SetActive(true);
+		Host.Wait(0.5f);
+		Assert.Equal(2, shoppe.eggCostBox.GetComponent<shoppeCostBox>().ones.currentNum);
+
+		Host.Press(KeyCode.S);
+		Host.Wait(1);
+		Assert.Equal(3, gameManager.extraEggs);
+		Assert.Equal("=3", shoppe.yourEggNum.text);
+		Assert.Equal(1, PlayerPrefs.GetInt("startWithEggs"));
+		Assert.Equal(1, control.numOfEggs);
+		Assert.Equal("egg2", eggs.GetComponent<shoppeItemSprites>().item.name);
+		Assert.Equal("landmine1", shoppe.currentItem.name);
+
+		Host.Press(KeyCode.S);
+		Host.Frame();
+		Assert.Equal("You can't afford that yet.", shoppe.wordText.text);
+		Assert.Equal(3, gameManager.extraEggs);
+		Host.Press(KeyCode.Tab);
+		Host.Frame();
+		Assert.False(shop.activeSelf);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void SavedStartingEggsAndLandminesOnlyEverRise()
+	{
+		saveDataManager save = Make("save", typeof(saveDataManager)).GetComponent<saveDataManager>();
+		gameManager.startWithEggs = 2;
+		gameManager.landmines = 3;
+		save.UpdateStartWithEggs();
+		save.UpdateLandmines();
+		gameManager.startWithEggs = 1;
+		gameManager.landmines = 0;
+		save.UpdateStartWithEggs();
+		save.UpdateLandmines();
+		Assert.Equal(2, PlayerPrefs.GetInt("startWithEggs"));
+		Assert.Equal(3, PlayerPrefs.GetInt("landmines"));
+	}
+
+	[Fact]
+	public void TheTimeLordSellsAPassiveThatLastsThroughASaveAndActsInTheNextLevel()
+	{
+		gameManager game = Managers();
+		PlayerPrefs.SetInt("pass1", 1);   // the tail is on offer
+		saveDataManager.instance.GetData();
+		gameManager.extraEggs = 10;
+		gameManager.mechChickens = 2;
+		GameObject grid = game.timeLordShop;
+		timeLordShopManager lord = grid.AddComponent<timeLordShopManager>();
+		lord.upgrades = new GameObject[15];
+		lord.upgradePrice = new Vector2[15];
+		for (int i = 0; i < 15; i++)
+			lord.upgrades[i] = Child(grid, "upgrade" + i, typeof(tk2dSprite), typeof(upgradeIcon));
+		lord.upgrades[1].GetComponent<upgradeIcon>().mySpritePurchasedName = "tail";
+		lord.upgradePrice[1] = new Vector2(4, 1);
+		foreach (string n in new[] { "savedEggsNumber", "robotsNumber", "eggCost", "robotCost" })
+			typeof(timeLordShopManager).GetField(n).SetValue(lord, Number(grid, n));
+		Host.FillBlanks(grid);
+		game.StartCoroutine(game.CutsceneDone());
+		stage level = Stage(60);
+		Host.Frame();
+		game.StartCoroutine(game.StartGame());
+		GameObject dropOff = Make("timeLordDropOff", typeof(BoxCollider));
+		dropOff.tag = "timeLordDropOff";
+		Host.Contact("OnTriggerEnter", control.instance.gameObject, dropOff);   // Francis walks into the shop
+
+		Host.Press(KeyCode.Tab);
+		Host.Frame();
+		Assert.True(grid.activeSelf && gameManager.gamePaused);
+		Host.Press(KeyCode.RightArrow);
+		Host.Frame();
+		Host.Press(KeyCode.S);
+		Host.Frame();
+		Assert.Equal("tail_purchased", lord.upgrades[1].GetComponent<tk2dSprite>().spriteName);
+		Assert.Equal(new[] { 6, 1 }, new[] { gameManager.extraEggs, gameManager.mechChickens });
+		Host.Wait(1.1f);
+		Assert.False(grid.activeSelf || gameManager.gamePaused);   // the grid closes itself
+
+		PlayerPrefs.Reload();
+		saveDataManager.instance.GetData();
+		Assert.Equal(2, saveDataManager.passivesStatus[1]);
+		Assert.Equal(6, gameManager.extraEggs);
+		level.SendMessage("LoadLevelData");   // the next level
+		Assert.True(control.instance.jumpAttack);
+
+		Host.Press(KeyCode.Tab);
+		Host.Frame();
+		Host.Press(KeyCode.S);
+		Host.Wait(1);
+		Assert.Equal("Dude! You already\nhave this", lord.descText.text);
+		Host.Contact("OnTriggerExit", control.instance.gameObject, dropOff);
+		Assert.False(control.withTimeLord);
 		Assert.Equal("", Errors());
 	}
 }
