@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.path = prefs;
 		PlayerPrefs.Reload();
 		gameManager.gamePaused = false;
+		control.eating = control.bitePause = false; // the raptor's statics that the bite sensors read
 		UnityEngine.Random.seed = 1;
 	}
 

@@ -95,6 +95,7 @@ namespace UnityEngine
 
 			foreach (MonoBehaviour mb in Live())
 				if (!mb.started) { mb.started = true; Messages.Call(mb, "Start"); }
+			foreach (MonoBehaviour mb in Live()) if (mb.started) Messages.Call(mb, "FixedUpdate");
 			foreach (MonoBehaviour mb in Live()) if (mb.started) Messages.Call(mb, "Update");
 			Coroutines.RunFrame();
 			foreach (Invocation i in invokes.ToArray())
