@@ -18,7 +18,8 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.path = prefs;
 		PlayerPrefs.Reload();
 		gameManager.gamePaused = false;
-		control.eating = control.bitePause = false; // the raptor's statics that the bite sensors read
+		control.eating = control.bitePause = false; // statics a test may leave mid-meal or mid-shake
+		cameraShake.shake = false;
 		UnityEngine.Random.seed = 1;
 	}
 
