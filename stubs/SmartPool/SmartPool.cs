@@ -1,5 +1,6 @@
 // Stand-in for the SmartPool object-pool plug-in (not here): pools by name. The host registers a prefab under a
-// pool name; Spawn activates a free copy or instantiates a new one; Despawn deactivates it.
+// pool name; Spawn activates a free copy or instantiates a new one beside the prefab (under the same parent);
+// Despawn deactivates it.
 // A class (not static) because the game also uses SmartPool as a component and field type.
 using System.Collections.Generic;
 using UnityEngine;
@@ -43,6 +44,7 @@ public class SmartPool : MonoBehaviour
 		}
 		GameObject made = (GameObject)Object.Instantiate(prefab, prefab.transform.position, prefab.transform.rotation);
 		made.name = poolName;
+		made.transform.parent = prefab.transform.parent;
 		made.SetActive(true);
 		list.Add(made);
 		return made;
