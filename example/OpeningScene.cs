@@ -44,6 +44,10 @@ public static class OpeningScene
 			levels.levelButtons[i].AddComponent<tk2dSprite>();
 			Child(levels.levelButtons[i], "label").AddComponent<TextMesh>();
 		}
+		levels.highlight = Child(game.levelSelect, "highlight");
+		levels.lightPlane = Child(game.levelSelect, "lightPlane");
+		levels.lightPlane.AddComponent<Renderer>().enabled = false;
+		game.levelSelect.AddComponent<Animation>().SetClipEvents("glitch", "LightFlare", "CloseWindow");
 
 		BuildTitle(game.titlescreen);
 		Host.FillBlanks(scene);

@@ -107,7 +107,7 @@ public class MenusAndDialogueTests : GameTest
 		Assert.Equal(new Vector3(2, 0, 0), select.highlight.transform.position);
 
 		Press(KeyCode.Return);
-		select.CloseWindow(); // the glitch animation's event, as the engine would call it
+		Host.Frame();
 		Assert.False(select.gameObject.activeSelf);
 		Assert.Equal(2, saveDataManager.level);
 		Host.Wait(2.4f);

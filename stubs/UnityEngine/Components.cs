@@ -60,9 +60,19 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
+		internal static readonly List<Animation> ending = new List<Animation>();
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		readonly Dictionary<string, string[]> events = new Dictionary<string, string[]>();
 		string clipName = "";
 		int endFrame;
+
+		/// <summary>Host-facing: the clip's events (function names, in order) that it sends to its object as its frame ends,
+		/// as the scene's clip holds them. The first clip given is the default one that Play() plays.</summary>
+		public void SetClipEvents(string name, params string[] functions)
+		{
+			events[name] = functions;
+			if (clipName == "") clipName = name;
+		}
 
 		public AnimationState this[string name]
 		{
@@ -71,9 +81,27 @@ namespace UnityEngine
 		public bool isPlaying { get { return Time.frameCount < endFrame; } }
 		public bool IsPlaying(string name) { return isPlaying && clipName == name; }
 		public void Play() { Play(clipName); }
-		public void Play(string name) { clipName = name; endFrame = Time.frameCount + 1; }
+		public void Play(string name)
+		{
+			clipName = name;
+			endFrame = Time.frameCount + 1;
+			if (events.ContainsKey(name) && !ending.Contains(this)) ending.Add(this);
+		}
 		public void PlayQueued(string name) { if (!isPlaying) clipName = name; endFrame = Math.Max(endFrame, Time.frameCount) + 1; }
-		public void Stop() { endFrame = 0; }
+		public void Stop() { endFrame = 0; ending.Remove(this); }
+
+		// Each clip with events that has run its frame sends them to its object, in order.
+		internal static void SendEvents()
+		{
+			foreach (Animation a in ending.ToArray())
+			{
+				if (a.isPlaying) continue;
+				ending.Remove(a);
+				string[] functions;
+				if (a.destroyed || !a.gameObject.activeInHierarchy || !a.events.TryGetValue(a.clipName, out functions)) continue;
+				foreach (string f in functions) a.gameObject.SendMessage(f);
+			}
+		}
 	}
 
 	public class ParticleSystem : Component

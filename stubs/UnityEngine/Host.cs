@@ -34,6 +34,7 @@ namespace UnityEngine
 			foreach (GameObject g in GameObject.all) g.destroyed = true;
 			GameObject.all.Clear();
 			Coroutines.running.Clear();
+			Animation.ending.Clear();
 			destroyQueue.Clear(); invokes.Clear(); held.Clear(); down.Clear(); pressedNext.Clear(); clicks.Clear(); clicksNext.Clear();
 			log.Clear(); levelsAsked.Clear();
 			quit = false;
@@ -98,6 +99,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Live()) if (mb.started) Messages.Call(mb, "FixedUpdate");
 			foreach (MonoBehaviour mb in Live()) if (mb.started) Messages.Call(mb, "Update");
 			Coroutines.RunFrame();
+			Animation.SendEvents();
 			foreach (Invocation i in invokes.ToArray())
 			{
 				if (!invokes.Contains(i) || Time.time < i.next) continue;
