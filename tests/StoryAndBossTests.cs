@@ -59,8 +59,8 @@ public class StoryAndBossTests : GameTest
 		Scene();
 		gameManager.gameState = GameState.cutscene;
 		saveDataManager.level = 0;
-		GameObject[] shots = { Sleeping("shot0", typeof(shotManager)), Sleeping("shot1"), Sleeping("shot2") };
 		GameObject cutscene = Sleeping("cutscene1", typeof(cutsceneManager));
+		GameObject[] shots = { Child(cutscene, "shot0", typeof(shotManager)), Child(cutscene, "shot1"), Child(cutscene, "shot2") };
 		cutscene.GetComponent<cutsceneManager>().scenes = shots;
 		GameObject wipe = Child(shots[0], "wipe", typeof(Renderer), typeof(transition));
 		wipe.GetComponent<transition>().thingToMessage = cutscene;
@@ -291,6 +291,16 @@ public class StoryAndBossTests : GameTest
 		Assert.Equal(1, saveDataManager.passivesStatus[11]);
 		Assert.True(control.instance.dash);
 		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void AngryCubesPlayerMovesUpWithTheUpArrow()
+	{
+		GameObject player = Make("player", typeof(tk2dSprite), typeof(cubeControl));
+		Host.Hold(KeyCode.UpArrow);
+		Host.Wait(0.1f);
+		Assert.True(player.transform.localPosition.y > 0);
+		Assert.Equal(0f, player.transform.localPosition.x);
 	}
 
 	[Fact]

@@ -132,12 +132,14 @@ namespace UnityEngine
 			Coroutines.Stop(mb, null);
 		}
 
-		// An object's activity in the hierarchy changed: wake or put to sleep it and its active children.
+		// An object's activity in the hierarchy changed: wake or put to sleep it and its active children. A child
+		// that the object's components switch on or off meanwhile has had its own change, once.
 		internal static void ActivationChanged(GameObject g, bool nowActive)
 		{
+			Transform[] activeChildren = g.transform.children.Where(t => t.gameObject.activeSelf).ToArray();
 			foreach (Component c in g.components.ToArray()) { if (nowActive) Wake(c); else Sleep(c); }
-			foreach (Transform child in g.transform.children.ToArray())
-				if (child.gameObject.activeSelf) ActivationChanged(child.gameObject, nowActive);
+			foreach (Transform child in activeChildren)
+				if (child.gameObject.activeInHierarchy == nowActive) ActivationChanged(child.gameObject, nowActive);
 		}
 
 		static void DestroyQueued()
@@ -203,6 +205,7 @@ namespace UnityEngine
 		}
 		public static float GetAxis(string axis)
 		{
+			if (axis == "Vertical") return (GetKey(KeyCode.UpArrow) ? 1 : 0) - (GetKey(KeyCode.DownArrow) ? 1 : 0);
 			if (axis != "Horizontal") return 0;
 			return (GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) ? 1 : 0);
 		}
