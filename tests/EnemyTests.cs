@@ -254,6 +254,35 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void AnExplodedRiddenChickenLetsGoOfItsShellWhichPops()
+	{
+		Snail<BasicSnail>("snail");
+		Chicken<BasicChicken>("whiteChicken");
+		QuietLevel(1);
+		GameObject ridden = Spawn("white", 1);
+		BasicSnail shell = ridden.GetComponentInChildren<BasicSnail>();
+		ridden.SendMessage("Explode");
+		Host.Wait(0.2f);
+		Assert.False(ridden.activeSelf);
+		Assert.Null(shell.transform.parent);
+		Assert.True(shell.dead);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void AChickenHatchedFromACrackedEggCountsAsAnEnemy()
+	{
+		Chicken<BasicChicken>("whiteChicken");
+		QuietLevel();
+		GameObject egg = Make("egg", typeof(Rigidbody), typeof(eggControl));
+		egg.GetComponent<eggControl>().spawnName = "whiteChicken";
+		Host.FillBlanks(egg);
+		egg.GetComponent<eggControl>().Crack();   // as the egg's clip calls it
+		Assert.Equal(1, takeABreakController.instance.currentEnemies);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void AnOrangeSnailPoppedOffRemountsAChickenAndWhenRobIsDoneItsOwnKillDespawnsIt()
 	{
 		Snail<OrangeSnail>("orangeSnail");

@@ -225,10 +225,24 @@ public class RaptorAndLevelTests : GameTest
 		Host.Frame();
 		Assert.Equal(new[] { "stage0", "stage0" }, Host.levelsAsked);
 		Stage(60);
-		Host.Wait(0.2f);
+		Host.Wait(1.2f);
 		Assert.Equal(2, control.numOfEggs);
 		Assert.Equal("smy2", uiManager.instance.eggNum.ones.spriteName);
+		game.StartCoroutine(game.StartGame());
+		Host.Wait(3.05f);
+		Assert.Equal(57, gameManager.timer);   // the lost level's count ended with it
 		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void ADashBoughtFromTheTimeLordStaysOnInTheNextLevel()
+	{
+		Managers();
+		PlayerPrefs.SetInt("pass11", 2);
+		saveDataManager.instance.GetData();
+		Stage(60);
+		Host.Frame();
+		Assert.True(control.instance.dash);
 	}
 
 	static GameObject CostBox(GameObject parent, string name)

@@ -70,6 +70,32 @@ public class UnitsAndDevicesTests : GameTest
 	}
 
 	[Fact]
+	public void ALaidTeleporterIsSetUpAndTheArrowsMoveItsOrb()
+	{
+		Stage();
+		Make("baddieManager", typeof(baddieManagerScript)).GetComponent<baddieManagerScript>().spawnPoints = new[] { GameObject.Find("spawnPoint") };
+		TeleporterUnit prefab = UnitPrefab("teleporter", typeof(TeleporterUnit), UnitType.teleporter).GetComponent<TeleporterUnit>();
+		prefab.highlight = Make("highlight", prefab.gameObject);
+		prefab.orb = Make("orb", prefab.gameObject);
+		prefab.areas = new[] { Make("area1", prefab.gameObject), Make("area2", prefab.gameObject) };
+		foreach (GameObject part in new[] { prefab.highlight, prefab.orb, prefab.areas[0], prefab.areas[1] }) part.SetActive(false);
+		prefab.teleportRanges = new[] { new Vector4(3, 3, 1, 1), new Vector4(5, 5, 2, 2) };
+		Host.FillBlanks(prefab.gameObject);
+		Host.Frame();
+
+		// As control.SetUpgrade lays a teleporter program.
+		baddieManagerScript.instance.SpawnSomething("teleporter", new Vector3(1.03f, 0.3f, 0));
+		TeleporterUnit laid = GameObject.Find("teleporter").GetComponent<TeleporterUnit>();
+		Assert.True(laid.highlight.activeSelf);
+		Assert.True(laid.orb.activeSelf);
+		gameManager.gamePaused = true;   // as the teleporter's SoftPause leaves it (this scene has no raptor for it to spare)
+		Host.Press(KeyCode.RightArrow);
+		Host.Frame();
+		Assert.Equal(0.2f, laid.highlight.transform.localPosition.x, 3);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void CanWeUpgradeNeedsAMatchingRecipeItsUnlockedProgramAndTheEggs()
 	{
 		gameManager game = Make("gameManager", typeof(gameManager)).GetComponent<gameManager>();

@@ -558,7 +558,7 @@ public class BasicChicken : MonoBehaviour
     public virtual void Explode()
     {
         if(hasSnail){
-            mySnail.SendMessage("DamageSnail");
+            KillSnail();
         }
         control.instance.SendMessage("ComboCount");
         audio.PlayOneShot(eatenSound, 1);
@@ -573,7 +573,7 @@ public class BasicChicken : MonoBehaviour
     public virtual void Shock()
     {
         if(hasSnail){
-            mySnail.SendMessage("DamageSnail");
+            KillSnail();
         }
         control.instance.SendMessage("ComboCount");
         audio.PlayOneShot(eatenSound, 1);

@@ -1491,7 +1491,7 @@ public class control : MonoBehaviour {
 			switch(i)
 			{
 				case 11:
-				if (saveDataManager.passivesStatus[i] == 1)
+				if (saveDataManager.passivesStatus[i] == 1 || saveDataManager.passivesStatus[i] == 2)
 				{
 					dash = true;
 				}

@@ -487,6 +487,7 @@ public class gameManager : MonoBehaviour
 		musicManager.instance.StopMusic();
 		gameParent.BroadcastMessage("GameOver", SendMessageOptions.DontRequireReceiver);
 		UnityEngine.Object.Destroy(gameParent);
+		timer = 0;
 		Debug.Log("LoseGame() is called");
 		StartCoroutine(CutsceneDone());
 		StartCoroutine(KeepEggs(numOfEggs));

@@ -66,6 +66,7 @@ public class eggControl : MonoBehaviour {
 		
 		//spawn a chicken
 		GameObject currentChicken = SmartPool.Spawn(spawnName);
+		takeABreakController.instance.EnemyAdded();
 		currentChicken.transform.position = transform.position;
 		Vector3 chickenPosition = currentChicken.transform.position;
 		chickenPosition.y = currentChicken.transform.position.y + .1f;

@@ -109,6 +109,7 @@ public class baddieManagerScript : MonoBehaviour {
 				s.color = stage.instance.globalColor;
 			}
 		}
+		g.SendMessage("NewlySpawned", SendMessageOptions.DontRequireReceiver);
 	}
 	
 	public virtual GameObject SpawnChicken (string type, Vector3 pos)
