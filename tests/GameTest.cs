@@ -20,6 +20,8 @@ public abstract class GameTest : IDisposable
 		gameManager.gamePaused = false;
 		control.eating = control.bitePause = false; // statics a test may leave mid-meal or mid-shake
 		cameraShake.shake = false;
+		Array.Clear(saveDataManager.upgradeStatus, 0, saveDataManager.upgradeStatus.Length);   // the save as read, before any GetData
+		Array.Clear(saveDataManager.passivesStatus, 0, saveDataManager.passivesStatus.Length);
 		UnityEngine.Random.seed = 1;
 	}
 
