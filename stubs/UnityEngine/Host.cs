@@ -205,10 +205,11 @@ namespace UnityEngine
 		}
 		public static float GetAxis(string axis)
 		{
-			if (axis == "Vertical") return (GetKey(KeyCode.UpArrow) ? 1 : 0) - (GetKey(KeyCode.DownArrow) ? 1 : 0);
-			if (axis != "Horizontal") return 0;
-			return (GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) ? 1 : 0);
+			if (axis == "Horizontal") return Axis(KeyCode.RightArrow, KeyCode.LeftArrow);
+			if (axis == "Vertical") return Axis(KeyCode.UpArrow, KeyCode.DownArrow);
+			return 0;
 		}
+		static float Axis(KeyCode positive, KeyCode negative) { return (GetKey(positive) ? 1 : 0) - (GetKey(negative) ? 1 : 0); }
 		public static bool GetButton(string button) { return button == "Jump" && GetKey(KeyCode.Space); }
 		public static bool GetButtonDown(string button) { return button == "Jump" && GetKeyDown(KeyCode.Space); }
 	}
