@@ -163,6 +163,28 @@ public class UnitsAndDevicesTests : GameTest
 	}
 
 	[Fact]
+	public void AfterTheBatteriesRanDryTheNextGameDrainsThemAtTheUsualRate()
+	{
+		GameObject root = Sleeping("contraption", typeof(contraptionController));
+		GameObject battery = Make("battery", root, typeof(tk2dSprite), typeof(batteryController));
+		contraptionController contraption = root.GetComponent<contraptionController>();
+		contraption.batteries.Add(battery);
+		contraption.device = Make("device", root);
+		Host.FillBlanks(root);
+		root.SetActive(true);
+		Host.Frame();
+		root.BroadcastMessage("GameStarted");
+		Host.Wait(20.5f);
+		Assert.False(contraption.device.activeSelf);
+
+		root.BroadcastMessage("GameOver"); // as gameManager ends the level, then starts the next game
+		root.BroadcastMessage("GameStarted");
+		Host.Wait(4.1f);
+		Assert.Equal("battery8", battery.GetComponent<tk2dSprite>().spriteName);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void ScrapDroppedOnTheScrapShooterChargesItAndSetsItsMeter()
 	{
 		Stage();

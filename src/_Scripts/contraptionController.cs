@@ -35,6 +35,7 @@ public class contraptionController : MonoBehaviour{
 	}
 	
 	public void GameStarted(){
+		StopAllCoroutines();
 		Charge(10);
 		StartCoroutine(StartContraption());	
 	}
