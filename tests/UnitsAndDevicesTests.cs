@@ -185,6 +185,30 @@ public class UnitsAndDevicesTests : GameTest
 	}
 
 	[Fact]
+	public void StoppingAndRestartingTheTreadmillWithinOneChargeKeepsItChargingAtItsOwnRate()
+	{
+		GameObject root = Sleeping("contraption", typeof(contraptionController));
+		GameObject battery = Make("battery", root, typeof(tk2dSprite), typeof(batteryController));
+		GameObject treadmill = Make("treadmill", root, typeof(tk2dAnimatedSprite), typeof(treadmillController));
+		contraptionController contraption = root.GetComponent<contraptionController>();
+		contraption.batteries.Add(battery);
+		contraption.device = Make("device", root);
+		Host.FillBlanks(root);
+		root.SetActive(true);
+		contraption.batteryCharges[0] = 0;
+		Host.Frame();
+
+		treadmill.SendMessage("TreadmillRunning", true); // as control does each frame Francis runs or stands on it
+		Host.Frame();
+		treadmill.SendMessage("TreadmillRunning", false);
+		Host.Frame();
+		treadmill.SendMessage("TreadmillRunning", true);
+		Host.Wait(0.25f);
+		Assert.Equal(3, contraption.batteryCharges[0]);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void ScrapDroppedOnTheScrapShooterChargesItAndSetsItsMeter()
 	{
 		Stage();

@@ -28,7 +28,7 @@ public class treadmillController : MonoBehaviour
 			if (running == true)  // And we want to charge
 			{
 				charging = true;
-				StartCoroutine(ChargeUp());  // start charging!
+				StartCoroutine("ChargeUp");  // start charging!
 				beltAnim.Play("treadmillRun");  // and turn the charging animation on
 				cordAnim.Play("cordBulge");
 			}
@@ -38,6 +38,7 @@ public class treadmillController : MonoBehaviour
 			beltAnim.Play("treadmillStop");  // turn animation off
 			cordAnim.Play("cordStop");
 			charging = false;  // and stop charging!
+			StopCoroutine("ChargeUp");
 		}
 		charging = running;
 	}
