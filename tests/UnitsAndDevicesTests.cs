@@ -209,6 +209,28 @@ public class UnitsAndDevicesTests : GameTest
 	}
 
 	[Fact]
+	public void AChickenDespawnedInTheStickyGooIsNotSlowedByItOnceItIsBack()
+	{
+		GameObject goo = Sleeping("goo", typeof(BoxCollider), typeof(stickyGoo));
+		goo.transform.parent = Make("blob", Make("gooRoot")).transform;
+		goo.SetActive(true);
+		GameObject chicken = Make("chicken", typeof(BoxCollider), typeof(Rigidbody));
+		chicken.tag = "chicken";
+		Host.Contact("OnTriggerEnter", chicken, goo);
+		chicken.rigidbody.velocity = new Vector3(1, 0, 0);
+		Host.Frame();
+		Assert.Equal(0.9f, chicken.rigidbody.velocity.x, 3);
+
+		SmartPool.Despawn(chicken); // as a chicken eaten in the goo goes back to its pool, with no exit from the trigger
+		Host.Frame();
+		chicken.SetActive(true);
+		chicken.rigidbody.velocity = new Vector3(1, 0, 0);
+		Host.Frame();
+		Assert.Equal(1f, chicken.rigidbody.velocity.x, 3);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void ScrapDroppedOnTheScrapShooterChargesItAndSetsItsMeter()
 	{
 		Stage();

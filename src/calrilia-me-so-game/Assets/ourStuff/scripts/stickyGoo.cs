@@ -38,6 +38,7 @@ if (col.tag == "raptor" || col.tag == "chicken")
 }
 
  public virtual void LateUpdate (){
+	thingsInMe.RemoveAll(go => !go || !go.gameObject.activeInHierarchy); // a despawned or destroyed one sends no exit
 foreach (Rigidbody go in thingsInMe)
 	{
 		Vector3 vel;
