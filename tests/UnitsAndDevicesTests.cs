@@ -231,6 +231,37 @@ public class UnitsAndDevicesTests : GameTest
 	}
 
 	[Fact]
+	public void ASecondBaddieSteppingOnALandmineNeitherRestartsNorHastensItsCountdownAndItCanBeLaidAgain()
+	{
+		Stage();
+		Make("baddieManager", typeof(baddieManagerScript)).GetComponent<baddieManagerScript>().spawnPoints = new[] { GameObject.Find("spawnPoint") };
+		Make("landminePoolGO", Make("SmartPools"), typeof(SmartPool));
+		GameObject boom = Sleeping("boom");
+		boom.tag = "explosion";
+		SmartPool.Register("boom", boom);
+		GameObject mine = Make("landmine", typeof(tk2dSpriteAnimator), typeof(BoxCollider), typeof(landmineTrigger));
+		mine.GetComponent<landmineTrigger>().explosionType = "boom";
+		Host.FillBlanks(mine);
+		Host.Frame();
+
+		foreach (string name in new[] { "chicken", "snail" }) Make(name, typeof(BoxCollider)).tag = "baddie";
+		Host.Contact("OnTriggerEnter", GameObject.Find("chicken"), mine);
+		Host.Wait(1);
+		Host.Contact("OnTriggerEnter", GameObject.Find("snail"), mine);
+		Host.Wait(1.8f);
+		Assert.True(mine.activeSelf); // still counting down the delay the first one set off
+		Host.Wait(0.4f);
+		Assert.Single(GameObject.FindGameObjectsWithTag("explosion"));
+		Assert.False(mine.activeSelf);
+
+		mine.SetActive(true); // laid again from its pool
+		Host.Contact("OnTriggerEnter", GameObject.Find("chicken"), mine);
+		Host.Wait(3.2f);
+		Assert.False(mine.activeSelf);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void ScrapDroppedOnTheScrapShooterChargesItAndSetsItsMeter()
 	{
 		Stage();

@@ -15,6 +15,7 @@ public class landmineTrigger : MonoBehaviour
 	private SmartPool myObjectPool;
 	private tk2dSpriteAnimator anim;
 	private float counter;
+	private bool exploding;
 	
 	void Start()
 	{
@@ -24,13 +25,14 @@ public class landmineTrigger : MonoBehaviour
 	
 	void OnTriggerEnter(Collider col)
 	{
-		if(col.tag=="baddie")
+		if(col.tag=="baddie" && !exploding)
 			StartCoroutine(Explode());
 			
 	}
 	
 	public IEnumerator Explode()
 	{
+		exploding = true;
 		if(delay == true)
 		{
 			anim.Play(activateAnimation);
@@ -50,6 +52,7 @@ public class landmineTrigger : MonoBehaviour
 	
 	public void Unspawn()
 	{
+		exploding = false;
 		anim.Play(onAnimation);
 		explosionSphere.SetActive(false);
 		
