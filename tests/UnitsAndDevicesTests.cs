@@ -96,6 +96,24 @@ public class UnitsAndDevicesTests : GameTest
 	}
 
 	[Fact]
+	public void APrePlacedTeleporterSwitchedOffAndOnAgainKeepsOneLineToItsOrb()
+	{
+		GameObject teleporter = Sleeping("teleporter", typeof(tk2dSprite), typeof(TeleporterUnit));
+		TeleporterUnit unit = teleporter.GetComponent<TeleporterUnit>();
+		unit.prePlaced = true;
+		unit.setup = false;   // as a level lays it, its orb already set
+		unit.orb = Make("orb", teleporter);
+		teleporter.SetActive(true);
+		teleporter.SetActive(false);
+		teleporter.SetActive(true);
+		Host.Frame();
+		int lines = 0;
+		foreach (Transform child in teleporter.transform) if (child.name == "tLine") lines++;
+		Assert.Equal(1, lines);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void CanWeUpgradeNeedsAMatchingRecipeItsUnlockedProgramAndTheEggs()
 	{
 		gameManager game = Make("gameManager", typeof(gameManager)).GetComponent<gameManager>();

@@ -105,7 +105,7 @@ public class TeleporterUnit : BaseUnit {
 	public virtual void SetLine () {
 		tLinePoints[0] = transform.position; tLinePoints[1] = orb.transform.position;
 		tLinePoints[0].z += 0.1f; tLinePoints[1].z += 0.1f;
-		tLine = new VectorLine("tLine", tLinePoints, lineColor, null, 2f);
+		if (tLine == null) tLine = new VectorLine("tLine", tLinePoints, lineColor, null, 2f);   // the one line follows tLinePoints
 		tLine.active = true;
 		tLine.vectorObject.transform.parent = this.transform;
 		tLine.Draw3DAuto();
