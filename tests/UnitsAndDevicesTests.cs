@@ -70,6 +70,24 @@ public class UnitsAndDevicesTests : GameTest
 	}
 
 	[Fact]
+	public void AUnitWornDownIntoItsPoolKeepsTheSpriteOfItsLevel()
+	{
+		stage stage = Stage();
+		GameObject bubbleObject = Sleeping("alertBubble", typeof(alertBubble));
+		Host.FillBlanks(bubbleObject);
+		Make("alerts", typeof(alertsManager)).GetComponent<alertsManager>().bubble = bubbleObject.GetComponent<alertBubble>();
+		UnitPrefab("blower", typeof(blowerUnit), UnitType.magic);
+		GameObject blower = SmartPool.Spawn("blower");
+		Host.Frames(2);
+
+		blower.SendMessage("Damage", 10f); // as a chicken's peck does
+		Assert.False(blower.activeSelf);
+		Assert.Empty(stage.currentUnits);
+		Assert.Equal("magic1", blower.GetComponent<tk2dSprite>().spriteName);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void ALaidTeleporterIsSetUpAndTheArrowsMoveItsOrb()
 	{
 		Stage();

@@ -136,7 +136,7 @@ public class BaseUnit : MonoBehaviour
 	    health = fullHealth[0];
 	    damageState = 0;
 	    ((stage)stage.instance).SendMessage("RemoveUnit", unitRef);
-	    ((tk2dSprite)((GameObject)gameObject).GetComponent(typeof(tk2dSprite))).SetSprite(unitRef.type.ToString());
+	    ((tk2dSprite)((GameObject)gameObject).GetComponent(typeof(tk2dSprite))).SetSprite(RuntimeServices.op_Addition(unitRef.type.ToString(), ((int)(unitRef.level))));
         
 	    SmartPool.Despawn(gameObject);
 	}
