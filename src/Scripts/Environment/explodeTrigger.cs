@@ -8,6 +8,7 @@ public class explodeTrigger : MonoBehaviour {
 		}
 		if (col.tag == "crystal"){
 			col.SendMessage ("Explode", SendMessageOptions.DontRequireReceiver);
+			return;
 		}
 		
 		col.transform.SendMessage("Explode", SendMessageOptions.DontRequireReceiver);

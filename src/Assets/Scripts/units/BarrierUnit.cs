@@ -59,6 +59,7 @@ public class BarrierUnit : BaseUnit
 	}
 	
 	public override IEnumerator CrystalEnergyDischarge() {
+		crystalEnergyLevel = 0;
 		yield return StartCoroutine(Wait.WaitForSecondsAndPause(.5f));
 		var closeChickens = Physics.OverlapSphere(transform.position,.6f,512);
 		foreach (var chicken in closeChickens) {if(chicken.tag=="chicken"){chicken.SendMessage("Shock",SendMessageOptions.DontRequireReceiver);}}
@@ -66,7 +67,6 @@ public class BarrierUnit : BaseUnit
 		sprite.color = originalColor;
 		crystalPowerObjects[unitRef.level].GetComponent<tk2dSpriteAnimator>().Stop();
 		crystalPowerObjects[unitRef.level].SetActive(false);
-		crystalEnergyLevel = 0;
 		float t =0;
 		var step = 0;
 		while(t<crystalRechargeTime) {

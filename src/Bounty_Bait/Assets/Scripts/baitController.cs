@@ -48,14 +48,14 @@ public class baitController : MonoBehaviour {
 		}
 		else if(amountEaten > 60 && eatenState != 4){
 			
-			eatenState = 5;
+			eatenState = 4;
 			anim.Play("bait4");
 			audio.PlayOneShot(meatSound);
 	
 		}
 		else if(amountEaten > 40 && eatenState != 3){
 			
-			eatenState = 5;
+			eatenState = 3;
 			anim.Play("bait3");
 			
 			audio.PlayOneShot(meatSound);
@@ -63,7 +63,7 @@ public class baitController : MonoBehaviour {
 		}
 		else if(amountEaten > 20 && eatenState != 2){
 			
-			eatenState = 5;
+			eatenState = 2;
 			anim.Play("bait2");
 			
 			audio.PlayOneShot(meatSound);
@@ -71,7 +71,7 @@ public class baitController : MonoBehaviour {
 		}
 		else if(amountEaten > 0 && eatenState != 1){
 			
-			eatenState = 5;
+			eatenState = 1;
 			anim.Play("bait1");
 			
 			audio.PlayOneShot(meatSound);

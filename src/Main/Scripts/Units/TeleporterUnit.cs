@@ -131,6 +131,7 @@ public class TeleporterUnit : BaseUnit {
         if (chargedUp && col.tag == "chicken")	StartCoroutine(Teleport(col.gameObject));
     }
    	public virtual IEnumerator Teleport (GameObject obj) {
+        chargedUp = false;
         destinationPosition.x = orb.transform.position.x;
         destinationPosition.y = orb.transform.position.y;
         teleportParticles.transform.localPosition = new Vector3(0, 0.1f, -1);

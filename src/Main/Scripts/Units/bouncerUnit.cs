@@ -74,7 +74,7 @@ public class bouncerUnit : MonoBehaviour {
 			chargeLevel++;
 			animation.Play("bouncerCharge02");
 			bow.SetSprite("bouncerBow03");
-			audio.PlayOneShot(charge01Sound,2f);
+			audio.PlayOneShot(charge02Sound,1f);
 			break;
 		case 2 :
 			chargeLevel = 0;

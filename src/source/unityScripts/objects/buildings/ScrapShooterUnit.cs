@@ -51,7 +51,7 @@ public class ScrapShooterUnit : BaseUnit
         	    else
         	      firing = false;
             }
-            else
+            else if (charge<=0)
             {
                firing = false;
             }
