@@ -70,6 +70,24 @@ public class UnitsAndDevicesTests : GameTest
 	}
 
 	[Fact]
+	public void AUnitWornDownIntoItsPoolKeepsTheSpriteOfItsLevel()
+	{
+		stage stage = Stage();
+		GameObject bubbleObject = Sleeping("alertBubble", typeof(alertBubble));
+		Host.FillBlanks(bubbleObject);
+		Make("alerts", typeof(alertsManager)).GetComponent<alertsManager>().bubble = bubbleObject.GetComponent<alertBubble>();
+		UnitPrefab("blower", typeof(blowerUnit), UnitType.magic);
+		GameObject blower = SmartPool.Spawn("blower");
+		Host.Frames(2);
+
+		blower.SendMessage("Damage", 10f); // as a chicken's peck does
+		Assert.False(blower.activeSelf);
+		Assert.Empty(stage.currentUnits);
+		Assert.Equal("magic1", blower.GetComponent<tk2dSprite>().spriteName);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void ALaidTeleporterIsSetUpAndTheArrowsMoveItsOrb()
 	{
 		Stage();
@@ -92,6 +110,24 @@ public class UnitsAndDevicesTests : GameTest
 		Host.Press(KeyCode.RightArrow);
 		Host.Frame();
 		Assert.Equal(0.2f, laid.highlight.transform.localPosition.x, 3);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void APrePlacedTeleporterSwitchedOffAndOnAgainKeepsOneLineToItsOrb()
+	{
+		GameObject teleporter = Sleeping("teleporter", typeof(tk2dSprite), typeof(TeleporterUnit));
+		TeleporterUnit unit = teleporter.GetComponent<TeleporterUnit>();
+		unit.prePlaced = true;
+		unit.setup = false;   // as a level lays it, its orb already set
+		unit.orb = Make("orb", teleporter);
+		teleporter.SetActive(true);
+		teleporter.SetActive(false);
+		teleporter.SetActive(true);
+		Host.Frame();
+		int lines = 0;
+		foreach (Transform child in teleporter.transform) if (child.name == "tLine") lines++;
+		Assert.Equal(1, lines);
 		Assert.Equal("", Errors());
 	}
 
@@ -159,6 +195,105 @@ public class UnitsAndDevicesTests : GameTest
 		Assert.Equal("battery" + contraption.batteryCharges[0], battery.GetComponent<tk2dSprite>().spriteName);
 		Assert.True(device.activeSelf);
 		Assert.Equal("fanOn", subdevice.GetComponent<tk2dAnimatedSprite>().clipName);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void AfterTheBatteriesRanDryTheNextGameDrainsThemAtTheUsualRate()
+	{
+		GameObject root = Sleeping("contraption", typeof(contraptionController));
+		GameObject battery = Make("battery", root, typeof(tk2dSprite), typeof(batteryController));
+		contraptionController contraption = root.GetComponent<contraptionController>();
+		contraption.batteries.Add(battery);
+		contraption.device = Make("device", root);
+		Host.FillBlanks(root);
+		root.SetActive(true);
+		Host.Frame();
+		root.BroadcastMessage("GameStarted");
+		Host.Wait(20.5f);
+		Assert.False(contraption.device.activeSelf);
+
+		root.BroadcastMessage("GameOver"); // as gameManager ends the level, then starts the next game
+		root.BroadcastMessage("GameStarted");
+		Host.Wait(4.1f);
+		Assert.Equal("battery8", battery.GetComponent<tk2dSprite>().spriteName);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void StoppingAndRestartingTheTreadmillWithinOneChargeKeepsItChargingAtItsOwnRate()
+	{
+		GameObject root = Sleeping("contraption", typeof(contraptionController));
+		GameObject battery = Make("battery", root, typeof(tk2dSprite), typeof(batteryController));
+		GameObject treadmill = Make("treadmill", root, typeof(tk2dAnimatedSprite), typeof(treadmillController));
+		contraptionController contraption = root.GetComponent<contraptionController>();
+		contraption.batteries.Add(battery);
+		contraption.device = Make("device", root);
+		Host.FillBlanks(root);
+		root.SetActive(true);
+		contraption.batteryCharges[0] = 0;
+		Host.Frame();
+
+		treadmill.SendMessage("TreadmillRunning", true); // as control does each frame Francis runs or stands on it
+		Host.Frame();
+		treadmill.SendMessage("TreadmillRunning", false);
+		Host.Frame();
+		treadmill.SendMessage("TreadmillRunning", true);
+		Host.Wait(0.25f);
+		Assert.Equal(3, contraption.batteryCharges[0]);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void AChickenDespawnedInTheStickyGooIsNotSlowedByItOnceItIsBack()
+	{
+		GameObject goo = Sleeping("goo", typeof(BoxCollider), typeof(stickyGoo));
+		goo.transform.parent = Make("blob", Make("gooRoot")).transform;
+		goo.SetActive(true);
+		GameObject chicken = Make("chicken", typeof(BoxCollider), typeof(Rigidbody));
+		chicken.tag = "chicken";
+		Host.Contact("OnTriggerEnter", chicken, goo);
+		chicken.rigidbody.velocity = new Vector3(1, 0, 0);
+		Host.Frame();
+		Assert.Equal(0.9f, chicken.rigidbody.velocity.x, 3);
+
+		SmartPool.Despawn(chicken); // as a chicken eaten in the goo goes back to its pool, with no exit from the trigger
+		Host.Frame();
+		chicken.SetActive(true);
+		chicken.rigidbody.velocity = new Vector3(1, 0, 0);
+		Host.Frame();
+		Assert.Equal(1f, chicken.rigidbody.velocity.x, 3);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void ASecondBaddieSteppingOnALandmineNeitherRestartsNorHastensItsCountdownAndItCanBeLaidAgain()
+	{
+		Stage();
+		Make("baddieManager", typeof(baddieManagerScript)).GetComponent<baddieManagerScript>().spawnPoints = new[] { GameObject.Find("spawnPoint") };
+		Make("landminePoolGO", Make("SmartPools"), typeof(SmartPool));
+		GameObject boom = Sleeping("boom");
+		boom.tag = "explosion";
+		SmartPool.Register("boom", boom);
+		GameObject mine = Make("landmine", typeof(tk2dSpriteAnimator), typeof(BoxCollider), typeof(landmineTrigger));
+		mine.GetComponent<landmineTrigger>().explosionType = "boom";
+		Host.FillBlanks(mine);
+		Host.Frame();
+
+		foreach (string name in new[] { "chicken", "snail" }) Make(name, typeof(BoxCollider)).tag = "baddie";
+		Host.Contact("OnTriggerEnter", GameObject.Find("chicken"), mine);
+		Host.Wait(1);
+		Host.Contact("OnTriggerEnter", GameObject.Find("snail"), mine);
+		Host.Wait(1.8f);
+		Assert.True(mine.activeSelf); // still counting down the delay the first one set off
+		Host.Wait(0.4f);
+		Assert.Single(GameObject.FindGameObjectsWithTag("explosion"));
+		Assert.False(mine.activeSelf);
+
+		mine.SetActive(true); // laid again from its pool
+		Host.Contact("OnTriggerEnter", GameObject.Find("chicken"), mine);
+		Host.Wait(3.2f);
+		Assert.False(mine.activeSelf);
 		Assert.Equal("", Errors());
 	}
 

@@ -105,7 +105,7 @@ public class TeleporterUnit : BaseUnit {
 	public virtual void SetLine () {
 		tLinePoints[0] = transform.position; tLinePoints[1] = orb.transform.position;
 		tLinePoints[0].z += 0.1f; tLinePoints[1].z += 0.1f;
-		tLine = new VectorLine("tLine", tLinePoints, lineColor, null, 2f);
+		if (tLine == null) tLine = new VectorLine("tLine", tLinePoints, lineColor, null, 2f);   // the one line follows tLinePoints
 		tLine.active = true;
 		tLine.vectorObject.transform.parent = this.transform;
 		tLine.Draw3DAuto();
@@ -131,6 +131,7 @@ public class TeleporterUnit : BaseUnit {
         if (chargedUp && col.tag == "chicken")	StartCoroutine(Teleport(col.gameObject));
     }
    	public virtual IEnumerator Teleport (GameObject obj) {
+        chargedUp = false;
         destinationPosition.x = orb.transform.position.x;
         destinationPosition.y = orb.transform.position.y;
         teleportParticles.transform.localPosition = new Vector3(0, 0.1f, -1);
