@@ -117,6 +117,29 @@ public class MenusAndDialogueTests : GameTest
 	}
 
 	[Fact]
+	public void DownFromTheMiddleRowStaysPutWhileTheLastLevelIsLocked()
+	{
+		saveDataManager.highestLevel = 5;
+		GameObject screen = Sleeping("levelSelect", typeof(levelSelectManager));
+		levelSelectManager select = screen.GetComponent<levelSelectManager>();
+		select.levelButtons = new GameObject[7];
+		for (int i = 0; i < 7; i++) Make("label", select.levelButtons[i] = Make("level" + i, screen, typeof(tk2dSprite)), typeof(TextMesh));
+		Host.FillBlanks(screen);
+		screen.SetActive(true);
+		foreach (int level in new[] { 3, 4, 5 })
+		{
+			select.selectedLevel = level;
+			Press(KeyCode.DownArrow);
+			Assert.Equal(level, select.selectedLevel);
+		}
+		saveDataManager.highestLevel = 6;
+		screen.SetActive(false); screen.SetActive(true);
+		Press(KeyCode.DownArrow);
+		Assert.Equal(6, select.selectedLevel);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void TabPausesIntoOptionsThatToggleMusicMuteMinimapControlsAndQuit()
 	{
 		GameObject scene = OpeningScene.Build();

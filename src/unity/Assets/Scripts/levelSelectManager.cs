@@ -71,7 +71,7 @@ public class levelSelectManager : MonoBehaviour
 		{
 			if(selectedLevel == 6)
 				selectedLevel = 6;
-			else if(selectedLevel == 4 || selectedLevel == 5 || selectedLevel == 3)
+			else if((selectedLevel == 4 || selectedLevel == 5 || selectedLevel == 3) && highestLevel >= 6)
 				selectedLevel = 6;
 			else
 			{
