@@ -13,6 +13,7 @@ public class shoppeCostBox : MonoBehaviour {
 		int t = Mathf.FloorToInt((cost-h*100)/10);
 		int o = Mathf.FloorToInt(cost-h*100-t*10);
 		
+		StopAllCoroutines();
 		StartCoroutine(hundreds.GotoNum(h));
 		StartCoroutine(tens.GotoNum(t));
 		StartCoroutine(ones.GotoNum(o));

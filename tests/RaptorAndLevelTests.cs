@@ -259,13 +259,12 @@ public class RaptorAndLevelTests : GameTest
 		return box;
 	}
 
-	[Fact]
-	public void TheTimeBaronSellsStartingEggsForSavedEggsAndRefusesWhatCannotBePaid()
+	// The Time Baron's shop in a level: its cost boxes, beads and chain, and three items that the test fills before it opens.
+	static shoppeManager Shoppe()
 	{
 		Managers();
 		Stage(60);
 		Host.Frame();
-		gameManager.extraEggs = 5;
 		GameObject shop = Sleeping("shoppe", typeof(shoppeManager));
 		shoppeManager shoppe = shop.GetComponent<shoppeManager>();
 		shoppe.eggCostBox = CostBox(shop, "eggCost");
@@ -275,6 +274,15 @@ public class RaptorAndLevelTests : GameTest
 		shoppe.shoppeItemPrefabs = new GameObject[3];
 		for (int i = 0; i < 3; i++)
 			shoppe.shoppeItemPrefabs[i] = Child(shop, "item" + i, typeof(Animation), typeof(shoppeItemSprites));
+		return shoppe;
+	}
+
+	[Fact]
+	public void TheTimeBaronSellsStartingEggsForSavedEggsAndRefusesWhatCannotBePaid()
+	{
+		shoppeManager shoppe = Shoppe();
+		GameObject shop = shoppe.gameObject;
+		gameManager.extraEggs = 5;
 		shoppe.shoppeItemPrefabs[2].GetComponent<shoppeItemSprites>().item = new ShoppeItem("landmine1", 9, 0);
 		startWithEggsSI eggs = shoppe.shoppeItemPrefabs[0].AddComponent<startWithEggsSI>();
 		eggs.startWithEggsItemRef = new[] { new ShoppeItem("egg1", 2, 0), new ShoppeItem("egg2", 4, 0), new ShoppeItem("egg3", 6, 0) };
@@ -301,6 +309,42 @@ public class RaptorAndLevelTests : GameTest
 		Host.Frame();
 		Assert.False(shop.activeSelf);
 		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void TheTimeBaronSellsNothingMoreWhileHisItemsAreStillMovingOn()
+	{
+		shoppeManager shoppe = Shoppe();
+		GameObject shop = shoppe.gameObject;
+		gameManager.extraEggs = 5;
+		gameManager.landmines = 0;
+		foreach (GameObject item in shoppe.shoppeItemPrefabs) item.AddComponent<nanoProgramSI>();
+		shoppe.currentItem = shoppe.shoppeItemPrefabs[0].GetComponent<shoppeItemSprites>().item = new ShoppeItem("slowzone", 2, 0);
+		shoppe.shoppeItemPrefabs[2].GetComponent<shoppeItemSprites>().item = new ShoppeItem("landmine1", 1, 0);
+		Host.FillBlanks(shop);
+		shop.SetActive(true);
+		Host.Wait(0.5f);
+
+		Host.Press(KeyCode.S);
+		Host.Frame();
+		Host.Press(KeyCode.Return);
+		Host.Wait(1);
+		Assert.Equal(3, gameManager.extraEggs);
+		Assert.Equal(0, gameManager.landmines);
+		Assert.Equal(2, shoppe.currentSelectedItem);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void ACostBoxSetAgainWhileItsCardsStillTurnEndsOnTheNewCost()
+	{
+		shoppeCostBox box = CostBox(Make("shoppe"), "eggCost").GetComponent<shoppeCostBox>();
+		box.SetCost(9);
+		Host.Wait(0.3f);
+		box.SetCost(0);
+		Host.Wait(2);
+		Assert.Equal(0, box.ones.currentNum);
+		Assert.Equal("card_0_top_01", box.ones.topBack.spriteName);
 	}
 
 	[Fact]

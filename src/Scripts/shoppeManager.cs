@@ -47,7 +47,7 @@ public class shoppeManager : MonoBehaviour
 			gameManager.instance.UnPauseGame();
 			gameObject.SetActive(false);
 		}
-		if ((Input.GetKeyDown(KeyCode.S) || Input.GetKeyDown(KeyCode.Return))) {
+		if ((Input.GetKeyDown(KeyCode.S) || Input.GetKeyDown(KeyCode.Return)) && !moving) {
 			Debug.Log("trying to buy something");
 			if (currentItem.eggCost <= gameManager.extraEggs && currentItem.robotCost <= gameManager.mechChickens) {
 				BuyCurrentItem();
