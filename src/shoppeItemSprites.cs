@@ -27,6 +27,7 @@ public class shoppeItemSprites : MonoBehaviour {
 			t+=Time.deltaTime*2;
 			yield return null;
 		}
+		foreach(tk2dSprite s in allSprites)s.color = Color.white;
 	}
 	public virtual IEnumerator FadeWhiteToBlue(){
 		float t = 0;
