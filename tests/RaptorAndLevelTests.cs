@@ -174,6 +174,16 @@ public class RaptorAndLevelTests : GameTest
 	}
 
 	[Fact]
+	public void ANumberWithOnlyItsOnesDigitShowsItsNumber()
+	{
+		SpriteNumber number = Make("robotCost", typeof(SpriteNumber)).GetComponent<SpriteNumber>();
+		number.ones = Child(number.gameObject, "ones", typeof(tk2dSprite)).GetComponent<tk2dSprite>();
+		number.SetNumber(7);
+		Assert.Equal("smy7", number.ones.spriteName);
+		Assert.True(number.ones.renderer.enabled);
+	}
+
+	[Fact]
 	public void EatingANanoProgramUnlocksItsUpgradeAndASavedTailActsInPlay()
 	{
 		Managers();

@@ -15,8 +15,8 @@ public class SpriteNumber : MonoBehaviour {
         ten = Mathf.FloorToInt((num - (100*hun)) / 10);
         one = (num) - (100*hun)  - (10*ten);
         
-        tens.renderer.enabled = true;
-        ones.renderer.enabled = true;
+        if(tens != null) tens.renderer.enabled = true;
+        if(ones != null) ones.renderer.enabled = true;
 
         if(hundreds != null) {
             hundreds.SetSprite("smy"+hun);
