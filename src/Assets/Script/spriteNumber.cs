@@ -20,6 +20,7 @@ public class SpriteNumber : MonoBehaviour {
 
         if(hundreds != null) {
             hundreds.SetSprite("smy"+hun);
+            hundreds.renderer.enabled = hun != 0;
         }
         if(tens != null) {
             tens.SetSprite("smy"+ten);
