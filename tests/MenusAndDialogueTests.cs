@@ -317,4 +317,19 @@ public class MenusAndDialogueTests : GameTest
 		Assert.True(dialogue.robAlert.activeSelf);
 		Assert.Equal("", Errors());
 	}
+
+	[Fact]
+	public void ALineQueuedBehindAnotherShowsOnceThatOneIsDismissed()
+	{
+		dialogueManager dialogue = DialogueScene();
+		dialogue.DialogueEvent("layingComplete");
+		dialogue.DialogueEvent("platformDrop");
+		Host.Wait(1.1f);
+		Assert.StartsWith("Not gonna lie", dialogue.francisAlertTxt.text);
+		Press(KeyCode.A);
+		Host.Wait(1);
+		Assert.True(dialogue.robAlert.activeSelf && dialogue.topBlack.activeSelf);
+		Assert.StartsWith("Just an FYI", dialogue.robAlertTxt.text);
+		Assert.Equal("", Errors());
+	}
 }

@@ -531,9 +531,8 @@ public class dialogueManager : MonoBehaviour {
 	public IEnumerator RemoveCurrentDialogue(bool lastLine){
 				if (dQueue.Count > 0)
 			dQueue.RemoveAt (0);
-
+		showingDialogue = false;
 				if (dQueue.Count == 0 && !playingDialogueScene || lastLine) {
-			showingDialogue = false;
 			Go.to (topBlack.transform, 0.75f, dTweenUp);
 			yield return new WaitForSeconds(0.75f);
 		}
