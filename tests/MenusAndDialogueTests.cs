@@ -319,6 +319,28 @@ public class MenusAndDialogueTests : GameTest
 	}
 
 	[Fact]
+	public void AnUrgentLineTakesOverFromAPlainOneAndStaysUpUntilAIsPressedOnce()
+	{
+		dialogueManager dialogue = DialogueScene();
+		dialogue.DialogueEvent("layingComplete");
+		Host.Wait(1.1f);
+		Assert.True(dialogue.francisAlert.activeSelf);
+
+		dialogue.DialogueEvent("ffDown");
+		dialogue.DialogueEvent("robDamage");
+		Host.Wait(1);
+		Assert.False(dialogue.francisAlert.activeSelf);
+		Assert.True(dialogue.robAlert.activeSelf && dialogue.topBlack.activeSelf);
+		Assert.Equal("-My FORCE FIELD is down!", dialogue.robAlertTxt.text);
+
+		Press(KeyCode.A);
+		Host.Wait(1);
+		Assert.True(dialogue.robAlert.activeSelf);
+		Assert.Equal("Need little help down here!", dialogue.robAlertTxt.text);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void ALineQueuedBehindAnotherShowsOnceThatOneIsDismissed()
 	{
 		dialogueManager dialogue = DialogueScene();

@@ -491,12 +491,15 @@ public class dialogueManager : MonoBehaviour {
 		if (importance > currentImportance &&  importance >= currentImportance + 2 && !playingDialogueScene) {
 
 			if(showingDialogue){
+				StopCoroutine("ShowDialogue");
+				//the new line is queued first, so the one on screen is taken off at once and the bar stays down
+				dQueue.Add(new Vector3 (dIndex, (float)characterTalking, importance));
 				StartCoroutine(RemoveCurrentDialogue(false));
 				dQueue.Clear();
 			}
 
 			dQueue.Add(new Vector3 (dIndex, (float)characterTalking, importance));
-			StartCoroutine (ShowDialogue (dQueue [0]));
+			StartCoroutine ("ShowDialogue", dQueue [0]);
 			return true;		
 		} else if (importance > currentImportance) {
 			dialogueDisplayTime = 3;
@@ -523,7 +526,7 @@ public class dialogueManager : MonoBehaviour {
 	//monitors whether or not to show new dialogue
 	public void DialogueMonitor(){
 		if (!playingDialogueScene && dQueue.Count >= 1 && !showingDialogue) {
-			StartCoroutine (ShowDialogue (dQueue [0]));
+			StartCoroutine ("ShowDialogue", dQueue [0]);
 		}
 	}//end dialogue monitor
 
