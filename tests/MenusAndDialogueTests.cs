@@ -117,6 +117,29 @@ public class MenusAndDialogueTests : GameTest
 	}
 
 	[Fact]
+	public void DownFromTheMiddleRowStaysPutWhileTheLastLevelIsLocked()
+	{
+		saveDataManager.highestLevel = 5;
+		GameObject screen = Sleeping("levelSelect", typeof(levelSelectManager));
+		levelSelectManager select = screen.GetComponent<levelSelectManager>();
+		select.levelButtons = new GameObject[7];
+		for (int i = 0; i < 7; i++) Make("label", select.levelButtons[i] = Make("level" + i, screen, typeof(tk2dSprite)), typeof(TextMesh));
+		Host.FillBlanks(screen);
+		screen.SetActive(true);
+		foreach (int level in new[] { 3, 4, 5 })
+		{
+			select.selectedLevel = level;
+			Press(KeyCode.DownArrow);
+			Assert.Equal(level, select.selectedLevel);
+		}
+		saveDataManager.highestLevel = 6;
+		screen.SetActive(false); screen.SetActive(true);
+		Press(KeyCode.DownArrow);
+		Assert.Equal(6, select.selectedLevel);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void TabPausesIntoOptionsThatToggleMusicMuteMinimapControlsAndQuit()
 	{
 		GameObject scene = OpeningScene.Build();
@@ -292,6 +315,43 @@ public class MenusAndDialogueTests : GameTest
 		Assert.False(machine.device.activeSelf);
 		Assert.Equal("-My FORCE FIELD is down!", dialogue.robAlertTxt.text);
 		Assert.True(dialogue.robAlert.activeSelf);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void AnUrgentLineTakesOverFromAPlainOneAndStaysUpUntilAIsPressedOnce()
+	{
+		dialogueManager dialogue = DialogueScene();
+		dialogue.DialogueEvent("layingComplete");
+		Host.Wait(1.1f);
+		Assert.True(dialogue.francisAlert.activeSelf);
+
+		dialogue.DialogueEvent("ffDown");
+		dialogue.DialogueEvent("robDamage");
+		Host.Wait(1);
+		Assert.False(dialogue.francisAlert.activeSelf);
+		Assert.True(dialogue.robAlert.activeSelf && dialogue.topBlack.activeSelf);
+		Assert.Equal("-My FORCE FIELD is down!", dialogue.robAlertTxt.text);
+
+		Press(KeyCode.A);
+		Host.Wait(1);
+		Assert.True(dialogue.robAlert.activeSelf);
+		Assert.Equal("Need little help down here!", dialogue.robAlertTxt.text);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void ALineQueuedBehindAnotherShowsOnceThatOneIsDismissed()
+	{
+		dialogueManager dialogue = DialogueScene();
+		dialogue.DialogueEvent("layingComplete");
+		dialogue.DialogueEvent("platformDrop");
+		Host.Wait(1.1f);
+		Assert.StartsWith("Not gonna lie", dialogue.francisAlertTxt.text);
+		Press(KeyCode.A);
+		Host.Wait(1);
+		Assert.True(dialogue.robAlert.activeSelf && dialogue.topBlack.activeSelf);
+		Assert.StartsWith("Just an FYI", dialogue.robAlertTxt.text);
 		Assert.Equal("", Errors());
 	}
 }
