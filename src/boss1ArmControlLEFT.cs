@@ -843,6 +843,7 @@ public class boss1ArmControlLEFT:MonoBehaviour {
 		if(target != null){
 			if(tar == target.gameObject){
 				target = null;
+				targetAquired = false;
 				if(armMoving){
 					CancelMove();
 				}

@@ -241,6 +241,38 @@ public class StoryAndBossTests : GameTest
 		Assert.Equal("", Errors());
 	}
 
+	[Theory]
+	[InlineData(typeof(boss1ArmControl), -1)]
+	[InlineData(typeof(boss1ArmControlLEFT), 1)]
+	public void AChickenGoneFromTheClawWhileTheArmDeliversItLeavesTheArmFreeInsteadOfDeliveringNothing(System.Type type, float bossX)
+	{
+		Scene();
+		GameObject stage = Make("stage");
+		GameObject bossObject = Child(stage, "boss1", typeof(AudioSource), typeof(boss1Controller));
+		boss1Controller boss = bossObject.GetComponent<boss1Controller>();
+		GameObject armObject = Arm(bossObject, "arm", type);
+		boss.leftArm = boss.rightArm = armObject;
+		GameObject chicken = Make("chicken", stage, typeof(Rigidbody), typeof(BoxCollider));
+		chicken.tag = "chicken";
+		Host.FillBlanks(stage);
+		bossObject.transform.position = new Vector3(bossX, 0, 0); // the arm's grip is on its own side of the boss
+		foreach (GameObject g in new[] { bossObject, armObject }) g.SetActive(true);
+		Host.Frames(2);
+		dynamic arm = armObject.GetComponent(type);
+		arm.reachArea = new Bounds(Vector3.zero, Vector3.one * 100); // a reach and a track as the scene's arm has
+		arm.arm1Sectors = new[] { new Vector2(-100, 100) };
+		arm.trolleyMax = Vector3.right;
+		arm.trolleyMin = -Vector3.right;
+		chicken.transform.position = arm.gripTrigger.transform.position;
+		boss.OnTriggerEnter(chicken.collider); // the chicken walks into the arm's reach
+		Host.Wait(1); // the trolley rolls past the chicken, the claw grips it and the arm starts to carry it off
+		Assert.Equal(armState.deliveringTarget, bossX < 0 ? boss.rightArmState : boss.leftArmState);
+		chicken.SetActive(false); // blown up in the claw
+		Host.Wait(8);
+		Assert.Equal(armState.idle, bossX < 0 ? boss.rightArmState : boss.leftArmState);
+		Assert.Equal("", Errors());
+	}
+
 	[Fact]
 	public void AngryCubesWavesAndBigAngryShotDownUnlockTheDash()
 	{

@@ -656,6 +656,7 @@ public class boss1ArmControl : MonoBehaviour
 		if(target != null &&  tar == target.gameObject)
 		{
 			target = null;
+			targetAquired = false;
 			if(armMoving)
 				CancelMove();
 		}
