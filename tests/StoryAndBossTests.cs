@@ -274,6 +274,24 @@ public class StoryAndBossTests : GameTest
 	}
 
 	[Fact]
+	public void AnArmControlPanelHitPastSeveralDamageStagesAtOnceShowsTheLastAndIsDestroyedAtZeroHealth()
+	{
+		GameObject panelObject = Sleeping("controlPanel", typeof(AudioSource), typeof(BoxCollider), typeof(boss1ControlPanel));
+		boss1ControlPanel panel = panelObject.GetComponent<boss1ControlPanel>();
+		panel.damageEffects = Enumerable.Range(0, 4).Select(i => Make("damage" + i, panelObject)).ToArray();
+		Host.FillBlanks(panelObject);
+		panelObject.SetActive(true);
+
+		panel.Damage(30); // from 50 to 20: past three quarters and half
+		Assert.Equal("controlPanelLights03", panel.lights.spriteName);
+		Assert.True(panelObject.collider.enabled);
+		panel.Damage(20);
+		Assert.True(Logged("Arm Controller is Destroyed"));
+		Assert.False(panelObject.collider.enabled);
+		Assert.False(panel.lights.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void AngryCubesWavesAndBigAngryShotDownUnlockTheDash()
 	{
 		Scene();

@@ -40,7 +40,7 @@ public class boss1ControlPanel : MonoBehaviour {
             lights.SetSprite("controlPanelLights02");
             StartCoroutine(PlayDamageEffects(damageEffects[0]));
         }
-        else if (health <= fullHealth * 0.50f && damageState == 1)
+        if (health <= fullHealth * 0.50f && damageState == 1)
         {
             damageState = 2;
             audio.PlayOneShot(damage1Sound);
@@ -48,7 +48,7 @@ public class boss1ControlPanel : MonoBehaviour {
             damageEffects[0].SetActive(false);
             StartCoroutine(PlayDamageEffects(damageEffects[1]));
         }
-        else if (health <= fullHealth * 0.25f && damageState == 2)
+        if (health <= fullHealth * 0.25f && damageState == 2)
         {
             damageState = 3;
             audio.PlayOneShot(damage1Sound);
@@ -56,7 +56,7 @@ public class boss1ControlPanel : MonoBehaviour {
             damageEffects[1].SetActive(false);
             StartCoroutine(PlayDamageEffects(damageEffects[2]));
         }
-        else if (health <= 0 && damageState < 4)
+        if (health <= 0 && damageState < 4)
         {
             damageState = 4;
             audio.PlayOneShot(damage1Sound);
