@@ -730,6 +730,8 @@ public class boss1ArmControlLEFT:MonoBehaviour {
 				}
 				yield return null;
 			}
+			trolleyBevelGear01.Stop();
+			trolleyBevelGear02.Stop();
 		}
 		
 		
@@ -859,6 +861,9 @@ public class boss1ArmControlLEFT:MonoBehaviour {
 		
 		StopCoroutine("GoToDropOff");
 		StopCoroutine("MoveTheArm");
+		StopCoroutine("MoveToMiddle");
+		trolleyBevelGear01.Stop();
+		trolleyBevelGear02.Stop();
 		
 		armMoving = false;
 		arm1MoveComplete = false;
@@ -1010,7 +1015,7 @@ public class boss1ArmControlLEFT:MonoBehaviour {
 				boss1Controller.instance.SendMessage("NewLeftTarget");
 				
 				if(armMoving == false){
-					StartCoroutine(MoveToMiddle());
+					StartCoroutine("MoveToMiddle");
 				}
 			}
 		}		

@@ -669,6 +669,9 @@ public class boss1ArmControl : MonoBehaviour
 	{
 		StopCoroutine("GoToDropOff");
 		StopCoroutine("MoveTheArm");
+		StopCoroutine("MoveToMiddle");
+		trolleyBevelGear01.Stop();
+		trolleyBevelGear02.Stop();
 		armMoving = false;
 		arm1MoveComplete = false;
 		arm2MoveComplete = false;
@@ -786,7 +789,7 @@ public class boss1ArmControl : MonoBehaviour
 			{
 				boss1Controller.instance.SendMessage("NewRightTarget");
 				if(!armMoving)
-					StartCoroutine(MoveToMiddle());
+					StartCoroutine("MoveToMiddle");
 			}
 		}
 	}
