@@ -730,6 +730,8 @@ public class boss1ArmControlLEFT:MonoBehaviour {
 				}
 				yield return null;
 			}
+			trolleyBevelGear01.Stop();
+			trolleyBevelGear02.Stop();
 		}
 		
 		
@@ -843,6 +845,7 @@ public class boss1ArmControlLEFT:MonoBehaviour {
 		if(target != null){
 			if(tar == target.gameObject){
 				target = null;
+				targetAquired = false;
 				if(armMoving){
 					CancelMove();
 				}
@@ -858,6 +861,9 @@ public class boss1ArmControlLEFT:MonoBehaviour {
 		
 		StopCoroutine("GoToDropOff");
 		StopCoroutine("MoveTheArm");
+		StopCoroutine("MoveToMiddle");
+		trolleyBevelGear01.Stop();
+		trolleyBevelGear02.Stop();
 		
 		armMoving = false;
 		arm1MoveComplete = false;
@@ -1009,7 +1015,7 @@ public class boss1ArmControlLEFT:MonoBehaviour {
 				boss1Controller.instance.SendMessage("NewLeftTarget");
 				
 				if(armMoving == false){
-					StartCoroutine(MoveToMiddle());
+					StartCoroutine("MoveToMiddle");
 				}
 			}
 		}		
