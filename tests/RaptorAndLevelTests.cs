@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -231,6 +232,27 @@ public class RaptorAndLevelTests : GameTest
 		game.StartCoroutine(game.StartGame());
 		Host.Wait(3.05f);
 		Assert.Equal(57, gameManager.timer);   // the lost level's count ended with it
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void RobsComputerSmokesAndCriesOutAgainInASecondGameAfterTheFirstGameDamagedIt()
+	{
+		gameManager game = Managers();
+		game.StartCoroutine(game.CutsceneDone());
+		Stage(60, 20);
+		Host.Frame();
+		robControl rob = robControl.instance;
+		GameObject chicken = Make("chicken", typeof(BoxCollider));
+		chicken.tag = "chicken";
+		for (int round = 1; round <= 2; round++)
+		{
+			game.StartCoroutine(game.StartGame());   // as the level's start dialogue does
+			Host.Wait(1.05f);
+			for (int i = 0; i < 3; i++) Host.Contact("OnTriggerEnter", rob.gameObject, chicken);   // falls: health 12 of 20
+			Assert.Equal(round, rob.audio.played.Count(c => c == rob.robHurt1));
+			Host.Frames(2);
+		}
 		Assert.Equal("", Errors());
 	}
 

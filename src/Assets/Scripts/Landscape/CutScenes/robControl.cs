@@ -128,6 +128,8 @@ public IEnumerator GameStarted () {
 	health=fullHealth;
 	progress=0;
 	recentHits=0;
+	playedD1=false;
+	playedD2=false;
 	damage1.SetActive(true);
 	while(playing){
 		yield return new WaitForSeconds(1);
