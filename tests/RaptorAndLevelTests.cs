@@ -201,6 +201,26 @@ public class RaptorAndLevelTests : GameTest
 	}
 
 	[Fact]
+	public void AnEggLaidForAUnitReleasesItsNanobotsAndThenLetsTheGameAndFrancisGoOn()
+	{
+		Managers();
+		Stage(60);
+		Host.Wait(3);   // Francis time-travels in, then has control
+		control.instance.nanobots = Make("nanobots", typeof(Animation), typeof(ParticleSystem));
+
+		control.instance.LayEggForUpgrade(1);
+		Host.Frames(3);
+		Assert.True(gameManager.gamePaused);
+		Assert.True(Logged("nanobots release being called"));
+		Host.Wait(2);
+		Assert.False(gameManager.gamePaused);
+		Host.Hold(KeyCode.RightArrow);
+		Host.Frame();
+		Assert.Equal(control.instance.speed, control.instance.rigidbody.velocity.x);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void ChickenHitsWreckRobsComputerAndTheLostLevelReloadsWithFrancisKeepingHisEggs()
 	{
 		gameManager game = Managers();

@@ -1059,7 +1059,7 @@ public class control : MonoBehaviour {
 		yield return new WaitForSeconds(1.5f);
 		SetUpgrade();
 
-		while (!nanobots.GetComponent<Animation>().isPlaying)
+		while (nanobots.GetComponent<Animation>().isPlaying)
 		{
 			yield return null;
 		}
