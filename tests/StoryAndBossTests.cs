@@ -303,6 +303,28 @@ public class StoryAndBossTests : GameTest
 		Assert.Equal(0f, player.transform.localPosition.x);
 	}
 
+	// An angry cube that sees the player below it (the physics engine's part: its downward ray meets the player).
+	public class CubeOverThePlayer : cube_enemy
+	{
+		public override int checkInFront() { return 2; }
+	}
+
+	[Fact]
+	public void AnAngryCubeThatEntersHighFiresOneBulletAtATime()
+	{
+		Pooled("baddie", "baddie", typeof(Renderer), typeof(tk2dSprite), typeof(Rigidbody), typeof(BoxCollider), typeof(CubeOverThePlayer));
+		Pooled("bullet", "Untagged", typeof(tk2dSprite), typeof(Rigidbody), typeof(BoxCollider));
+		AngryCubesGame game = Make("squolmesGame", typeof(AudioSource), typeof(AngryCubesGame)).GetComponent<AngryCubesGame>();
+		game.sounds = new AudioClip[10];
+		game.playAgainScreen = Sleeping("playAgain");
+		game.generateEnemies = false;
+		game.StartGame(null);
+		game.SpawnEnemy(1);
+		Host.Frames(2);
+		Assert.Equal(1, GameObject.FindGameObjectsWithTag("baddie").Count(g => g.name.StartsWith("bullet")));
+		Assert.Equal("", Errors());
+	}
+
 	[Fact]
 	public void LateNightChatStepsWithAAndABiteOnTheSwitchTogglesTheDark()
 	{

@@ -34,7 +34,7 @@ public class cube_enemy : MonoBehaviour {
 				state = "fighting";
 				StartCoroutine(FireAtPlayer(.5f));
 			}
-			if(transform.localPosition.y>=-.05f) {
+			else if(transform.localPosition.y>=-.05f) {
 				foundPosition = true;
 				state = "fighting";
 				StartCoroutine(FireAtPlayer(.5f));
