@@ -248,7 +248,7 @@ public virtual IEnumerator  SetWaveIcons () {
 			this.waveIcon.transform.localPosition = iconPosition;
 			
 		
-			while(stage.instance.levelData.rateCurve.Evaluate(curveStep) <= 0) {curveStep += 0.01666667f;}
+			while(curveStep <= (this.levelDuration / 60) && stage.instance.levelData.rateCurve.Evaluate(curveStep) <= 0) {curveStep += 0.01666667f;}
 		}
 		curveStep += 0.016666668f;
 		counter++;
