@@ -188,6 +188,43 @@ public class EnemyTests : GameTest
 		Assert.Equal("", Errors());
 	}
 
+	// A wave that ends at 15 seconds with one white chicken left from 6 seconds.
+	static void EarlyWave()
+	{
+		Chicken<BasicChicken>("whiteChicken");
+		Level(Data(0.001f, Curve(0, 1, 0.2f, 1, 0.25f, 0, 0.9f, 0, 0.95f, 1), 0, "snail", new ExplicitEnemySpawn(0.1f, "white", new Vector3(1, 1, 0))));
+		Host.Wait(17);
+		Assert.True(gameManager.instance.timerPaused);
+		Assert.Equal(1, takeABreakController.instance.currentEnemies);
+	}
+
+	static int Breaks() { return Host.log.Count(l => l == "should play take a break dialogue"); }
+
+	[Fact]
+	public void AWaveWhoseLastChickenStaysEndsInABreakOnlyOnceTheFailsafeTimeHasPassed()
+	{
+		EarlyWave();
+		Host.Wait(2);
+		Assert.Equal(0, Breaks());
+		Host.Wait(25);
+		Assert.Equal(1, Breaks());
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void ABreakTakenOnceTheWavesChickenIsEatenIsNotTakenAgainWhenTheFailsafeTimePasses()
+	{
+		EarlyWave();
+		Bite(baddieManagerScript.instance.currentEnemyRefs[0].gameObject, true);
+		Host.Wait(1);
+		Assert.Equal(1, Breaks());
+		for (int i = 0; i < 3; i++) { Host.Wait(0.6f); Host.Press(KeyCode.A); Host.Frame(); }
+		Host.Wait(26);
+		Assert.False(gameManager.instance.timerPaused);
+		Assert.Equal(1, Breaks());
+		Assert.Equal("", Errors());
+	}
+
 	[Fact]
 	public void AChickenBittenOnTheGroundAndADevourerBittenToAPoofDespawnAndCountDownTheEnemies()
 	{

@@ -14,18 +14,20 @@ public virtual void Start (){
 	instance = this;
 }
 public virtual IEnumerator EndOfWave (){
-	StartCoroutine_Auto(CountDown());
+	waveEndTime = Time.time;
+	StartCoroutine("CountDown");
 	while (currentEnemies > 0)
 	{
 		yield return new WaitForSeconds(0.5f);
 	}
+	StopCoroutine("CountDown");
 	EngageDialogue();
 }
 
 public virtual IEnumerator CountDown (){
 	int ind = 0;
 	while (true){
-				if (waveEndTime + failsafeTime > Time.time){
+				if (waveEndTime + failsafeTime < Time.time){
 					EngageDialogue();
 					StopCoroutine("EndOfWave");
 					break;
