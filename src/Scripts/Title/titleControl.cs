@@ -333,6 +333,7 @@ public class titleControl : MonoBehaviour {
 	public IEnumerator ResetPlatformCollisions (float delay) {
 		yield return new WaitForSeconds(delay);
 		Physics.IgnoreLayerCollision(10, 8, false); // STOP ignoring collisions between raptor and one-way platforms
+		Physics.IgnoreLayerCollision(11, 8, false);
 	}
 	
 	public bool CheckWalls () {
