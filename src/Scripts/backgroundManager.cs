@@ -14,10 +14,11 @@ public class backgroundManager : MonoBehaviour {
 
 	public virtual IEnumerator FadeToPurple () {
 		tk2dSprite[] sprites = GetComponentsInChildren<tk2dSprite>();
+		Color[] from = System.Array.ConvertAll(sprites, s => s.color);
 		float t = 0;
 		while (t < 1) {
 			t += Time.deltaTime / fadeTime;
-			foreach (tk2dSprite s in sprites) s.color = Color.Lerp(s.color, purple, t);
+			for (int i = 0; i < sprites.Length; i++) sprites[i].color = Color.Lerp(from[i], purple, t);
 			yield return null;
 		}
 	}

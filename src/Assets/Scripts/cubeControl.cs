@@ -68,15 +68,16 @@ public class cubeControl : MonoBehaviour {
 				if (bulletTimer >= 1) {
 					bulletCount = 0;
 					bulletTimer = 0;
+				} else {
+					bulletTimer += Time.deltaTime;
 				}
-				bulletTimer += Time.deltaTime;
 			}
 		}
 	}
 
 	public IEnumerator OnTriggerEnter (Collider col)
 	{	
-		if (col.tag == "baddie") {
+		if (col.tag == "baddie" && health > 0) {
 			Debug.Log ("ive been hit");
 
 			((tk2dSprite)this.gameObject.GetComponent (typeof(tk2dSprite))).SetSprite ("playerHurt");

@@ -38,6 +38,7 @@ public class visualFlow : MonoBehaviour
 
         lerpColor = color;
         lerpColor.a = 0;
+        if (flowLine != null) Destroy(flowLine.vectorObject);
         flowLine = new Vectrosity.VectorLine("flowLine", flowPoints, lerpColor, null, 2.0f, Vectrosity.LineType.Continuous);
         flowLine.active = false;
         StartCoroutine("FindFlow");
@@ -102,8 +103,8 @@ public class visualFlow : MonoBehaviour
 
                 if (Physics.Raycast(nextPoint + dir * 0.05f, -Vector3.up, out hit, 20.0f, layers))
                 {
-                    Physics.Raycast(nextPoint + dir * 0.4f, -Vector3.up, out hit2, 20.0f, layers);
-                    if (Mathf.Abs(hit.point.y - hit2.point.y) > 0.2f)
+                    bool ground2 = Physics.Raycast(nextPoint + dir * 0.4f, -Vector3.up, out hit2, 20.0f, layers);
+                    if (ground2 && Mathf.Abs(hit.point.y - hit2.point.y) > 0.2f)
                     {
                         nextPoint += dir * 0.4f;
                         AddPoint(nextPoint);
