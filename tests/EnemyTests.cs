@@ -156,6 +156,17 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void ALevelWhoseRateCurveEndsInAWaveSetsUpItsWaveIconAndRunsOn()
+	{
+		Chicken<BasicChicken>("whiteChicken");
+		System.Threading.Tasks.Task load = System.Threading.Tasks.Task.Run(() => { Level(Data(4, Curve(0, 1, 3.5f, 1, 3.6f, 0))); Host.Wait(1); });
+		Assert.True(load.Wait(20000), "the HUD's wave icons are still being set up");
+		Assert.True(LoggedStart("found a wave at second 21"));
+		Assert.True(uiManager.instance.waveIcon.renderer.enabled);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void AWaveEndsInABreakOnlyOnceItsChickensAreEatenAndPressingAThroughTheBreakResumesTheWaves()
 	{
 		Chicken<BasicChicken>("whiteChicken");
@@ -174,6 +185,43 @@ public class EnemyTests : GameTest
 		Assert.False(gameManager.instance.timerPaused);
 		Assert.True(gameManager.secondsSinceStart / 60 > 0.8f);
 		Assert.Equal(10, GameObject.FindGameObjectsWithTag("Untagged").Count(g => g.name == "bait"));   // 5 at the start, 5 from the break's DropMeat
+		Assert.Equal("", Errors());
+	}
+
+	// A wave that ends at 15 seconds with one white chicken left from 6 seconds.
+	static void EarlyWave()
+	{
+		Chicken<BasicChicken>("whiteChicken");
+		Level(Data(0.001f, Curve(0, 1, 0.2f, 1, 0.25f, 0, 0.9f, 0, 0.95f, 1), 0, "snail", new ExplicitEnemySpawn(0.1f, "white", new Vector3(1, 1, 0))));
+		Host.Wait(17);
+		Assert.True(gameManager.instance.timerPaused);
+		Assert.Equal(1, takeABreakController.instance.currentEnemies);
+	}
+
+	static int Breaks() { return Host.log.Count(l => l == "should play take a break dialogue"); }
+
+	[Fact]
+	public void AWaveWhoseLastChickenStaysEndsInABreakOnlyOnceTheFailsafeTimeHasPassed()
+	{
+		EarlyWave();
+		Host.Wait(2);
+		Assert.Equal(0, Breaks());
+		Host.Wait(25);
+		Assert.Equal(1, Breaks());
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void ABreakTakenOnceTheWavesChickenIsEatenIsNotTakenAgainWhenTheFailsafeTimePasses()
+	{
+		EarlyWave();
+		Bite(baddieManagerScript.instance.currentEnemyRefs[0].gameObject, true);
+		Host.Wait(1);
+		Assert.Equal(1, Breaks());
+		for (int i = 0; i < 3; i++) { Host.Wait(0.6f); Host.Press(KeyCode.A); Host.Frame(); }
+		Host.Wait(26);
+		Assert.False(gameManager.instance.timerPaused);
+		Assert.Equal(1, Breaks());
 		Assert.Equal("", Errors());
 	}
 
