@@ -159,8 +159,9 @@ public class EnemyTests : GameTest
 	public void ALevelWhoseRateCurveEndsInAWaveSetsUpItsWaveIconAndRunsOn()
 	{
 		Chicken<BasicChicken>("whiteChicken");
-		System.Threading.Tasks.Task load = System.Threading.Tasks.Task.Run(() => { Level(Data(4, Curve(0, 1, 3.5f, 1, 3.6f, 0))); Host.Wait(1); });
-		Assert.True(load.Wait(20000), "the HUD's wave icons are still being set up");
+		System.Threading.Thread load = new System.Threading.Thread(() => { Level(Data(4, Curve(0, 1, 3.5f, 1, 3.6f, 0))); Host.Wait(1); }) { IsBackground = true };
+		load.Start();
+		Assert.True(load.Join(20000), "the HUD's wave icons are still being set up");
 		Assert.True(LoggedStart("found a wave at second 21"));
 		Assert.True(uiManager.instance.waveIcon.renderer.enabled);
 		Assert.Equal("", Errors());
