@@ -410,6 +410,10 @@ public class greenChicken : MonoBehaviour
 	public void UnSpawn()
 	{
 		state = "fly";
+		if(hasSnail)
+		{
+			KillSnail();
+		}
 		hasSnail = false;
 		
 		health = totalHealth;
@@ -594,7 +598,7 @@ public class greenChicken : MonoBehaviour
 	{
 		if(hasSnail)
 		{
-			mySnail.SendMessage("DamageSnail");
+			KillSnail();
 		}
 		
 		SpawnFeathers(30);

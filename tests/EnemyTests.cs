@@ -270,6 +270,23 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void ARiddenChickenThatFallsOutOfTheLevelLetsGoOfItsShellAndComesBackWithoutIt()
+	{
+		Snail<BasicSnail>("snail");
+		Chicken<BasicChicken>("whiteChicken");
+		QuietLevel(1);
+		GameObject ridden = Spawn("white", 1);
+		BasicSnail shell = ridden.GetComponentInChildren<BasicSnail>();
+		ridden.transform.position = new Vector3(1, -1, 0);
+		Host.Wait(0.2f);
+		Assert.False(ridden.activeSelf);
+		Assert.Null(shell.transform.parent);
+		Assert.True(shell.dead);
+		Assert.Single(Spawn("white", 1).GetComponentsInChildren<BasicSnail>());
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void AChickenHatchedFromACrackedEggCountsAsAnEnemy()
 	{
 		Chicken<BasicChicken>("whiteChicken");

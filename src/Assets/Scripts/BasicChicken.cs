@@ -370,6 +370,10 @@ public class BasicChicken : MonoBehaviour
         StopAllCoroutines();
         health = totalHealth;
         state = "walk";
+        if (hasSnail)
+        {
+            KillSnail();
+        }
         hasSnail = false;
         running = false;
         anim.Play(color + "ChickenRun");

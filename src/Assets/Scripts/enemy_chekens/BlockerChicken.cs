@@ -368,6 +368,8 @@ public class BlockerChicken : MonoBehaviour
     {
         state = "walk";
         health = totalHealth;
+        if(hasSnail)
+            KillSnail();
         hasSnail = false;
         sprite.color = Color.white;
         running = false;
@@ -538,7 +540,7 @@ public class BlockerChicken : MonoBehaviour
     {
 
         if(hasSnail)
-            mySnail.SendMessage("DamageSnail");
+            KillSnail();
         health -= 2; 
         if(health <= 0)
         {
