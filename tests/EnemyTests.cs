@@ -206,6 +206,34 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void AGrownDevourerPecksRobAndAfterItsPoofComesBackFromThePoolSmallAndSlow()
+	{
+		Chicken<BasicChicken>("whiteChicken");
+		GameObject prefab = Sleeping("devourerChicken", typeof(Rigidbody), typeof(BoxCollider), typeof(devourerController));
+		devourerController dev = prefab.GetComponent<devourerController>();
+		dev.anim = Part(prefab, "sprite", typeof(tk2dAnimatedSprite), typeof(spriteFlipper)).GetComponent<tk2dAnimatedSprite>();
+		dev.shock = Part(prefab, "shock", typeof(tk2dAnimatedSprite));
+		dev.agression = 1;   // it pecks whatever it meets
+		SmartPool.Register("devourerChicken", prefab);
+		QuietLevel();
+		GameObject devourer = Spawn("devourer", 2);
+		dev = devourer.GetComponent<devourerController>();
+		for (int i = 0; i < 2; i++) { devourer.SendMessage("TriggerEnter", Spawn("white", 2).collider); Host.Frames(2); }   // as its trigger meets a chicken
+		Assert.Equal(dev.speedBig, dev.speed);
+		GameObject rob = robControl.instance.gameObject;
+		rob.tag = "rob";
+		devourer.SendMessage("TriggerEnter", rob.collider);
+		Assert.Equal("", Errors());
+
+		devourer.SendMessage("Explode");
+		Host.Frames(3);
+		Assert.False(devourer.activeSelf);
+		Assert.Same(devourer, Spawn("devourer", 2));
+		Assert.Equal(dev.speedSmall, dev.speed);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void ATurnedChickenFlipsItsSpriteAndItsSnailAndWalksTheOtherWay()
 	{
 		Snail<BasicSnail>("snail");

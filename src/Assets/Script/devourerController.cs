@@ -122,10 +122,11 @@ public class devourerController : MonoBehaviour
     }
     
     public void Reset() {
-        anim.Play("dev" + size + "Run");
+        anim.Play("devSmallRun");
         state = "walk";
         health = 6;
         size = "Small";
+        speed = speedSmall;
         still = false;
         flee = false;
         rigidbody.detectCollisions = true;
@@ -188,6 +189,7 @@ public class devourerController : MonoBehaviour
         
             other.gameObject.SendMessage("DamageHealth", (int)peckDamage);
             
+            peckTarget = other.gameObject;
             Peck();
             
             break;
