@@ -402,6 +402,28 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void AMechChickenEatenInsideTheTimeLordsPenLeavesItsCountAndCountsOnceWhenItComesBackIn()
+	{
+		Chicken<MechChicken>("mechChicken").color = "mech";
+		QuietLevel();
+		GameObject pen = Make("timeLordPen", typeof(BoxCollider));
+		pen.tag = "timeLordDropOff";
+		gameManager.mechChickens = 0;
+		GameObject mech = Spawn("mech", 1);
+		Host.Contact("OnTriggerEnter", mech, pen);
+		Assert.Equal(1, gameManager.mechChickens);
+		Bite(mech, true);
+		Host.Wait(0.2f);
+		Assert.False(mech.activeSelf);
+		Assert.Equal(0, gameManager.mechChickens);
+
+		Assert.Same(mech, Spawn("mech", 1));   // as the raptor drops it in the pen
+		Host.Contact("OnTriggerEnter", mech, pen);
+		Assert.Equal(1, gameManager.mechChickens);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void EnemyAndSnailRollsNeverPickAZeroWeightAndAlwaysPickASoleWeight()
 	{
 		EnemyProbability venomOnly = new EnemyProbability { venom = 1 }, whiteOrBrown = new EnemyProbability { white = 0.5f, brown = 1 };

@@ -89,6 +89,11 @@ public class MechChicken : BasicChicken
 	public override void UnSpawn()
 	{
 		exploding = false;
+		if (inTimeLordPen)
+		{
+			inTimeLordPen = false;
+			gameManager.mechChickens--;
+		}
 		base.UnSpawn();
 	}
 
