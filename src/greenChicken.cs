@@ -393,7 +393,8 @@ public class greenChicken : MonoBehaviour
 				break;
 				
 			case "stomp":
-				StartCoroutine(FlipUpsideDown());
+				if(!upsideDown)
+					StartCoroutine(FlipUpsideDown());
 				break;
 				
 			case "venom":
@@ -415,6 +416,8 @@ public class greenChicken : MonoBehaviour
 			KillSnail();
 		}
 		hasSnail = false;
+		stunCounter = 0;
+		speedParticles.SetActive(false);
 		
 		health = totalHealth;
 		running = false;
@@ -529,7 +532,7 @@ public class greenChicken : MonoBehaviour
 			speedParticles.particleSystem.Clear();
 			speedParticles.particleSystem.Play();
 			
-			anim.Play("greenChickenBlur");
+			anim.Play(color + "ChickenBlur");
 			rigidbody.velocity = new Vector3(0, 1, 0);
 			rigidbody.AddForce(new Vector3(hitForceX * control.instance.myDir, hitForceY, 0));
 			

@@ -377,6 +377,34 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void AStunnedGreenChickenThatFallsOutOfTheLevelComesBackFromThePoolWithoutItsSpeedTrail()
+	{
+		GameObject prefab = Sleeping("greenChicken", typeof(AudioSource), typeof(Rigidbody), typeof(BoxCollider), typeof(greenChicken));
+		greenChicken green = prefab.GetComponent<greenChicken>();
+		GameObject sprite = Part(prefab, "sprite", typeof(tk2dSprite), typeof(spriteFlipper), typeof(tk2dSpriteAnimator));
+		green.sprite = sprite.GetComponent<tk2dSprite>();
+		green.anim = sprite.GetComponent<tk2dSpriteAnimator>();
+		green.speedParticles = Part(prefab, "speedParticles", typeof(ParticleSystem));
+		green.speedParticles.SetActive(false);
+		Part(prefab, "biteTarget", typeof(BoxCollider)).tag = "biteTarget";
+		Host.FillBlanks(prefab);
+		SmartPool.Register("greenChicken", prefab);
+		QuietLevel();
+		GameObject chicken = Spawn("green", 1);
+		Bite(chicken, false);
+		Host.Frame();
+		Assert.Equal("stunned", chicken.GetComponent<greenChicken>().state);
+		Assert.True(chicken.transform.Find("speedParticles").gameObject.activeSelf);
+
+		chicken.transform.position = new Vector3(1, -1, 0);
+		Host.Frame();
+		Assert.False(chicken.activeSelf);
+		Assert.Same(chicken, Spawn("green", 1));
+		Assert.False(chicken.transform.Find("speedParticles").gameObject.activeSelf);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void AnEatenMechChickenIsThrownUpsideDownWithSAndExplodesOnAChickenWithoutCountingAsAnEnemy()
 	{
 		Chicken<MechChicken>("mechChicken").color = "mech";
