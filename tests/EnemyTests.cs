@@ -259,6 +259,36 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void ABaitRobotOrChickenStompedAgainWhileUpsideDownStaysFlippedUntilItRightsItself()
+	{
+		Chicken<BasicChicken>("whiteChicken");
+		QuietLevel();
+		Make("baitRobotPoolGO", GameObject.Find("SmartPools"), typeof(SmartPool));
+		GameObject robot = Sleeping("baitRobot", typeof(Rigidbody), typeof(BoxCollider), typeof(tk2dAnimatedSprite), typeof(spriteFlipper), typeof(baitRobotScript));
+		Host.FillBlanks(robot);
+		robot.SetActive(true);
+		GameObject chicken = Spawn("white", 1), stomp = Make("stomp", typeof(BoxCollider));
+		stomp.tag = "stomp";
+		Host.Frame();
+		tk2dSprite sprite = chicken.GetComponent<BasicChicken>().sprite;
+		for (int i = 0; i < 2; i++)
+		{
+			robot.GetComponent<baitRobotScript>().onGround = true;   // where the ground puts it
+			robot.SendMessage("TriggerEnter", stomp.collider);
+			Host.Contact("OnTriggerEnter", chicken.transform.Find("sensor").gameObject, stomp);
+			Host.Frame();
+		}
+		Assert.True(robot.GetComponent<tk2dAnimatedSprite>().FlipY);
+		Assert.True(sprite.FlipY);
+		Assert.Equal(chicken.GetComponent<BasicChicken>().flipYOffset, sprite.transform.localPosition.y);
+		Host.Wait(3.2f);
+		Assert.False(robot.GetComponent<tk2dAnimatedSprite>().FlipY);
+		Assert.False(sprite.FlipY);
+		Assert.Equal(0, sprite.transform.localPosition.y);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void ARiddenChickensFirstBitePopsTheSnailAndItsShellBittenInTheAirExplodesAnotherChicken()
 	{
 		Snail<BasicSnail>("snail");

@@ -213,7 +213,7 @@ public class devourerController : MonoBehaviour
             
         case "stomp" :
             
-            if(onGround)
+            if(onGround && !upsideDown)
             {
                 StartCoroutine(FlipUpsideDown());
             }

@@ -350,7 +350,10 @@ public class BasicChicken : MonoBehaviour
             break;
 
             case "stomp":
-                StartCoroutine(FlipUpsideDown());
+                if (!upsideDown)
+                {
+                    StartCoroutine(FlipUpsideDown());
+                }
             break;
 
             case "venom":

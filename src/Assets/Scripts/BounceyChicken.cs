@@ -363,7 +363,8 @@ public class BounceyChicken : MonoBehaviour
 				break;	
 				
 			case "stomp":
-				StartCoroutine(FlipUpsideDown());
+				if(!upsideDown)
+					StartCoroutine(FlipUpsideDown());
 				break;
 				
 			case "venom":

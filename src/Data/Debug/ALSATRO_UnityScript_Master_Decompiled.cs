@@ -175,7 +175,7 @@ public class baitRobotScript : MonoBehaviour
         {
             this.StartCoroutine(this.Fly());
         }
-        else if ((tag == "stomp") && this.onGround)
+        else if (((tag == "stomp") && this.onGround) && !this.upsideDown)
         {
             this.StartCoroutine(this.FlipUpsideDown());
         }

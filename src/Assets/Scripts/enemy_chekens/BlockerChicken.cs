@@ -358,7 +358,8 @@ public class BlockerChicken : MonoBehaviour
             
             case "stomp":
                 
-                StartCoroutine(FlipUpsideDown());
+                if(!upsideDown)
+                    StartCoroutine(FlipUpsideDown());
                 
             break;
         }
@@ -403,7 +404,8 @@ public class BlockerChicken : MonoBehaviour
         state = "dash";
         blockerCollider.SetActive(true);
         yield return new WaitForSeconds(dashDuration);
-        state = "walk";
+        if(state == "dash")
+            state = "walk";
         blockerCollider.SetActive(false);
     }
     

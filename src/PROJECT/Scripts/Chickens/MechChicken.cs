@@ -177,7 +177,10 @@ public class MechChicken : BasicChicken
 				}
 				else if (tag == "stomp")
 				{
-					StartCoroutine(FlipUpsideDown());
+					if (!upsideDown)
+					{
+						StartCoroutine(FlipUpsideDown());
+					}
 				}
 				else if (tag == "venom")
 				{
