@@ -393,7 +393,8 @@ public class greenChicken : MonoBehaviour
 				break;
 				
 			case "stomp":
-				StartCoroutine(FlipUpsideDown());
+				if(!upsideDown)
+					StartCoroutine(FlipUpsideDown());
 				break;
 				
 			case "venom":
@@ -410,7 +411,13 @@ public class greenChicken : MonoBehaviour
 	public void UnSpawn()
 	{
 		state = "fly";
+		if(hasSnail)
+		{
+			KillSnail();
+		}
 		hasSnail = false;
+		stunCounter = 0;
+		speedParticles.SetActive(false);
 		
 		health = totalHealth;
 		running = false;
@@ -525,7 +532,7 @@ public class greenChicken : MonoBehaviour
 			speedParticles.particleSystem.Clear();
 			speedParticles.particleSystem.Play();
 			
-			anim.Play("greenChickenBlur");
+			anim.Play(color + "ChickenBlur");
 			rigidbody.velocity = new Vector3(0, 1, 0);
 			rigidbody.AddForce(new Vector3(hitForceX * control.instance.myDir, hitForceY, 0));
 			
@@ -594,7 +601,7 @@ public class greenChicken : MonoBehaviour
 	{
 		if(hasSnail)
 		{
-			mySnail.SendMessage("DamageSnail");
+			KillSnail();
 		}
 		
 		SpawnFeathers(30);

@@ -255,6 +255,34 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void AGrownDevourerPecksRobAndAfterItsPoofComesBackFromThePoolSmallAndSlow()
+	{
+		Chicken<BasicChicken>("whiteChicken");
+		GameObject prefab = Sleeping("devourerChicken", typeof(Rigidbody), typeof(BoxCollider), typeof(devourerController));
+		devourerController dev = prefab.GetComponent<devourerController>();
+		dev.anim = Part(prefab, "sprite", typeof(tk2dAnimatedSprite), typeof(spriteFlipper)).GetComponent<tk2dAnimatedSprite>();
+		dev.shock = Part(prefab, "shock", typeof(tk2dAnimatedSprite));
+		dev.agression = 1;   // it pecks whatever it meets
+		SmartPool.Register("devourerChicken", prefab);
+		QuietLevel();
+		GameObject devourer = Spawn("devourer", 2);
+		dev = devourer.GetComponent<devourerController>();
+		for (int i = 0; i < 2; i++) { devourer.SendMessage("TriggerEnter", Spawn("white", 2).collider); Host.Frames(2); }   // as its trigger meets a chicken
+		Assert.Equal(dev.speedBig, dev.speed);
+		GameObject rob = robControl.instance.gameObject;
+		rob.tag = "rob";
+		devourer.SendMessage("TriggerEnter", rob.collider);
+		Assert.Equal("", Errors());
+
+		devourer.SendMessage("Explode");
+		Host.Frames(3);
+		Assert.False(devourer.activeSelf);
+		Assert.Same(devourer, Spawn("devourer", 2));
+		Assert.Equal(dev.speedSmall, dev.speed);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void ATurnedChickenFlipsItsSpriteAndItsSnailAndWalksTheOtherWay()
 	{
 		Snail<BasicSnail>("snail");
@@ -276,6 +304,36 @@ public class EnemyTests : GameTest
 		Host.Frame();
 		Assert.False(sprite.FlipX);
 		Assert.False(shell.FlipX);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void ABaitRobotOrChickenStompedAgainWhileUpsideDownStaysFlippedUntilItRightsItself()
+	{
+		Chicken<BasicChicken>("whiteChicken");
+		QuietLevel();
+		Make("baitRobotPoolGO", GameObject.Find("SmartPools"), typeof(SmartPool));
+		GameObject robot = Sleeping("baitRobot", typeof(Rigidbody), typeof(BoxCollider), typeof(tk2dAnimatedSprite), typeof(spriteFlipper), typeof(baitRobotScript));
+		Host.FillBlanks(robot);
+		robot.SetActive(true);
+		GameObject chicken = Spawn("white", 1), stomp = Make("stomp", typeof(BoxCollider));
+		stomp.tag = "stomp";
+		Host.Frame();
+		tk2dSprite sprite = chicken.GetComponent<BasicChicken>().sprite;
+		for (int i = 0; i < 2; i++)
+		{
+			robot.GetComponent<baitRobotScript>().onGround = true;   // where the ground puts it
+			robot.SendMessage("TriggerEnter", stomp.collider);
+			Host.Contact("OnTriggerEnter", chicken.transform.Find("sensor").gameObject, stomp);
+			Host.Frame();
+		}
+		Assert.True(robot.GetComponent<tk2dAnimatedSprite>().FlipY);
+		Assert.True(sprite.FlipY);
+		Assert.Equal(chicken.GetComponent<BasicChicken>().flipYOffset, sprite.transform.localPosition.y);
+		Host.Wait(3.2f);
+		Assert.False(robot.GetComponent<tk2dAnimatedSprite>().FlipY);
+		Assert.False(sprite.FlipY);
+		Assert.Equal(0, sprite.transform.localPosition.y);
 		Assert.Equal("", Errors());
 	}
 
@@ -315,6 +373,23 @@ public class EnemyTests : GameTest
 		Assert.False(ridden.activeSelf);
 		Assert.Null(shell.transform.parent);
 		Assert.True(shell.dead);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void ARiddenChickenThatFallsOutOfTheLevelLetsGoOfItsShellAndComesBackWithoutIt()
+	{
+		Snail<BasicSnail>("snail");
+		Chicken<BasicChicken>("whiteChicken");
+		QuietLevel(1);
+		GameObject ridden = Spawn("white", 1);
+		BasicSnail shell = ridden.GetComponentInChildren<BasicSnail>();
+		ridden.transform.position = new Vector3(1, -1, 0);
+		Host.Wait(0.2f);
+		Assert.False(ridden.activeSelf);
+		Assert.Null(shell.transform.parent);
+		Assert.True(shell.dead);
+		Assert.Single(Spawn("white", 1).GetComponentsInChildren<BasicSnail>());
 		Assert.Equal("", Errors());
 	}
 
@@ -381,6 +456,34 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void AStunnedGreenChickenThatFallsOutOfTheLevelComesBackFromThePoolWithoutItsSpeedTrail()
+	{
+		GameObject prefab = Sleeping("greenChicken", typeof(AudioSource), typeof(Rigidbody), typeof(BoxCollider), typeof(greenChicken));
+		greenChicken green = prefab.GetComponent<greenChicken>();
+		GameObject sprite = Part(prefab, "sprite", typeof(tk2dSprite), typeof(spriteFlipper), typeof(tk2dSpriteAnimator));
+		green.sprite = sprite.GetComponent<tk2dSprite>();
+		green.anim = sprite.GetComponent<tk2dSpriteAnimator>();
+		green.speedParticles = Part(prefab, "speedParticles", typeof(ParticleSystem));
+		green.speedParticles.SetActive(false);
+		Part(prefab, "biteTarget", typeof(BoxCollider)).tag = "biteTarget";
+		Host.FillBlanks(prefab);
+		SmartPool.Register("greenChicken", prefab);
+		QuietLevel();
+		GameObject chicken = Spawn("green", 1);
+		Bite(chicken, false);
+		Host.Frame();
+		Assert.Equal("stunned", chicken.GetComponent<greenChicken>().state);
+		Assert.True(chicken.transform.Find("speedParticles").gameObject.activeSelf);
+
+		chicken.transform.position = new Vector3(1, -1, 0);
+		Host.Frame();
+		Assert.False(chicken.activeSelf);
+		Assert.Same(chicken, Spawn("green", 1));
+		Assert.False(chicken.transform.Find("speedParticles").gameObject.activeSelf);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
 	public void AnEatenMechChickenIsThrownUpsideDownWithSAndExplodesOnAChickenWithoutCountingAsAnEnemy()
 	{
 		Chicken<MechChicken>("mechChicken").color = "mech";
@@ -402,6 +505,28 @@ public class EnemyTests : GameTest
 		Assert.True(white.activeSelf);
 		Assert.True(GameObject.Find("bigExplosion").activeSelf);
 		Assert.Equal(1, takeABreakController.instance.currentEnemies);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void AMechChickenEatenInsideTheTimeLordsPenLeavesItsCountAndCountsOnceWhenItComesBackIn()
+	{
+		Chicken<MechChicken>("mechChicken").color = "mech";
+		QuietLevel();
+		GameObject pen = Make("timeLordPen", typeof(BoxCollider));
+		pen.tag = "timeLordDropOff";
+		gameManager.mechChickens = 0;
+		GameObject mech = Spawn("mech", 1);
+		Host.Contact("OnTriggerEnter", mech, pen);
+		Assert.Equal(1, gameManager.mechChickens);
+		Bite(mech, true);
+		Host.Wait(0.2f);
+		Assert.False(mech.activeSelf);
+		Assert.Equal(0, gameManager.mechChickens);
+
+		Assert.Same(mech, Spawn("mech", 1));   // as the raptor drops it in the pen
+		Host.Contact("OnTriggerEnter", mech, pen);
+		Assert.Equal(1, gameManager.mechChickens);
 		Assert.Equal("", Errors());
 	}
 

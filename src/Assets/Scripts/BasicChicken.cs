@@ -350,7 +350,10 @@ public class BasicChicken : MonoBehaviour
             break;
 
             case "stomp":
-                StartCoroutine(FlipUpsideDown());
+                if (!upsideDown)
+                {
+                    StartCoroutine(FlipUpsideDown());
+                }
             break;
 
             case "venom":
@@ -370,6 +373,10 @@ public class BasicChicken : MonoBehaviour
         StopAllCoroutines();
         health = totalHealth;
         state = "walk";
+        if (hasSnail)
+        {
+            KillSnail();
+        }
         hasSnail = false;
         running = false;
         anim.Play(color + "ChickenRun");

@@ -358,7 +358,8 @@ public class BlockerChicken : MonoBehaviour
             
             case "stomp":
                 
-                StartCoroutine(FlipUpsideDown());
+                if(!upsideDown)
+                    StartCoroutine(FlipUpsideDown());
                 
             break;
         }
@@ -368,6 +369,8 @@ public class BlockerChicken : MonoBehaviour
     {
         state = "walk";
         health = totalHealth;
+        if(hasSnail)
+            KillSnail();
         hasSnail = false;
         sprite.color = Color.white;
         running = false;
@@ -401,7 +404,8 @@ public class BlockerChicken : MonoBehaviour
         state = "dash";
         blockerCollider.SetActive(true);
         yield return new WaitForSeconds(dashDuration);
-        state = "walk";
+        if(state == "dash")
+            state = "walk";
         blockerCollider.SetActive(false);
     }
     
@@ -538,7 +542,7 @@ public class BlockerChicken : MonoBehaviour
     {
 
         if(hasSnail)
-            mySnail.SendMessage("DamageSnail");
+            KillSnail();
         health -= 2; 
         if(health <= 0)
         {

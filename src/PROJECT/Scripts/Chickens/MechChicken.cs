@@ -89,6 +89,11 @@ public class MechChicken : BasicChicken
 	public override void UnSpawn()
 	{
 		exploding = false;
+		if (inTimeLordPen)
+		{
+			inTimeLordPen = false;
+			gameManager.mechChickens--;
+		}
 		base.UnSpawn();
 	}
 
@@ -172,7 +177,10 @@ public class MechChicken : BasicChicken
 				}
 				else if (tag == "stomp")
 				{
-					StartCoroutine(FlipUpsideDown());
+					if (!upsideDown)
+					{
+						StartCoroutine(FlipUpsideDown());
+					}
 				}
 				else if (tag == "venom")
 				{
