@@ -746,6 +746,7 @@ public class boss1ArmControlLEFT:MonoBehaviour {
 		myController.SendMessage("LargePlayClaw");
 		
 		if(!CalcArm3(tar.position)){
+			AbandonTarget();
 			CancelMove();
 			yield break;
 		}
@@ -768,6 +769,7 @@ public class boss1ArmControlLEFT:MonoBehaviour {
 		}
 		
 		if(!CalcArm2(tar.position)){
+			AbandonTarget();
 			CancelMove();
 			yield break;
 		}

@@ -532,7 +532,7 @@ public class dialogueManager : MonoBehaviour {
 
 	//deletes current dialogue 
 	public IEnumerator RemoveCurrentDialogue(bool lastLine){
-				if (dQueue.Count > 0)
+				if (dQueue.Count > 0 && !playingDialogueScene)
 			dQueue.RemoveAt (0);
 		showingDialogue = false;
 				if (dQueue.Count == 0 && !playingDialogueScene || lastLine) {

@@ -578,6 +578,7 @@ public class boss1ArmControl : MonoBehaviour
 		if(!CalcArm3(tar.position))
 		{
 			CancelMove();
+			AbandonTarget();
 			yield break;
 		}
 		if(arm3per != arm3CurrentPer)
@@ -598,6 +599,7 @@ public class boss1ArmControl : MonoBehaviour
 		if(!CalcArm2(tar.position))
 		{
 			CancelMove();
+			AbandonTarget();
 			yield break;
 		}
 		if(arm2per != arm2CurrentPer)
