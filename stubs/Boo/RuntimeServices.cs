@@ -1,4 +1,4 @@
-// Stand-in for the Boo.Lang runtime (not here): the few RuntimeServices calls the decompiled UnityScript makes,
+// Stand-in for the Boo.Lang runtime (not here): the few RuntimeServices calls the game's UnityScript code makes,
 // done for real (string joining, unboxing a char).
 using System;
 

@@ -1,4 +1,4 @@
-// Stand-in for the UnityScript.Lang runtime (not here): enumerating any value as the decompiled UnityScript does.
+// Stand-in for the UnityScript.Lang runtime (not here): enumerating any value as the game's UnityScript code does.
 using System.Collections;
 
 namespace UnityScript.Lang
