@@ -39,9 +39,9 @@ public float levelDuration;
 
 public virtual void  Awake () {
 
-	this.tempAvailableUnits = new UnitSelectObject[( (System.Array) this.availableUnits).Length];
+	this.tempAvailableUnits = new UnitSelectObject[this.availableUnits.Length];
 
-	if(( (System.Array) this.availableUnits).Length == 1) {uiManager.selectedUnit = this.availableUnits[0].type;}
+	if(this.availableUnits.Length == 1) {uiManager.selectedUnit = this.availableUnits[0].type;}
 	else { uiManager.selectedUnit = this.availableUnits[1].type;}
 
 	uiManager.unitPrices = new int[30];
@@ -94,10 +94,10 @@ public virtual void  Update () {
 
 public virtual IEnumerator  MoveUnitIcons ( int dir  ) {
 	int i = 0;
-	if(( (System.Array) this.availableUnits).Length == 1) {
+	if(this.availableUnits.Length == 1) {
 		uiManager.selectedUnit = this.availableUnits[0].type;			//if there is only one icon located in the center
 	}
-	else if(( (System.Array) this.availableUnits).Length <= 2) {
+	else if(this.availableUnits.Length <= 2) {
 		if( uiManager.selectedUnit == this.availableUnits[0].type && dir == -1) {
 			this.availableUnits[0].iconSprite.transform.localPosition = new Vector3(-0.2f,0,0);
 			this.availableUnits[1].iconSprite.transform.localPosition = new Vector3(0.2f,0,0);
@@ -120,12 +120,12 @@ public virtual IEnumerator  MoveUnitIcons ( int dir  ) {
 	else { 
 		if(dir == -1) {
 			Debug.Log ("move units left");
-			for(i = 0; i < ((System.Array)availableUnits).Length;  i++ ) {
+			for(i = 0; i < availableUnits.Length;  i++ ) {
 				
 				 switch(i) {
 				 case 0:
 				 	this.availableUnits[i].iconSprite.transform.localPosition = new Vector3(-0.6f,0,0);
-				 	this.tempAvailableUnits[ ((System.Array) this.availableUnits).Length - 1] = this.availableUnits[i];
+				 	this.tempAvailableUnits[ this.availableUnits.Length - 1] = this.availableUnits[i];
 					break;
 				case 1:
 					this.availableUnits[i].iconSprite.transform.localPosition = new Vector3(-0.2f,0,0);
@@ -146,13 +146,13 @@ public virtual IEnumerator  MoveUnitIcons ( int dir  ) {
 				}
 				 
 			}
-			for(i = 0; i < ((System.Array)availableUnits).Length; i++) {
+			for(i = 0; i < availableUnits.Length; i++) {
 				this.availableUnits[i] = this.tempAvailableUnits[i];
 			}
 		}
 		else {
 			Debug.Log ("move units right");
-			for(i = 0; i < ((System.Array)availableUnits).Length;  i++ ) {
+			for(i = 0; i < availableUnits.Length;  i++ ) {
 				 switch(i) {
 				 case 0:
 				 	this.availableUnits[i].iconSprite.transform.localPosition = new Vector3(-0.2f,0,0);
@@ -164,24 +164,24 @@ public virtual IEnumerator  MoveUnitIcons ( int dir  ) {
 					break;
 				case 2:
 					this.availableUnits[i].iconSprite.transform.localPosition = new Vector3(0.6f,0,0);
-					if(((System.Array)tempAvailableUnits).Length == 3) {tempAvailableUnits[0] = this.availableUnits[2];}
-					else if(((System.Array)tempAvailableUnits).Length == 4) {
+					if(tempAvailableUnits.Length == 3) {tempAvailableUnits[0] = this.availableUnits[2];}
+					else if(tempAvailableUnits.Length == 4) {
 						this.tempAvailableUnits[3] = this.availableUnits[2];
-						this.tempAvailableUnits[0] = this.availableUnits[ ((System.Array) this.availableUnits).Length - 1];
+						this.tempAvailableUnits[0] = this.availableUnits[ this.availableUnits.Length - 1];
 					}
-					else if(((System.Array)tempAvailableUnits).Length == 5) {
+					else if(tempAvailableUnits.Length == 5) {
 						this.tempAvailableUnits[3] = this.availableUnits[2];
 						this.tempAvailableUnits[4] = this.availableUnits[3];
-						this.tempAvailableUnits[0] = this.availableUnits[ ((System.Array) this.availableUnits).Length - 1];
+						this.tempAvailableUnits[0] = this.availableUnits[ this.availableUnits.Length - 1];
 					}
 					break;
 				default:
-					if(i + 1 < ((System.Array)tempAvailableUnits).Length) {this.tempAvailableUnits[i + 1] = this.availableUnits[i];}
+					if(i + 1 < tempAvailableUnits.Length) {this.tempAvailableUnits[i + 1] = this.availableUnits[i];}
 					break;
 				}
 				 
 			}
-			for(i = 0; i < ((System.Array)availableUnits).Length; i++) {
+			for(i = 0; i < availableUnits.Length; i++) {
 				this.availableUnits[i] = this.tempAvailableUnits[i];
 			}
 		}
@@ -190,7 +190,7 @@ public virtual IEnumerator  MoveUnitIcons ( int dir  ) {
 		this.availableUnits[0].iconSprite.transform.localPosition = new Vector3(-0.4f,0,0);
 		this.availableUnits[1].iconSprite.transform.localPosition = new Vector3(0,0,0);
 		this.availableUnits[2].iconSprite.transform.localPosition = new Vector3(0.4f,0,0);
-		for(i = 0; i < ((System.Array)availableUnits).Length;  i++ ) {
+		for(i = 0; i < availableUnits.Length;  i++ ) {
 			 if(i < 3) { this.availableUnits[i].iconSprite.renderer.enabled= true; }
 			 else {this.availableUnits[i].iconSprite.renderer.enabled = false;}
 		}
@@ -317,7 +317,7 @@ public virtual void  HideGameCover () {
 
 public virtual void  MakeNewUnitAvailable () {
 	this.availableUnits = this.newAvailableUnts;
-	this.tempAvailableUnits = new UnitSelectObject[( (System.Array) this.availableUnits).Length];
+	this.tempAvailableUnits = new UnitSelectObject[this.availableUnits.Length];
 	this.newlyAvailableUnit.renderer.enabled = true;
 }
 
