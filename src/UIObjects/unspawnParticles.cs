@@ -16,7 +16,7 @@ public virtual void  OnEnable () {
 
 public virtual IEnumerator  UnspawnAndReset ( float delay  ) {
 	yield return new WaitForSeconds(delay);
-	ParticleSystem[] pes = (ParticleSystem[]) this.gameObject.GetComponentsInChildren<ParticleSystem>();
+	ParticleSystem[] pes = this.gameObject.GetComponentsInChildren<ParticleSystem>();
 	for(int ix = 0, ixLength = pes.Length; ix < ixLength; ix++){
 		pes[ix].startColor = Color.white;
 		pes[ix].Clear();

@@ -9,7 +9,7 @@ public Color rustColor;
 
 public virtual void OnEnable () 
 {
-	tk2dSprite[] sprites = ((tk2dSprite[])(this.gameObject.GetComponentsInChildren<tk2dSprite>()));
+	tk2dSprite[] sprites = this.gameObject.GetComponentsInChildren<tk2dSprite>();
 	foreach ( tk2dSprite sprite in sprites )
 	{
 		sprite.color = rustColor;
