@@ -30,7 +30,7 @@ public class endSceneLevel2 : MonoBehaviour
 		timeTravel.SetActive(false);
 		yield return StartCoroutine_Auto(Wait.WaitForSecondsAndPause(2));
 		cameraMoves.instance.PanToTransform(camTarget1);
-		dialogueManager.instance.SendMessage("DialogueEvent", (object) "endSceneLevel2");
+		dialogueManager.instance.SendMessage("DialogueEvent", "endSceneLevel2");
 	}
 
 	public virtual System.Collections.IEnumerator EndSceneDone()
