@@ -42,14 +42,14 @@ public class cutscenePlayer : MonoBehaviour
 
 	public virtual void StopPlaying()
 	{
-		GameObject g;
+		GameObject shot;
 		int i = 0;
-		GameObject[] cutsceneShots0 = cutsceneShots;
-		int len = cutsceneShots0.Length;
+		GameObject[] shots = cutsceneShots;
+		int len = shots.Length;
 		while (i < len)
 		{
-			g = cutsceneShots0[i];
-			g.SetActive(false);
+			shot = shots[i];
+			shot.SetActive(false);
 			i++;
 		}
 	}

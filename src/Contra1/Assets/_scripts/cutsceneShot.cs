@@ -17,14 +17,14 @@ public class cutsceneShot : MonoBehaviour
 
 	public virtual void OnEnable()
 	{
-		TextMesh g;
+		TextMesh textMesh;
 		int i = 0;
-		TextMesh[] text0 = text;
-		int len = text0.Length;
+		TextMesh[] textMeshes = text;
+		int len = textMeshes.Length;
 		while (i < len)
 		{
-			g = text0[i];
-			g.text = string.Empty;
+			textMesh = textMeshes[i];
+			textMesh.text = string.Empty;
 			i++;
 		}
 	}
