@@ -6,18 +6,18 @@ using Boo.Lang.Runtime;
 [Serializable]
 public class BaseUnit : MonoBehaviour
 {
-    public BaseUnit() { health = ((int)(15)); fullHealth = new float[5]; }
+    public BaseUnit() { health = 15; fullHealth = new float[5]; }
     public virtual void Awake()
     {
-        sprite = ((GameObject)gameObject).GetComponent<tk2dSprite>();
+        sprite = gameObject.GetComponent<tk2dSprite>();
     }
 
     public virtual void OnEnable()
     {
-        unitRef.gameObject = (((GameObject)(gameObject)));
-        originalColor = (((GameObject)(((GameObject)gameObject))).GetComponent<tk2dSprite>().color);
-        if (fullHealth.Length > ((int)(unitRef.level)) - 1)
-            health = ((float)(fullHealth[((int)(((int)(unitRef.level)) - 1))]));
+        unitRef.gameObject = gameObject;
+        originalColor = gameObject.GetComponent<tk2dSprite>().color;
+        if (fullHealth.Length > unitRef.level - 1)
+            health = fullHealth[unitRef.level - 1];
         if (ReplaceWithPool == true)
             StartCoroutine(Replace());
         else
@@ -30,24 +30,24 @@ public class BaseUnit : MonoBehaviour
 
 	public virtual IEnumerator ColliderBugFix()
 	{
-	    var cols = (Collider[])GetComponentsInChildren<Collider>();
-	    ((GameObject)gameObject).rigidbody.useGravity = (false);
-	    for (int i = 0, cols_trcheck = cols.Length; i < cols_trcheck; ++i)
+	    var cols = GetComponentsInChildren<Collider>();
+	    gameObject.rigidbody.useGravity = (false);
+	    for (int i = 0, colCount = cols.Length; i < colCount; ++i)
 	        cols[i].enabled = (false);
 	    yield return null;
 	    
-	    for (int i_1 = 0, cols_trcheck_3 = cols.Length; i_1 < cols_trcheck_3; ++i_1)
-	        cols[i_1].enabled = (true);
-	    ((GameObject)gameObject).rigidbody.useGravity = (true);
+	    for (int i = 0, colCount = cols.Length; i < colCount; ++i)
+	        cols[i].enabled = (true);
+	    gameObject.rigidbody.useGravity = (true);
 
 	}
 
     public virtual IEnumerator SetUnitType()
     {
         yield return null;
-        unitRef.tileID = tileInfo.GetTileID(new Vector2(((GameObject)gameObject).transform.position.x, ((GameObject)gameObject).transform.position.y+0.1f));
-        ((stage)stage.instance).SendMessage("AddUnit", unitRef);
-        if (((GameObject)gameObject).transform.position.x%0.2f<0.1f)	
+        unitRef.tileID = tileInfo.GetTileID(new Vector2(gameObject.transform.position.x, gameObject.transform.position.y+0.1f));
+        stage.instance.SendMessage("AddUnit", unitRef);
+        if (gameObject.transform.position.x%0.2f<0.1f)	
         {
             Vector3 snappedPos = transform.position;
             snappedPos.x = transform.position.x - transform.position.x % 0.2f;
@@ -78,36 +78,36 @@ public class BaseUnit : MonoBehaviour
     public virtual IEnumerator Replace()
     {
         yield return new WaitForSeconds(0.1f);
-        baddieManagerScript.instance.SpawnSomething(unitRef.type.ToString(), ((GameObject)gameObject).transform.position);
-        ((GameObject)gameObject).SetActive(false);
+        baddieManagerScript.instance.SpawnSomething(unitRef.type.ToString(), gameObject.transform.position);
+        gameObject.SetActive(false);
     }
     
     public virtual void Damage(float amt)
     {
         health-=amt;
-        if (health<=fullHealth[((int)(unitRef.level))-1]*0.66f && health>=fullHealth[((int)(unitRef.level))-1]*0.33f)
+        if (health<=fullHealth[unitRef.level-1]*0.66f && health>=fullHealth[unitRef.level-1]*0.33f)
         {
             damageState = 1;
-            audio.PlayOneShot(damage1Sound, ((float)(1)));
-            ((GameObject)gameObject).SendMessage("UnitDamaged", ((int)(1)), SendMessageOptions.DontRequireReceiver);
-            ((tk2dSprite)((GameObject)gameObject).GetComponent(typeof(tk2dSprite))).SetSprite(RuntimeServices.op_Addition(RuntimeServices.op_Addition(unitRef.type.ToString(), ((int)(unitRef.level))), "DMG1"));
-            ((alertsManager)alertsManager.instance).SendMessage("UnitDamaged", unitRef);
+            audio.PlayOneShot(damage1Sound, 1f);
+            gameObject.SendMessage("UnitDamaged", 1, SendMessageOptions.DontRequireReceiver);
+            ((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite))).SetSprite(RuntimeServices.op_Addition(RuntimeServices.op_Addition(unitRef.type.ToString(), unitRef.level), "DMG1"));
+            alertsManager.instance.SendMessage("UnitDamaged", unitRef);
         }
         else
-            if (health<=fullHealth[((int)(unitRef.level))-1]*0.33f && health>fullHealth[((int)(unitRef.level))-1]*0)
+            if (health<=fullHealth[unitRef.level-1]*0.33f && health>fullHealth[unitRef.level-1]*0)
             {
                 damageState = 2;
-                audio.PlayOneShot(damage1Sound, ((float)(1)));
-                ((GameObject)gameObject).SendMessage("UnitDamaged", ((int)(2)), SendMessageOptions.DontRequireReceiver);
-                ((tk2dSprite)((GameObject)gameObject).GetComponent(typeof(tk2dSprite))).SetSprite(RuntimeServices.op_Addition(RuntimeServices.op_Addition(unitRef.type.ToString(), ((int)(unitRef.level))), "DMG2"));
-                ((alertsManager)alertsManager.instance).SendMessage("UnitDamaged", unitRef);
+                audio.PlayOneShot(damage1Sound, 1f);
+                gameObject.SendMessage("UnitDamaged", 2, SendMessageOptions.DontRequireReceiver);
+                ((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite))).SetSprite(RuntimeServices.op_Addition(RuntimeServices.op_Addition(unitRef.type.ToString(), unitRef.level), "DMG2"));
+                alertsManager.instance.SendMessage("UnitDamaged", unitRef);
             }
             else
                 if (health<=0)
                 {
-                    audio.PlayOneShot(damage1Sound, ((float)(1)));
-                    ((GameObject)gameObject).SendMessage("UnitDestroyed", ((int)(1)), SendMessageOptions.DontRequireReceiver);
-                    ((alertsManager)alertsManager.instance).SendMessage("UnitDestroyed", unitRef);
+                    audio.PlayOneShot(damage1Sound, 1f);
+                    gameObject.SendMessage("UnitDestroyed", 1, SendMessageOptions.DontRequireReceiver);
+                    alertsManager.instance.SendMessage("UnitDestroyed", unitRef);
                     UnSpawn();
                 }
     }
@@ -115,7 +115,7 @@ public class BaseUnit : MonoBehaviour
     public virtual void ShowUpgradeHighlight()
     {
         upgradeHighlight.renderer.enabled = (true);
-        ((tk2dSprite)upgradeHighlight).SetSprite(RuntimeServices.op_Addition(((UnitType)(((int)(unitRef.type))+ ((int)(unitRef.level)))), "upgrade"));	
+        upgradeHighlight.SetSprite(RuntimeServices.op_Addition((UnitType)((int)unitRef.type + unitRef.level), "upgrade"));	
     }
     
     public virtual void HideUpgradeHighlight()
@@ -125,18 +125,18 @@ public class BaseUnit : MonoBehaviour
 
     public virtual void UnSpawn()
     {
-        ((GameObject)(gameObject)).GetComponent<tk2dSprite>().color = originalColor;
+        gameObject.GetComponent<tk2dSprite>().color = originalColor;
 	if (manualUnspawn)
 	{
-	    ((stage)stage.instance).SendMessage("RemoveUnit", unitRef);
+	    stage.instance.SendMessage("RemoveUnit", unitRef);
             gameObject.SetActive(false);
 	}
 	else
 	{
 	    health = fullHealth[0];
 	    damageState = 0;
-	    ((stage)stage.instance).SendMessage("RemoveUnit", unitRef);
-	    ((tk2dSprite)((GameObject)gameObject).GetComponent(typeof(tk2dSprite))).SetSprite(RuntimeServices.op_Addition(unitRef.type.ToString(), ((int)(unitRef.level))));
+	    stage.instance.SendMessage("RemoveUnit", unitRef);
+	    ((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite))).SetSprite(RuntimeServices.op_Addition(unitRef.type.ToString(), unitRef.level));
         
 	    SmartPool.Despawn(gameObject);
 	}
@@ -160,7 +160,7 @@ public class BaseUnit : MonoBehaviour
 	public virtual GameObject CheckForCrystal()
 	{
 	    
-		Collider[] hitColliders = Physics.OverlapSphere(((GameObject)gameObject).transform.position, 0.2f);
+		Collider[] hitColliders = Physics.OverlapSphere(gameObject.transform.position, 0.2f);
 		foreach(Collider hitCollider in hitColliders)
 		{
 		    if(hitCollider.tag=="crystal")
