@@ -8,11 +8,11 @@ public class ScrapShooterUnit : BaseUnit
 {
     public ScrapShooterUnit()
     {
-        charge = ((float)(100));
-        firingDistance = ((float)(3));
-        damage = ((float)(0.1f));
-        myDir = ((int)(1));
-        firingDir = ((int)(1));
+        charge = 100;
+        firingDistance = 3;
+        damage = 0.1f;
+        myDir = 1;
+        firingDir = 1;
     }
 
 	public override void OnEnable()
@@ -38,16 +38,16 @@ public class ScrapShooterUnit : BaseUnit
     private int myDir;
     public virtual IEnumerator CheckForEnemies()
     {
-        while(((GameObject)gameObject).activeSelf)
+        while(gameObject.activeSelf)
         {
             if(!firing && charge>0)
             { 
                 if (CheckRight())
         	    {	
-        	        StartCoroutine(Fire(((int)(1))));
+        	        StartCoroutine(Fire(1));
         	    }
         	    else if (CheckLeft())
-        	        StartCoroutine(Fire(((int)(-1)))); 
+        	        StartCoroutine(Fire(-1)); 
         	    else
         	      firing = false;
             }
@@ -69,12 +69,12 @@ public class ScrapShooterUnit : BaseUnit
             myDir=dir;
             sprite.FlipX = !sprite.FlipX;
         }
-        while(Physics.Raycast(((GameObject)gameObject).transform.position + new Vector3(((float)(0)), ((float)(0.1f)), ((float)(0))), Vector3.right*dir, out hitInfo, firingDistance, 512) && firing)
+        while(Physics.Raycast(gameObject.transform.position + new Vector3(0, 0.1f, 0), Vector3.right*dir, out hitInfo, firingDistance, 512) && firing)
         {
             hitInfo.transform.SendMessage("DoDamage", damage);
-            ((GameObject)SmartPool.Spawn("smokePuff")).transform.position = hitInfo.point + new Vector3(UnityEngine.Random.Range(((float)(0)), 0.1f), UnityEngine.Random.Range(-0.05f, 0.05f), -0.1f);
+            SmartPool.Spawn("smokePuff").transform.position = hitInfo.point + new Vector3(UnityEngine.Random.Range(0f, 0.1f), UnityEngine.Random.Range(-0.05f, 0.05f), -0.1f);
             charge-=2;
-            ((GameObject)gameObject).BroadcastMessage(("SetMeterPercent"), (((float)(charge))), SendMessageOptions.DontRequireReceiver);
+            gameObject.BroadcastMessage("SetMeterPercent", charge, SendMessageOptions.DontRequireReceiver);
             audio.PlayOneShot(shootLvl1Sound, 0.5f);	        
             if (charge<=0)
             {
@@ -85,36 +85,36 @@ public class ScrapShooterUnit : BaseUnit
         firing = false;
     }
     
-    private RaycastHit hitInfo1;
+    private RaycastHit rightHitInfo;
     public virtual bool CheckRight()
     {
         bool retVal;
-        if (Physics.Raycast(((GameObject)gameObject).transform.position + new Vector3(((float)(0)), ((float)(0.1f)), ((float)(0))), Vector3.right, out hitInfo1, firingDistance, 512)) 
+        if (Physics.Raycast(gameObject.transform.position + new Vector3(0, 0.1f, 0), Vector3.right, out rightHitInfo, firingDistance, 512)) 
      	{ 
-     	   Debug.DrawRay(((GameObject)gameObject).transform.position + new Vector3(((float)(0)), ((float)(0.1f)), ((float)(0))), Vector3.right*((float)(firingDistance)), Color.red, ((float)(0.1f)));
+     	   Debug.DrawRay(gameObject.transform.position + new Vector3(0, 0.1f, 0), Vector3.right*firingDistance, Color.red, 0.1f);
      	   retVal = true;
         	
         } 
         else 
 	    { 
-	        Debug.DrawRay(((GameObject)gameObject).transform.position + new Vector3(((float)(0)), ((float)(0.1f)), ((float)(0))), Vector3.right*((float)(firingDistance)), Color.cyan, ((float)(0.1f)));
+	        Debug.DrawRay(gameObject.transform.position + new Vector3(0, 0.1f, 0), Vector3.right*firingDistance, Color.cyan, 0.1f);
             retVal = false;
         }
         return retVal; 
     }
     
-    private RaycastHit hitInfo2;
+    private RaycastHit leftHitInfo;
     public virtual bool CheckLeft()
     {
         bool retVal;
-		if (Physics.Raycast(((GameObject)gameObject).transform.position + new Vector3(((float)(0)), ((float)(0.1f)), ((float)(0))), -Vector3.right, out hitInfo2, firingDistance, 512)) 
+		if (Physics.Raycast(gameObject.transform.position + new Vector3(0, 0.1f, 0), -Vector3.right, out leftHitInfo, firingDistance, 512)) 
      	{ 
-    		Debug.DrawRay(((GameObject)gameObject).transform.position + new Vector3(((float)(0)), ((float)(0.1f)), ((float)(0))), -Vector3.right*((float)(firingDistance)), Color.red, ((float)(0.1f)));
+    		Debug.DrawRay(gameObject.transform.position + new Vector3(0, 0.1f, 0), -Vector3.right*firingDistance, Color.red, 0.1f);
      	    retVal = true;
         } 
         else 
         { 
-    		Debug.DrawRay(((GameObject)gameObject).transform.position + new Vector3(((float)(0)), ((float)(0.1f)), ((float)(0))), -Vector3.right*((float)(firingDistance)), Color.cyan, ((float)(0.1f)));
+    		Debug.DrawRay(gameObject.transform.position + new Vector3(0, 0.1f, 0), -Vector3.right*firingDistance, Color.cyan, 0.1f);
             retVal = false;
         }
         return retVal;
@@ -122,23 +122,23 @@ public class ScrapShooterUnit : BaseUnit
     
     public virtual void RevertToBaseLevel()
     {
-        ((stage)stage.instance).SendMessage("RemoveUnit", unitRef);
+        stage.instance.SendMessage("RemoveUnit", unitRef);
         unitRef.level = 1;
-	    health = fullHealth[((int)(0))];
-	    damageState = ((int)(0));
-	    ((GameObject)gameObject).GetComponent<tk2dSprite>().SetSprite(RuntimeServices.op_Addition(unitRef.type.ToString(), ((int)(unitRef.level))));
-	    ((stage)stage.instance).SendMessage("AddUnit", unitRef);
+	    health = fullHealth[0];
+	    damageState = 0;
+	    gameObject.GetComponent<tk2dSprite>().SetSprite(RuntimeServices.op_Addition(unitRef.type.ToString(), unitRef.level));
+	    stage.instance.SendMessage("AddUnit", unitRef);
     }
     
     public override void UnSpawn()
     {
-        charge = ((float)(100));
-        gameObject.BroadcastMessage(("SetMeterPercent"), (((float)(charge))), SendMessageOptions.DontRequireReceiver);
+        charge = 100;
+        gameObject.BroadcastMessage("SetMeterPercent", charge, SendMessageOptions.DontRequireReceiver);
         collider.enabled = (false);
-        ((GameObject)(gameObject)).GetComponent<tk2dSprite>().color = originalColor;
+        gameObject.GetComponent<tk2dSprite>().color = originalColor;
 	    if (manualUnspawn)
 	    {
-	        ((stage)stage.instance).SendMessage("RemoveUnit", unitRef);
+	        stage.instance.SendMessage("RemoveUnit", unitRef);
             gameObject.SetActive(false);
 	    }
 	    else
@@ -146,8 +146,8 @@ public class ScrapShooterUnit : BaseUnit
 	    
 	        health = fullHealth[0];
 	        damageState = 0;
-	        ((stage)stage.instance).SendMessage("RemoveUnit", unitRef);
-	        ((tk2dSprite)((GameObject)gameObject).GetComponent(typeof(tk2dSprite))).SetSprite(RuntimeServices.op_Addition(unitRef.type.ToString(), ((int)(unitRef.level))));
+	        stage.instance.SendMessage("RemoveUnit", unitRef);
+	        ((tk2dSprite)gameObject.GetComponent(typeof(tk2dSprite))).SetSprite(RuntimeServices.op_Addition(unitRef.type.ToString(), unitRef.level));
 
 	        SmartPool.Despawn(gameObject);
 	    }
