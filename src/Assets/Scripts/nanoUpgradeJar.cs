@@ -48,7 +48,7 @@ public class nanoUpgradeJar : MonoBehaviour {
         control.hasControl = true;
         control.instance.SendMessage("KnockBack", new Vector3(150, -50, 0));
         control.instance.rocketSkates = true;
-        ((control)control.instance).skates.renderer.enabled = true;
+        control.instance.skates.renderer.enabled = true;
 
         saveDataManager.instance.NewPassiveUnlocked("pass21");
 
