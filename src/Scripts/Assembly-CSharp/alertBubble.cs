@@ -47,9 +47,8 @@ public virtual void SetAlert (alertTypes type) {
 	
     public virtual void Update () {
 	if(target == null || !target.gameObject.activeSelf){gameObject.SetActive(false); return;}
-	float yPos = target.position.y;
 	Vector3 tfPos = transform.position;
-	tfPos.y = yPos;
+	tfPos.y = target.position.y;
 	transform.position = tfPos;
 	}
 	

@@ -113,13 +113,11 @@ public class baitController : MonoBehaviour {
 	
 	public virtual void FixedUpdate ()
 	{
-		float n;
 		Vector3 vel;
 		//stops super fast falling velocities.
 		if(rigidbody.velocity.y < -2.75f){
-			n = -2.75f;
 			vel = rigidbody.velocity;
-			vel.y = n;
+			vel.y = -2.75f;
 			rigidbody.velocity = vel;
 		}
 	}

@@ -146,8 +146,8 @@ public class TeleporterUnit : BaseUnit {
         foreach (tk2dSpriteAnimator anim in teleportParticles.GetComponentsInChildren<tk2dSpriteAnimator>())	anim.Play("teleportOut");
        	yield return new WaitForSeconds(0.1f);
 		obj.rigidbody.velocity = Vector3.zero;
-        float dX = destinationPosition.x; tempVec = obj.transform.position; tempVec.x = dX; obj.transform.position = tempVec;
-        float dY = destinationPosition.y; tempVec = obj.transform.position; tempVec.y = dY; obj.transform.position = tempVec;
+        tempVec = obj.transform.position; tempVec.x = destinationPosition.x; obj.transform.position = tempVec;
+        tempVec = obj.transform.position; tempVec.y = destinationPosition.y; obj.transform.position = tempVec;
        	yield return new WaitForSeconds(0.1f);
         teleportParticles.transform.localPosition = new Vector3(0, 0.1f, -1);
         teleportParticles.SetActive(false);

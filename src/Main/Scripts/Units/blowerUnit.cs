@@ -16,7 +16,7 @@ public class blowerUnit : BaseUnit {
 			tempPush.x *= myDir;
 			if (other.rigidbody.velocity.y > 0)	tempPush.y = 0;
 			else if (other.rigidbody.velocity.y < 0)	{
-				int zero = 0; Vector3 vel = other.rigidbody.velocity; vel.y = zero; other.rigidbody.velocity = vel;
+				Vector3 vel = other.rigidbody.velocity; vel.y = 0; other.rigidbody.velocity = vel;
 			}
 			other.rigidbody.AddForce(tempPush);
 		}

@@ -78,7 +78,7 @@ public class bouncerUnit : MonoBehaviour {
 			break;
 		case 2 :
 			chargeLevel = 0;
-			float zero = 0; Vector3 vel = control.instance.rigidbody.velocity; vel.y = zero; control.instance.rigidbody.velocity = vel;
+			Vector3 vel = control.instance.rigidbody.velocity; vel.y = 0; control.instance.rigidbody.velocity = vel;
 			control.instance.rigidbody.AddForce(0,250,0);
 			audio.PlayOneShot(bounceSound,1f);
 			animation.Play("bouncerFire");

@@ -13,8 +13,7 @@ public class bridgeUnit : BaseUnit {
 	
 	public override void Update () {
 		if (moving) {
-			float xVel = myDir*0.6f;
-			Vector3 rVel = rigidbody.velocity; rVel.x = xVel; rigidbody.velocity = rVel;
+			Vector3 rVel = rigidbody.velocity; rVel.x = myDir*0.6f; rigidbody.velocity = rVel;
 			LevelContactTest();
 		}
 	}

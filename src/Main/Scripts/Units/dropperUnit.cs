@@ -12,7 +12,7 @@ public class dropperUnit : BaseUnit {
 	public virtual IEnumerator DropChicken(GameObject chick) {
 		chick.SendMessage("ChangeState","still");
 
-		int zero = 0; Vector3 vel = chick.rigidbody.velocity; vel.x = zero; chick.rigidbody.velocity = vel;
+		Vector3 vel = chick.rigidbody.velocity; vel.x = 0; chick.rigidbody.velocity = vel;
 
 		chick.transform.position = transform.position;
 		chick.layer = 20;
