@@ -28,10 +28,7 @@ public class midRobControl : MonoBehaviour {
 
         yield return new WaitForSeconds(0.5f);
         timeTravel.renderer.enabled = true;
-        {
-            var __obj__ = timeTravel.GetComponent(typeof(tk2dSpriteAnimator));
-            ((__obj__ is tk2dSpriteAnimator) ? (tk2dSpriteAnimator)__obj__ : null).Play();
-        }
+        (timeTravel.GetComponent(typeof(tk2dSpriteAnimator)) as tk2dSpriteAnimator).Play();
         yield return new WaitForSeconds(0.5f);
 
         renderer.enabled = true;
@@ -47,10 +44,7 @@ public class midRobControl : MonoBehaviour {
         StartCoroutine(globalLight.instance.TimeTravelLights(1.8f, false));
         timeTravel.renderer.enabled = true;
 
-        {
-            var __obj__ = timeTravel.GetComponent(typeof(tk2dSpriteAnimator));
-            ((__obj__ is tk2dSpriteAnimator) ? (tk2dSpriteAnimator)__obj__ : null).Play();
-        }
+        (timeTravel.GetComponent(typeof(tk2dSpriteAnimator)) as tk2dSpriteAnimator).Play();
         yield return new WaitForSeconds(0.25f);
         control.instance.gameObject.SetActive(false);
         renderer.enabled = false;
