@@ -260,7 +260,7 @@ public class gameManager : MonoBehaviour
 		int num = saveDataManager.level;
 		if (num == 0)
 		{
-			if ((bool)gameParent)
+			if (gameParent)
 			{
 				UnityEngine.Object.Destroy(gameParent);
 			}
@@ -277,7 +277,7 @@ public class gameManager : MonoBehaviour
 		{
 			if (num == 1)
 			{
-				if ((bool)gameParent)
+				if (gameParent)
 				{
 					UnityEngine.Object.Destroy(gameParent);
 				}
@@ -294,7 +294,7 @@ public class gameManager : MonoBehaviour
 			{
 				if (num == 2)
 				{
-					if ((bool)gameParent)
+					if (gameParent)
 					{
 						UnityEngine.Object.Destroy(gameParent);
 					}
@@ -315,7 +315,7 @@ public class gameManager : MonoBehaviour
 						{
 							UnityEngine.Application.LoadLevelAdditive("demoFinished");
 						}
-						if ((bool)gameParent)
+						if (gameParent)
 						{
 							UnityEngine.Object.Destroy(gameParent);
 						}
@@ -332,7 +332,7 @@ public class gameManager : MonoBehaviour
 					{
 						if (num == 4)
 						{
-							if ((bool)gameParent)
+							if (gameParent)
 							{
 								UnityEngine.Object.Destroy(gameParent);
 							}
@@ -350,7 +350,7 @@ public class gameManager : MonoBehaviour
 						{
 							if (num == 5)
 							{
-								if ((bool)gameParent)
+								if (gameParent)
 								{
 									UnityEngine.Object.Destroy(gameParent);
 								}
@@ -367,7 +367,7 @@ public class gameManager : MonoBehaviour
 							{
 								if (num == 6)
 								{
-									if ((bool)gameParent)
+									if (gameParent)
 									{
 										UnityEngine.Object.Destroy(gameParent);
 									}
