@@ -234,14 +234,14 @@ public class gameManager : MonoBehaviour
 		unlockScreen.SetActive(false);
 		musicManager.instance.StopMusic();
 		gameState = GameState.cutscene;
-		int num = saveDataManager.level;
-		if (num == 0)
+		int savedLevel = saveDataManager.level;
+		if (savedLevel == 0)
 		{
 			UnityEngine.Application.LoadLevelAdditive("cutscene1");
 		}
 		else
 		{
-			if (num == 1)
+			if (savedLevel == 1)
 			{
 				StartCoroutine(CutsceneDone());
 			}
@@ -257,8 +257,8 @@ public class gameManager : MonoBehaviour
 		gameState = GameState.game;
 		gamePaused = false;
 		musicManager.instance.StopMusic();
-		int num = saveDataManager.level;
-		if (num == 0)
+		int savedLevel = saveDataManager.level;
+		if (savedLevel == 0)
 		{
 			if (gameParent)
 			{
@@ -275,7 +275,7 @@ public class gameManager : MonoBehaviour
 		}
 		else
 		{
-			if (num == 1)
+			if (savedLevel == 1)
 			{
 				if (gameParent)
 				{
@@ -292,7 +292,7 @@ public class gameManager : MonoBehaviour
 			}
 			else
 			{
-				if (num == 2)
+				if (savedLevel == 2)
 				{
 					if (gameParent)
 					{
@@ -309,7 +309,7 @@ public class gameManager : MonoBehaviour
 				}
 				else
 				{
-					if (num == 3)
+					if (savedLevel == 3)
 					{
 						if (demoBuild)
 						{
@@ -330,7 +330,7 @@ public class gameManager : MonoBehaviour
 					}
 					else
 					{
-						if (num == 4)
+						if (savedLevel == 4)
 						{
 							if (gameParent)
 							{
@@ -348,7 +348,7 @@ public class gameManager : MonoBehaviour
 						}
 						else
 						{
-							if (num == 5)
+							if (savedLevel == 5)
 							{
 								if (gameParent)
 								{
@@ -365,7 +365,7 @@ public class gameManager : MonoBehaviour
 							}
 							else
 							{
-								if (num == 6)
+								if (savedLevel == 6)
 								{
 									if (gameParent)
 									{
