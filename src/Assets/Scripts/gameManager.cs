@@ -521,21 +521,20 @@ public class gameManager : MonoBehaviour
 		}
 		if (gameParent != null)
 		{
-			tk2dSpriteAnimator[] componentsInChildren =
+			tk2dSpriteAnimator[] animators =
 				gameParent.GetComponentsInChildren<tk2dSpriteAnimator>();
 			int i = 0;
-			tk2dSpriteAnimator[] array = componentsInChildren;
-			int length = array.Length;
+			int length = animators.Length;
 			for (; i < length; i++)
 			{
-				tk2dSpriteAnimator ui = array[i];
+				tk2dSpriteAnimator animator = animators[i];
 				if (gamePaused)
 				{
-					ui.Pause();
+					animator.Pause();
 				}
 				else
 				{
-					ui.Resume();
+					animator.Resume();
 				}
 			}
 		}
@@ -546,14 +545,13 @@ public class gameManager : MonoBehaviour
 		gamePaused = false;
 		if (gameParent != null)
 		{
-			tk2dSpriteAnimator[] ui =
+			tk2dSpriteAnimator[] animators =
 				gameParent
 					.GetComponentsInChildren<tk2dSpriteAnimator>();
 			int i = 0;
-			tk2dSpriteAnimator[] array = ui;
-			for (int length = array.Length; i < length; i++)
+			for (int length = animators.Length; i < length; i++)
 			{
-				tk2dSpriteAnimator anim = array[i];
+				tk2dSpriteAnimator anim = animators[i];
 				if (gamePaused)
 				{
 					anim.Pause();
@@ -569,32 +567,31 @@ public class gameManager : MonoBehaviour
 	public virtual void SoftPause( bool paused, bool raptorPaused)
 	{
 		gamePaused = paused;
-		tk2dSpriteAnimator[] componentsInChildren = gameParent
+		tk2dSpriteAnimator[] animators = gameParent
 			.GetComponentsInChildren<tk2dSpriteAnimator>();
-		Transform transform = control.instance.transform;
+		Transform raptorTransform = control.instance.transform;
 		int i = 0;
-		tk2dSpriteAnimator[] array = componentsInChildren;
-		int length = array.Length;
+		int length = animators.Length;
 		for (; i < length; i++)
 		{
-			tk2dSpriteAnimator ui = array[i];
+			tk2dSpriteAnimator animator = animators[i];
 			if (paused)
 			{
 				if (!raptorPaused)
 				{
-					if (ui.transform != transform && ui.transform.parent != transform)
+					if (animator.transform != raptorTransform && animator.transform.parent != raptorTransform)
 					{
-						ui.Pause();
+						animator.Pause();
 					}
 				}
 				else
 				{
-					ui.Pause();
+					animator.Pause();
 				}
 			}
 			else
 			{
-				ui.Resume();
+				animator.Resume();
 			}
 		}
 	}
