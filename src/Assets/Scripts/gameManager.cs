@@ -234,14 +234,14 @@ public class gameManager : MonoBehaviour
 		unlockScreen.SetActive(false);
 		musicManager.instance.StopMusic();
 		gameState = GameState.cutscene;
-		int num = saveDataManager.level;
-		if (num == 0)
+		int savedLevel = saveDataManager.level;
+		if (savedLevel == 0)
 		{
 			UnityEngine.Application.LoadLevelAdditive("cutscene1");
 		}
 		else
 		{
-			if (num == 1)
+			if (savedLevel == 1)
 			{
 				StartCoroutine(CutsceneDone());
 			}
@@ -257,10 +257,10 @@ public class gameManager : MonoBehaviour
 		gameState = GameState.game;
 		gamePaused = false;
 		musicManager.instance.StopMusic();
-		int num = saveDataManager.level;
-		if (num == 0)
+		int savedLevel = saveDataManager.level;
+		if (savedLevel == 0)
 		{
-			if ((bool)gameParent)
+			if (gameParent)
 			{
 				UnityEngine.Object.Destroy(gameParent);
 			}
@@ -275,9 +275,9 @@ public class gameManager : MonoBehaviour
 		}
 		else
 		{
-			if (num == 1)
+			if (savedLevel == 1)
 			{
-				if ((bool)gameParent)
+				if (gameParent)
 				{
 					UnityEngine.Object.Destroy(gameParent);
 				}
@@ -292,9 +292,9 @@ public class gameManager : MonoBehaviour
 			}
 			else
 			{
-				if (num == 2)
+				if (savedLevel == 2)
 				{
-					if ((bool)gameParent)
+					if (gameParent)
 					{
 						UnityEngine.Object.Destroy(gameParent);
 					}
@@ -309,13 +309,13 @@ public class gameManager : MonoBehaviour
 				}
 				else
 				{
-					if (num == 3)
+					if (savedLevel == 3)
 					{
 						if (demoBuild)
 						{
 							UnityEngine.Application.LoadLevelAdditive("demoFinished");
 						}
-						if ((bool)gameParent)
+						if (gameParent)
 						{
 							UnityEngine.Object.Destroy(gameParent);
 						}
@@ -330,9 +330,9 @@ public class gameManager : MonoBehaviour
 					}
 					else
 					{
-						if (num == 4)
+						if (savedLevel == 4)
 						{
-							if ((bool)gameParent)
+							if (gameParent)
 							{
 								UnityEngine.Object.Destroy(gameParent);
 							}
@@ -348,9 +348,9 @@ public class gameManager : MonoBehaviour
 						}
 						else
 						{
-							if (num == 5)
+							if (savedLevel == 5)
 							{
-								if ((bool)gameParent)
+								if (gameParent)
 								{
 									UnityEngine.Object.Destroy(gameParent);
 								}
@@ -365,9 +365,9 @@ public class gameManager : MonoBehaviour
 							}
 							else
 							{
-								if (num == 6)
+								if (savedLevel == 6)
 								{
-									if ((bool)gameParent)
+									if (gameParent)
 									{
 										UnityEngine.Object.Destroy(gameParent);
 									}
@@ -521,21 +521,20 @@ public class gameManager : MonoBehaviour
 		}
 		if (gameParent != null)
 		{
-			tk2dSpriteAnimator[] componentsInChildren =
+			tk2dSpriteAnimator[] animators =
 				gameParent.GetComponentsInChildren<tk2dSpriteAnimator>();
 			int i = 0;
-			tk2dSpriteAnimator[] array = componentsInChildren;
-			int length = array.Length;
+			int length = animators.Length;
 			for (; i < length; i++)
 			{
-				tk2dSpriteAnimator ui = array[i];
+				tk2dSpriteAnimator animator = animators[i];
 				if (gamePaused)
 				{
-					ui.Pause();
+					animator.Pause();
 				}
 				else
 				{
-					ui.Resume();
+					animator.Resume();
 				}
 			}
 		}
@@ -546,14 +545,13 @@ public class gameManager : MonoBehaviour
 		gamePaused = false;
 		if (gameParent != null)
 		{
-			tk2dSpriteAnimator[] ui =
+			tk2dSpriteAnimator[] animators =
 				gameParent
 					.GetComponentsInChildren<tk2dSpriteAnimator>();
 			int i = 0;
-			tk2dSpriteAnimator[] array = ui;
-			for (int length = array.Length; i < length; i++)
+			for (int length = animators.Length; i < length; i++)
 			{
-				tk2dSpriteAnimator anim = array[i];
+				tk2dSpriteAnimator anim = animators[i];
 				if (gamePaused)
 				{
 					anim.Pause();
@@ -569,32 +567,31 @@ public class gameManager : MonoBehaviour
 	public virtual void SoftPause( bool paused, bool raptorPaused)
 	{
 		gamePaused = paused;
-		tk2dSpriteAnimator[] componentsInChildren = gameParent
+		tk2dSpriteAnimator[] animators = gameParent
 			.GetComponentsInChildren<tk2dSpriteAnimator>();
-		Transform transform = control.instance.transform;
+		Transform raptorTransform = control.instance.transform;
 		int i = 0;
-		tk2dSpriteAnimator[] array = componentsInChildren;
-		int length = array.Length;
+		int length = animators.Length;
 		for (; i < length; i++)
 		{
-			tk2dSpriteAnimator ui = array[i];
+			tk2dSpriteAnimator animator = animators[i];
 			if (paused)
 			{
 				if (!raptorPaused)
 				{
-					if (ui.transform != transform && ui.transform.parent != transform)
+					if (animator.transform != raptorTransform && animator.transform.parent != raptorTransform)
 					{
-						ui.Pause();
+						animator.Pause();
 					}
 				}
 				else
 				{
-					ui.Pause();
+					animator.Pause();
 				}
 			}
 			else
 			{
-				ui.Resume();
+				animator.Resume();
 			}
 		}
 	}
