@@ -46,13 +46,13 @@ public class MechChicken : BasicChicken
 			still = true;
 			SpawnFeathers(15);
 			control.instance.gameObject.audio.PlayOneShot(inAirHitSound, 1f);
-			GameObject gameObject = SmartPool.Spawn("inAirHit");
+			GameObject inAirPop = SmartPool.Spawn("inAirHit");
 			control.instance.SendMessage("Ate", 10);
-			gameObject.transform.position = transform.position;
-			int myDir = control.instance.myDir;
-			Vector3 vector = gameObject.GetComponent<tk2dSprite>().scale;
-			vector.x = myDir;
-			gameObject.GetComponent<tk2dSprite>().scale = vector;
+			inAirPop.transform.position = transform.position;
+			int raptorDir = control.instance.myDir;
+			Vector3 scale = inAirPop.GetComponent<tk2dSprite>().scale;
+			scale.x = raptorDir;
+			inAirPop.GetComponent<tk2dSprite>().scale = scale;
 			Explode();
 		}
 	}
@@ -76,12 +76,12 @@ public class MechChicken : BasicChicken
 	{
 		state = "upsideDown";
 		upsideDown = true;
-		float num = sprite.transform.localPosition.y + flipYOffset;
-		Vector3 vector = sprite.transform.localPosition;
-		vector.y = num;
-		sprite.transform.localPosition = vector;
+		float y = sprite.transform.localPosition.y + flipYOffset;
+		Vector3 position = sprite.transform.localPosition;
+		position.y = y;
+		sprite.transform.localPosition = position;
 		sprite.SendMessage("FlipYNow");
-		rigidbody.AddForce((float)(50 * dir), 120f, 0f);
+		rigidbody.AddForce(50 * dir, 120f, 0f);
 		exploding = true;
 		still = true;
 	}
@@ -138,8 +138,8 @@ public class MechChicken : BasicChicken
 			string tag = other.tag;
 			if (tag != null)
 			{
-				float num;
-				Vector3 vector;
+				float x;
+				Vector3 velocity;
 				if (tag == "raptor")
 				{
 					if (color == "brown")
@@ -214,10 +214,10 @@ public class MechChicken : BasicChicken
 							}
 						}
 						myDir = newDir;
-						num = myDir * speed;
-						vector = rigidbody.velocity;
-						vector.x = num;
-						rigidbody.velocity = vector;
+						x = myDir * speed;
+						velocity = rigidbody.velocity;
+						velocity.x = x;
+						rigidbody.velocity = velocity;
 					}
 				}
 				else if (tag == "scrapShooterDropOff" && exploding)
@@ -247,7 +247,7 @@ public class MechChicken : BasicChicken
 			anim.Play(color + "ChickenFly");
 			rigidbody.detectCollisions = false;
 			rigidbody.useGravity = false;
-			rigidbody.AddForce(new Vector3((float)(UnityEngine.Random.Range(50, 100) * myDir), 50f, 0f));
+			rigidbody.AddForce(new Vector3(UnityEngine.Random.Range(50, 100) * myDir, 50f, 0f));
 		}
 	}
 }
