@@ -32,11 +32,11 @@ public class OrangeSnail : BasicSnail
 		sprite.FlipY = !sprite.FlipY;
 		audio.PlayOneShot(popSound, 1f);
 		rigidbody.isKinematic = false;
-		int num = 2;
-		Vector3 vector = rigidbody.velocity;
-		vector.y = num;
-		rigidbody.velocity = vector;
-		rigidbody.AddForce(new Vector3((float)control.instance.myDir * detachForce.x, detachForce.y, 0f));
+		int y = 2;
+		Vector3 velocity = rigidbody.velocity;
+		velocity.y = y;
+		rigidbody.velocity = velocity;
+		rigidbody.AddForce(new Vector3(control.instance.myDir * detachForce.x, detachForce.y, 0f));
 		newDir = control.instance.myDir;
 		transform.parent = myPool;
 		onGround = false;
@@ -49,11 +49,11 @@ public class OrangeSnail : BasicSnail
 		running = false;
 		audio.PlayOneShot(popSound, 1f);
 		rigidbody.isKinematic = false;
-		int num = 2;
-		Vector3 vector = rigidbody.velocity;
-		vector.y = num;
-		rigidbody.velocity = vector;
-		rigidbody.AddForce(new Vector3((float)control.instance.myDir * detachForce.x, detachForce.y, 0f));
+		int y = 2;
+		Vector3 velocity = rigidbody.velocity;
+		velocity.y = y;
+		rigidbody.velocity = velocity;
+		rigidbody.AddForce(new Vector3(control.instance.myDir * detachForce.x, detachForce.y, 0f));
 		rigidbody.detectCollisions = false;
 		yield return new WaitForSeconds(4f);
 		Reset();
@@ -117,9 +117,9 @@ public class OrangeSnail : BasicSnail
 			else
 			{
 				myDir = -1;
-				Vector3 scale2 = sprite.scale;
-				scale2.x = -1f;
-				sprite.scale = scale2;
+				Vector3 scale = sprite.scale;
+				scale.x = -1f;
+				sprite.scale = scale;
 			}
 		}
 		if (running)
@@ -162,9 +162,9 @@ public class OrangeSnail : BasicSnail
 			rigidbody.velocity = velocity;
 			if (rigidbody.velocity.y < -2.75f)
 			{
-				Vector3 velocity2 = rigidbody.velocity;
-				velocity2.y = -2.75f;
-				rigidbody.velocity = velocity2;
+				Vector3 fallVelocity = rigidbody.velocity;
+				fallVelocity.y = -2.75f;
+				rigidbody.velocity = fallVelocity;
 			}
 		}
 	}
@@ -174,22 +174,22 @@ public class OrangeSnail : BasicSnail
 		if (col.collider.tag == "level")
 		{
 			Ray ray = default(Ray);
-			int num = 0;
+			int i = 0;
 			ContactPoint[] contacts = col.contacts;
-			for (int i = contacts.Length; num < i; num++)
+			for (int length = contacts.Length; i < length; i++)
 			{
-				if (Mathf.Abs(contacts[num].normal.x) <= 0.6f)
+				if (Mathf.Abs(contacts[i].normal.x) <= 0.6f)
 				{
 					continue;
 				}
-				for (float num2 = 0.01f; num2 < 0.15f; num2 += 0.04f)
+				for (float offsetY = 0.01f; offsetY < 0.15f; offsetY += 0.04f)
 				{
 					ray.origin = transform.position;
-					float num3 = ray.origin.y + num2;
+					float y = ray.origin.y + offsetY;
 					Vector3 origin = ray.origin;
-					origin.y = num3;
+					origin.y = y;
 					ray.origin = origin;
-					ray.direction = new Vector3((float)myDir, 0f, 0f);
+					ray.direction = new Vector3(myDir, 0f, 0f);
 					RaycastHit hitInfo = default(RaycastHit);
 					if (col.collider.Raycast(ray, out hitInfo, 0.2f))
 					{
@@ -207,10 +207,10 @@ public class OrangeSnail : BasicSnail
 		myDir = newDir;
 		if (!rigidbody.isKinematic)
 		{
-			float num = rigidbody.velocity.x * -1f;
-			Vector3 vector = rigidbody.velocity;
-			vector.x = num;
-			rigidbody.velocity = vector;
+			float x = rigidbody.velocity.x * -1f;
+			Vector3 velocity = rigidbody.velocity;
+			velocity.x = x;
+			rigidbody.velocity = velocity;
 		}
 	}
 
