@@ -95,10 +95,10 @@ public class KamikazeeChicken : BasicChicken
 		if (upsideDown)
 		{
 			sprite.SendMessage("FlipYNow");
-			float num = sprite.transform.localPosition.y - flipYOffset;
-			Vector3 vector = sprite.transform.localPosition;
-			vector.y = num;
-			sprite.transform.localPosition = vector;
+			float y = sprite.transform.localPosition.y - flipYOffset;
+			Vector3 position = sprite.transform.localPosition;
+			position.y = y;
+			sprite.transform.localPosition = position;
 			upsideDown = false;
 		}
 		speed = originalSpeed;

@@ -47,10 +47,10 @@ public class NightFlyingChicken : MonoBehaviour
 					SmartPool.Despawn(gameObject);
 				}
 			}
-			float num = speed * myDir;
-			Vector3 vector = rigidbody.velocity;
-			vector.x = num;
-			rigidbody.velocity = vector;
+			float x = speed * myDir;
+			Vector3 velocity = rigidbody.velocity;
+			velocity.x = x;
+			rigidbody.velocity = velocity;
 		}
 	}
 
