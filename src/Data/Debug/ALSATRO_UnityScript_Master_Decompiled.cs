@@ -94,18 +94,18 @@ public class baitRobotScript : MonoBehaviour
             this.myDir = this.newDir;
             if (!this.flying && !this.upsideDown)
             {
-                float num = this.myDir * this.speed;
+                float x = this.myDir * this.speed;
                 Vector3 velocity = this.rigidbody.velocity;
-                float num2 = velocity.x = num;
+                velocity.x = x;
                 this.rigidbody.velocity = velocity;
             }
         }
         if (this.rigidbody.velocity.y < -4f)
         {
-            float num3 = -4;
-            Vector3 vector2 = this.rigidbody.velocity;
-            float num4 = vector2.y = num3;
-            this.rigidbody.velocity = vector2;
+            float y = -4;
+            Vector3 fallVelocity = this.rigidbody.velocity;
+            fallVelocity.y = y;
+            this.rigidbody.velocity = fallVelocity;
         }
         this.Animate();
     }
@@ -149,17 +149,17 @@ public class baitRobotScript : MonoBehaviour
     {
         if (col.collider.tag == "level")
         {
-            int num = 0;
+            int i = 0;
             ContactPoint[] contacts = col.contacts;
             int length = contacts.Length;
-            while (num < length)
+            while (i < length)
             {
-                if (!(Mathf.Abs(contacts[num].normal.x) <= 0.6f))
+                if (!(Mathf.Abs(contacts[i].normal.x) <= 0.6f))
                 {
                     this.HitAWall();
                     break;
                 }
-                num++;
+                i++;
             }
         }
     }
@@ -213,27 +213,27 @@ public class baitRobotScript : MonoBehaviour
         yield return new WaitForSeconds(this.flyTime);
         this.collider.enabled = false;
         Collider[] childColliders = this.gameObject.GetComponentsInChildren<Collider>();
-        int num = 0;
-        while (num < childColliders.Length)
+        int i = 0;
+        while (i < childColliders.Length)
         {
-            childColliders[num].enabled = false;
-            num++;
+            childColliders[i].enabled = false;
+            i++;
         }
         while (Physics.OverlapSphere(this.transform.position, 0.3f).Length > 0)
         {
-            float num2 = this.rigidbody.velocity.y + 0.05f;
+            float y = this.rigidbody.velocity.y + 0.05f;
             Vector3 velocity = this.rigidbody.velocity;
-            velocity.y = num2;
+            velocity.y = y;
             this.rigidbody.velocity = velocity;
             yield return new WaitForSeconds(0.25f);
         }
         this.collider.enabled = true;
         childColliders = this.gameObject.GetComponentsInChildren<Collider>();
-        num = 0;
-        while (num < childColliders.Length)
+        i = 0;
+        while (i < childColliders.Length)
         {
-            childColliders[num].enabled = true;
-            num++;
+            childColliders[i].enabled = true;
+            i++;
         }
         this.anim.Stop();
         this.rigidbody.useGravity = true;
@@ -284,7 +284,7 @@ public class baitRobotScript : MonoBehaviour
             this.StartCoroutine(this.FlipUpsideDown());
         }
         this.rigidbody.velocity = new Vector3(0f, 1f, 0f);
-        this.rigidbody.AddForce(new Vector3((float) (50 * control.instance.myDir), 50f, 0f));
+        this.rigidbody.AddForce(new Vector3(50 * control.instance.myDir, 50f, 0f));
         this.damage++;
         this.anim.color = Color.red;
         yield return new WaitForSeconds(0.1f);
@@ -302,9 +302,9 @@ public class baitRobotScript : MonoBehaviour
         baddieManagerScript.instance.SendMessage("LessBait");
         if (this.upsideDown)
         {
-            float num = 0.04f;
+            float y = 0.04f;
             Vector3 center = this.boxCol.center;
-            float num2 = center.y = num;
+            center.y = y;
             this.boxCol.center = center;
             this.gameObject.SendMessage("FlipY");
             this.upsideDown = false;
@@ -800,7 +800,7 @@ public class cityActionControl : MonoBehaviour
         {
             if (UnityEngine.Random.value < this.laserRate)
             {
-                this.cLaser = this.lasers[(int) Mathf.Floor((float) UnityEngine.Random.Range(0, this.lasers.Length))];
+                this.cLaser = this.lasers[(int) Mathf.Floor(UnityEngine.Random.Range(0, this.lasers.Length))];
                 this.cLaser.SetActive(true);
                 yield return new WaitForSeconds(0.2f);
                 this.cLaser.SetActive(false);
