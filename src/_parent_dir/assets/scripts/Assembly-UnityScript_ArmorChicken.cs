@@ -100,9 +100,9 @@ public virtual void Update ()
 				onGround = false;
 				justLanded = false;
 			}
-			if ( !anim.IsPlaying ( "" + color + "ChickenRun" ) )
+			if ( !anim.IsPlaying ( color + "ChickenRun" ) )
 			{
-				anim.Play ( "" + color + "ChickenRun" );
+				anim.Play ( color + "ChickenRun" );
 			}
 			if ( newDir == 1 && myDir == - 1 )
 			{
@@ -272,8 +272,7 @@ public virtual void OnCollisionEnter ( Collision col )
 	{
 		RaycastHit hit = new RaycastHit();
 		Ray wallHit = new Ray();
-		ContactPoint[] contacts = ((ContactPoint[])(col.contacts));
-		foreach ( ContactPoint contact in contacts )
+		foreach ( ContactPoint contact in col.contacts )
 		{
 			if ( Mathf.Abs ( contact.normal.x ) > ( 0.6f ) )
 			{
@@ -543,8 +542,7 @@ public virtual void SpawnFeathers ( int amt )
 	GameObject feathers = null;
 	feathers = SmartPool.Spawn ("featherPop");
 	feathers.transform.position = this.transform.position;
-	ParticleSystem[] particles = ((ParticleSystem[])(feathers.GetComponentsInChildren<ParticleSystem>()));
-	foreach ( ParticleSystem particle in particles )
+	foreach ( ParticleSystem particle in feathers.GetComponentsInChildren<ParticleSystem>() )
 	{
 		particle.startColor = actualColor;
 	}
