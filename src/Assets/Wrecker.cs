@@ -140,8 +140,7 @@ public class Wrecker:MonoBehaviour{
 	}
 
 	public void TriggerEnter (Collider other) {
-		string _s0 = other.tag;
-		switch(_s0){
+		switch(other.tag){
 			case "raptor":
 				
 				break;

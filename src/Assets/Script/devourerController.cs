@@ -175,8 +175,7 @@ public class devourerController : MonoBehaviour
     public IEnumerator TriggerEnter (Collider other) {
         
         //check for trigger type
-        string tag = other.tag;
-        switch(tag)
+        switch(other.tag)
         {
         case "forceField":
             shock.SetActive(true);
@@ -240,8 +239,7 @@ public class devourerController : MonoBehaviour
     public void TriggerExit(Collider other)
     {
         //check for trigger type
-        string tag = other.tag;
-        switch(tag)
+        switch(other.tag)
         {
         case "fallblock":
             
