@@ -478,7 +478,7 @@ public class BounceyChicken : MonoBehaviour
 			state = "fling";
 			anim.Play("bounceyFling");
 			onGround = false;
-			rigidbody.AddForce(50 *(float)control.instance.myDir, 200, 0);
+			rigidbody.AddForce(50 * control.instance.myDir, 200, 0);
 			flingCounter = 0;
 		}
 		else
