@@ -697,14 +697,14 @@ public class greenChicken : MonoBehaviour
 		mySnail.SendMessage("DamageSnail");
 	}
 	
-	public void IgnoreLevelColliders(bool b)
+	public void IgnoreLevelColliders(bool ignore)
 	{
 		for(int i = 0; i < stage.instance.levelColliders.Count; i++)
 		{
-			Physics.IgnoreCollision(collider, stage.instance.levelColliders[i], b);
+			Physics.IgnoreCollision(collider, stage.instance.levelColliders[i], ignore);
 		}
 		
-		ignoringLevelColliders = b;
+		ignoringLevelColliders = ignore;
 	}
 	
 	public void SpawnFeathers(int amt)
