@@ -93,7 +93,7 @@ public class baddieManagerScript : MonoBehaviour {
 	public virtual void SpawnSomething (string thing, Vector3 pos)
 	{
 		//spawn a pooled game object by name.
-		GameObject g = (GameObject)SmartPool.Spawn(thing);
+		GameObject g = SmartPool.Spawn(thing);
 		g.transform.position = pos;
 		
 		//keep it on the same depth as the spawn points
@@ -115,7 +115,7 @@ public class baddieManagerScript : MonoBehaviour {
 	public virtual GameObject SpawnChicken (string type, Vector3 pos)
 	{
 		//spawns a chicken of the given type, at a random spawn point unless a position is given.
-		GameObject newChicken = (GameObject) SmartPool.Spawn(type + "Chicken");
+		GameObject newChicken = SmartPool.Spawn(type + "Chicken");
 		currentEnemyRefs.Add(newChicken.transform); //add it to the list that will need remoiving when the dialogueEvent ends.
 		
 		if(type != "mech" && type != "nightFlying"){//Mechs fall in with the army of chickens, they shouldn't interruupt the flow.
@@ -131,7 +131,7 @@ public class baddieManagerScript : MonoBehaviour {
 		}
 		
 		if(Random.value <= snailRate){
-			GameObject snail = (GameObject)SmartPool.Spawn(snailProb.RollSnailType());
+			GameObject snail = SmartPool.Spawn(snailProb.RollSnailType());
 			newChicken.SendMessage("SetSnail", snail, SendMessageOptions.DontRequireReceiver);
 		}
 		
@@ -155,7 +155,7 @@ public class baddieManagerScript : MonoBehaviour {
 	public virtual void SpawnEgg (Vector3 pos, Vector3 vel, bool on)
 	{
 		//egg pops out of chicken or mech
-		GameObject g = (GameObject)SmartPool.Spawn("egg");
+		GameObject g = SmartPool.Spawn("egg");
 		g.transform.position = pos;
 		if(on){
 			g.SendMessage("TurnOn");
@@ -168,7 +168,7 @@ public class baddieManagerScript : MonoBehaviour {
 	
 	public virtual void SpawnExplodingMech (int dir, Vector3 pos)
 	{
-		GameObject g = (GameObject)SmartPool.Spawn("mechChicken");
+		GameObject g = SmartPool.Spawn("mechChicken");
 		//offsets the mech by .4 in the given direction.
 		g.transform.position = pos + new Vector3(dir*.4f, .25f, 0);
 		//point mechs in the correct direction
@@ -179,20 +179,20 @@ public class baddieManagerScript : MonoBehaviour {
 	public virtual void SpawnExplosion (Vector3 pos)
 	{
 		//spawns an explosion at the given position.
-		GameObject g = (GameObject) SmartPool.Spawn("explosion");
+		GameObject g = SmartPool.Spawn("explosion");
 		g.transform.position = pos;
 
 	}
 	
 	public virtual void SpawnLandmine (Vector3 pos)
 	{
-		GameObject g = (GameObject) SmartPool.Spawn("landmine");
+		GameObject g = SmartPool.Spawn("landmine");
 		g.transform.position = pos;
 	}
 	
 	public virtual void SpawnSmoke (Vector3 pos, bool reverse)
 	{
-		GameObject g = (GameObject)SmartPool.Spawn("smokePuff");
+		GameObject g = SmartPool.Spawn("smokePuff");
 		g.transform.position = pos;
 		Vector3 angles = g.transform.eulerAngles;
 		if(reverse){
@@ -215,7 +215,7 @@ public class baddieManagerScript : MonoBehaviour {
 	{
 		while(baitGenRate > 0){
 			if(!gameManager.gamePaused && gameManager.timer > 0){
-				GameObject newBait = (GameObject) SmartPool.Spawn("baitRobot");
+				GameObject newBait = SmartPool.Spawn("baitRobot");
 				newBait.transform.position = ChooseBaitPosition();
 				
 				newBait.SendMessage("Fly");
@@ -232,7 +232,7 @@ public class baddieManagerScript : MonoBehaviour {
 	public virtual void SpreadBait (int amt)
 	{
 		for(int i = 0; i < amt; i++){
-			GameObject newBait = (GameObject) SmartPool.Spawn("bait");
+			GameObject newBait = SmartPool.Spawn("bait");
 			newBait.transform.position = ChooseBaitPosition();
 		}
 
