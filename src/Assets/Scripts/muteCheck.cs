@@ -4,16 +4,14 @@ using UnityEngine;
 public class muteCheck : MonoBehaviour {
 
 	public void OnEnable () {
-        var mute = true;
-        if (gameManager.mute == mute) {
+        if (gameManager.mute) {
             AudioListener.volume = 0;
         }
 
 	}
 
     public void Mute() {
-        var mute = true;
-        if (gameManager.mute == mute) {
+        if (gameManager.mute) {
             AudioListener.volume = 0;
         } else {
             AudioListener.volume = 1;

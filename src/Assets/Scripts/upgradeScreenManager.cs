@@ -176,10 +176,8 @@ public class upgradeScreenManager : MonoBehaviour
         GameObject currentUpgradeIcon = upgrades[index];
         highlight.transform.position = currentUpgradeIcon.transform.position;
         
-        float setZ = -0.1f;
-        Vector3 pos;
-        pos = highlight.transform.position;
-        pos.z = setZ;
+        Vector3 pos = highlight.transform.position;
+        pos.z = -0.1f;
         highlight.transform.position = pos;
         SetupDescriptionWindow(index);
     }

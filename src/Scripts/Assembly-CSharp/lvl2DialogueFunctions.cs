@@ -8,10 +8,9 @@ public class lvl2DialogueFunctions : MonoBehaviour {
 
 
 	public virtual IEnumerator WaitForBarrierUpgrade () {
-		var tempBool = true;		
 		dialogueManager.instance.waitForEvent = true;
 		arrow.SetActive(true);
-	 	while (dialogueManager.instance.waitForEvent == tempBool){
+	 	while (dialogueManager.instance.waitForEvent){
 
 			if (control.numOfEggs <= 1){control.instance.SendMessage("Ate",100);}
 			

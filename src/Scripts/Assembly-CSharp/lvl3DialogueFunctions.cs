@@ -6,11 +6,9 @@ public class lvl3DialogueFunctions : MonoBehaviour {
 	public GameObject arrow;
 
 	public virtual IEnumerator WaitForTeleporter () {
-		var tempBool = true;
-		
 		dialogueManager.instance.waitForEvent = true;
 		arrow.SetActive(true);
-	 	while (dialogueManager.instance.waitForEvent == tempBool){
+	 	while (dialogueManager.instance.waitForEvent){
 			if (control.numOfEggs <= 1){control.instance.SendMessage("Ate",100);}
 			
 		

@@ -317,17 +317,15 @@ public class titleControl : MonoBehaviour {
 		float amtMoved = 0;
 		float finalValue = camTarget.localPosition.y;
 		while (amtMoved > -0.2f) {
-			float _newy = camTarget.localPosition.y - 0.01f;
-			Vector3 _newpos = camTarget.localPosition;
-			_newpos.y = _newy;
-			camTarget.localPosition = _newpos;
+			Vector3 newPos = camTarget.localPosition;
+			newPos.y = camTarget.localPosition.y - 0.01f;
+			camTarget.localPosition = newPos;
 			amtMoved -= 0.01f;
 			yield return null;
 		} 
-		float _finaly = finalValue - 0.2f;
-		Vector3 _finalpos = camTarget.localPosition;
-		_finalpos.y = _finaly;
-		camTarget.localPosition = _finalpos;
+		Vector3 finalPos = camTarget.localPosition;
+		finalPos.y = finalValue - 0.2f;
+		camTarget.localPosition = finalPos;
 	}
 	
 	public IEnumerator ResetPlatformCollisions (float delay) {
