@@ -301,15 +301,13 @@ public class titlescreenController : MonoBehaviour
 	
 	public string FormatString(string str)
 	{
-		char letter;
 		int charPos = 0;
 		int targetBreakPoint = 0;
 		List<int> breakPoints = new List<int>();
 		int nextTargetBreakPos = 0;
 		
-		foreach(object charObj in str)
+		foreach(char letter in str)
 		{
-			letter = (char) charObj;
 			if (char.IsSeparator(letter)) 
 			{
 				targetBreakPoint = charPos;
