@@ -335,14 +335,14 @@ public class titleControl : MonoBehaviour {
 	}
 	
 	public bool CheckWalls () {
-		bool _result = false;
-		RaycastHit _hit = new RaycastHit();
-		if (rigidbody.SweepTest(new Vector3(myDir,0,0), out _hit, 0.05f)) {
-			if (_hit.transform.gameObject.layer == 18) _result = true; // WALLS
-			else _result = false; 
+		bool result = false;
+		RaycastHit hit = new RaycastHit();
+		if (rigidbody.SweepTest(new Vector3(myDir,0,0), out hit, 0.05f)) {
+			if (hit.transform.gameObject.layer == 18) result = true; // WALLS
+			else result = false; 
 		} else {
-			_result = false;
-		} return _result;
+			result = false;
+		} return result;
 	}
 		
 	public void LayingComplete () {
