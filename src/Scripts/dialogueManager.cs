@@ -493,12 +493,12 @@ public class dialogueManager : MonoBehaviour {
 			if(showingDialogue){
 				StopCoroutine("ShowDialogue");
 				//the new line is queued first, so the one on screen is taken off at once and the bar stays down
-				dQueue.Add(new Vector3 (dIndex, (float)characterTalking, importance));
+				dQueue.Add(new Vector3 (dIndex, characterTalking, importance));
 				StartCoroutine(RemoveCurrentDialogue(false));
 				dQueue.Clear();
 			}
 
-			dQueue.Add(new Vector3 (dIndex, (float)characterTalking, importance));
+			dQueue.Add(new Vector3 (dIndex, characterTalking, importance));
 			StartCoroutine ("ShowDialogue", dQueue [0]);
 			return true;		
 		} else if (importance > currentImportance) {
@@ -506,14 +506,14 @@ public class dialogueManager : MonoBehaviour {
 
             if (dQueue.Count >= 2)
             {
-                    dQueue.Insert(1, new Vector3(dIndex, (float)characterTalking, importance));
+                    dQueue.Insert(1, new Vector3(dIndex, characterTalking, importance));
             }
 			else
-				dQueue.Add (new Vector3 (dIndex, (float)characterTalking, importance));
+				dQueue.Add (new Vector3 (dIndex, characterTalking, importance));
 			return true;
 		}
 		else if (importance == currentImportance) {
-			dQueue.Add (new Vector3 (dIndex, (float)characterTalking, importance));
+			dQueue.Add (new Vector3 (dIndex, characterTalking, importance));
 			return true;
 		}
 
