@@ -553,21 +553,19 @@ public class dialogueManager : MonoBehaviour {
 
 	//format the strings to show properly on screen
 	public string FormatString(string str){
-			char letter = new char();
-			int i = 0;
-			int j = 0;
+			int charPos = 0;
+			int lastSeparator = 0;
 			List<int> addNewLine = new List<int>();
-			int z = 0; 
+			int lastBreak = 0; 
 
-			foreach(char c in str){
-				letter =  c;
+			foreach(char letter in str){
 				if(Char.IsSeparator(letter))
-					j = i;
-				if(i > 0 && (i-z)% charLimit == 0){
-					addNewLine.Add(j);
-					z = j;
+					lastSeparator = charPos;
+				if(charPos > 0 && (charPos-lastBreak)% charLimit == 0){
+					addNewLine.Add(lastSeparator);
+					lastBreak = lastSeparator;
 				}
-				i++;
+				charPos++;
 			}
 			for(int k = addNewLine.Count -1; k >= 0; k--){
             str = str.Insert( addNewLine[k],"\n");
