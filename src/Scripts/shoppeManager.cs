@@ -37,13 +37,13 @@ public class shoppeManager : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		if ((Input.GetKeyDown(KeyCode.UpArrow) && !moving)) {
+		if (Input.GetKeyDown(KeyCode.UpArrow) && !moving) {
 			StartCoroutine(MoveItemsDown());
 		}
-		if ((Input.GetKeyDown(KeyCode.DownArrow) && !moving)) {
+		if (Input.GetKeyDown(KeyCode.DownArrow) && !moving) {
 			StartCoroutine(MoveItemsUp());
 		}
-		if ((Input.GetKeyDown(KeyCode.Tab) || Input.GetKeyDown(KeyCode.Escape))) {
+		if (Input.GetKeyDown(KeyCode.Tab) || Input.GetKeyDown(KeyCode.Escape)) {
 			gameManager.instance.UnPauseGame();
 			gameObject.SetActive(false);
 		}

@@ -27,7 +27,7 @@ public class startWithEggsSI : MonoBehaviour
 		if (num > 3) {
 			num = 3;
 		}
-		chalkWriting2.SetSprite(("x" + num + "Chalk"));
+		chalkWriting2.SetSprite("x" + num + "Chalk");
 		gameObject.GetComponent<shoppeItemSprites>().item = startWithEggsItemRef[num - 1];
 	}
 	

@@ -4,7 +4,7 @@ using UnityEngine;
 public class miniMapCheck : MonoBehaviour {
 
     public void OnEnable() {
-        (this.gameObject.GetComponent<Camera>()).enabled = gameManager.miniMapOn;
+        this.gameObject.GetComponent<Camera>().enabled = gameManager.miniMapOn;
     }
 	
 }
