@@ -493,12 +493,12 @@ public class dialogueManager : MonoBehaviour {
 			if(showingDialogue){
 				StopCoroutine("ShowDialogue");
 				//the new line is queued first, so the one on screen is taken off at once and the bar stays down
-				dQueue.Add(new Vector3 (dIndex, (float)characterTalking, importance));
+				dQueue.Add(new Vector3 (dIndex, characterTalking, importance));
 				StartCoroutine(RemoveCurrentDialogue(false));
 				dQueue.Clear();
 			}
 
-			dQueue.Add(new Vector3 (dIndex, (float)characterTalking, importance));
+			dQueue.Add(new Vector3 (dIndex, characterTalking, importance));
 			StartCoroutine ("ShowDialogue", dQueue [0]);
 			return true;		
 		} else if (importance > currentImportance) {
@@ -506,14 +506,14 @@ public class dialogueManager : MonoBehaviour {
 
             if (dQueue.Count >= 2)
             {
-                    dQueue.Insert(1, new Vector3(dIndex, (float)characterTalking, importance));
+                    dQueue.Insert(1, new Vector3(dIndex, characterTalking, importance));
             }
 			else
-				dQueue.Add (new Vector3 (dIndex, (float)characterTalking, importance));
+				dQueue.Add (new Vector3 (dIndex, characterTalking, importance));
 			return true;
 		}
 		else if (importance == currentImportance) {
-			dQueue.Add (new Vector3 (dIndex, (float)characterTalking, importance));
+			dQueue.Add (new Vector3 (dIndex, characterTalking, importance));
 			return true;
 		}
 
@@ -553,21 +553,19 @@ public class dialogueManager : MonoBehaviour {
 
 	//format the strings to show properly on screen
 	public string FormatString(string str){
-			char letter = new char();
-			int i = 0;
-			int j = 0;
+			int charPos = 0;
+			int lastSeparator = 0;
 			List<int> addNewLine = new List<int>();
-			int z = 0; 
+			int lastBreak = 0; 
 
-			foreach(char c in str){
-				letter =  c;
+			foreach(char letter in str){
 				if(Char.IsSeparator(letter))
-					j = i;
-				if(i > 0 && (i-z)% charLimit == 0){
-					addNewLine.Add(j);
-					z = j;
+					lastSeparator = charPos;
+				if(charPos > 0 && (charPos-lastBreak)% charLimit == 0){
+					addNewLine.Add(lastSeparator);
+					lastBreak = lastSeparator;
 				}
-				i++;
+				charPos++;
 			}
 			for(int k = addNewLine.Count -1; k >= 0; k--){
             str = str.Insert( addNewLine[k],"\n");

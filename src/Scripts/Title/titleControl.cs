@@ -317,17 +317,15 @@ public class titleControl : MonoBehaviour {
 		float amtMoved = 0;
 		float finalValue = camTarget.localPosition.y;
 		while (amtMoved > -0.2f) {
-			float _newy = camTarget.localPosition.y - 0.01f;
-			Vector3 _newpos = camTarget.localPosition;
-			_newpos.y = _newy;
-			camTarget.localPosition = _newpos;
+			Vector3 newPos = camTarget.localPosition;
+			newPos.y = camTarget.localPosition.y - 0.01f;
+			camTarget.localPosition = newPos;
 			amtMoved -= 0.01f;
 			yield return null;
 		} 
-		float _finaly = finalValue - 0.2f;
-		Vector3 _finalpos = camTarget.localPosition;
-		_finalpos.y = _finaly;
-		camTarget.localPosition = _finalpos;
+		Vector3 finalPos = camTarget.localPosition;
+		finalPos.y = finalValue - 0.2f;
+		camTarget.localPosition = finalPos;
 	}
 	
 	public IEnumerator ResetPlatformCollisions (float delay) {
@@ -337,14 +335,14 @@ public class titleControl : MonoBehaviour {
 	}
 	
 	public bool CheckWalls () {
-		bool _result = false;
-		RaycastHit _hit = new RaycastHit();
-		if (rigidbody.SweepTest(new Vector3(myDir,0,0), out _hit, 0.05f)) {
-			if (_hit.transform.gameObject.layer == 18) _result = true; // WALLS
-			else _result = false; 
+		bool result = false;
+		RaycastHit hit = new RaycastHit();
+		if (rigidbody.SweepTest(new Vector3(myDir,0,0), out hit, 0.05f)) {
+			if (hit.transform.gameObject.layer == 18) result = true; // WALLS
+			else result = false; 
 		} else {
-			_result = false;
-		} return _result;
+			result = false;
+		} return result;
 	}
 		
 	public void LayingComplete () {
