@@ -41,7 +41,7 @@ public class AngryCubesGame : MonoBehaviour
 
 	public virtual System.Collections.IEnumerator Game()
 	{
-		yield return new WaitForSeconds((float)4);
+		yield return new WaitForSeconds(4);
 		SpawnEnemy(1);
 		while (numOfEnemies > 0)
 		{
@@ -80,7 +80,7 @@ public class AngryCubesGame : MonoBehaviour
 	{
 		instance.SendMessage("PlaySound", 1);
 		WinScreen.SetActive(true);
-		yield return new WaitForSeconds((float)3);
+		yield return new WaitForSeconds(3);
 		squolmes.SendMessage("GameWon");
 	}
 

@@ -15,7 +15,7 @@ public class batFly : MonoBehaviour
 	public batFly()
 	{
 		speed = 3;
-		upVector = new Vector3((float)0, (float)1, (float)0);
+		upVector = new Vector3(0, 1, 0);
 	}
 
 	public virtual void Start()

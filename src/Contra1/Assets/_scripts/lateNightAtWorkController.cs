@@ -93,7 +93,7 @@ public class lateNightAtWorkController : MonoBehaviour
 			t -= Time.deltaTime * 0.5f;
 			yield return null;
 		}
-		yield return new WaitForSeconds((float)2);
+		yield return new WaitForSeconds(2);
 		windowRob.SetActive(true);
 		robText.text = FormatString(dialogue[0]);
 		dialogueRunning = true;

@@ -14,7 +14,7 @@ public class crystalExplode : MonoBehaviour
 	{
 		tk2dSpriteAnimator[] array = energyWaves;
 		int num = 0;
-		while (num < ((Array)array).Length)
+		while (num < array.Length)
 		{
 			array[num].Play();
 			num++;

@@ -18,24 +18,24 @@ public class damageController : MonoBehaviour
 
 	public IEnumerator DoDamage1()
 	{
-		while (curExp < ((Array)explosions).Length)
+		while (curExp < explosions.Length)
 		{
 			explosions[curExp].SetActive(true);
 			curExp++;
 			yield return new WaitForSeconds(0.1f);
 		}
-		if (curExp >= ((Array)explosions).Length)
+		if (curExp >= explosions.Length)
 		{
 			curExp = 0;
 			GameObject[] array = smoke;
-			for (int i = 0; i < ((Array)array).Length; i++)
+			for (int i = 0; i < array.Length; i++)
 			{
 				array[i].SetActive(true);
 				yield return new WaitForSeconds(0.1f);
 			}
 			yield return new WaitForSeconds(0.75f);
 			GameObject[] array2 = explosions;
-			for (int j = 0; j < ((Array)array2).Length; j++)
+			for (int j = 0; j < array2.Length; j++)
 			{
 				array2[j].SetActive(false);
 			}
@@ -44,24 +44,24 @@ public class damageController : MonoBehaviour
 
 	public IEnumerator DoDamage2()
 	{
-		while (curExp < ((Array)explosions2).Length)
+		while (curExp < explosions2.Length)
 		{
 			explosions2[curExp].SetActive(true);
 			curExp++;
 			yield return new WaitForSeconds(0.1f);
 		}
-		if (curExp >= ((Array)explosions2).Length)
+		if (curExp >= explosions2.Length)
 		{
 			curExp = 0;
 			GameObject[] array = smoke2;
-			for (int i = 0; i < ((Array)array).Length; i++)
+			for (int i = 0; i < array.Length; i++)
 			{
 				array[i].SetActive(true);
 				yield return new WaitForSeconds(0.1f);
 			}
 			yield return new WaitForSeconds(0.75f);
 			GameObject[] array2 = explosions2;
-			for (int j = 0; j < ((Array)array2).Length; j++)
+			for (int j = 0; j < array2.Length; j++)
 			{
 				array2[j].SetActive(false);
 			}
@@ -72,28 +72,28 @@ public class damageController : MonoBehaviour
 	{
 		GameObject[] array = explosions;
 		int num = 0;
-		while (num < ((Array)array).Length)
+		while (num < array.Length)
 		{
 			array[num].SetActive(false);
 			num++;
 		}
 		GameObject[] array2 = smoke;
 		int num2 = 0;
-		while (num2 < ((Array)array2).Length)
+		while (num2 < array2.Length)
 		{
 			array2[num2].SetActive(false);
 			num2++;
 		}
 		GameObject[] array3 = explosions2;
 		int num3 = 0;
-		while (num3 < ((Array)array3).Length)
+		while (num3 < array3.Length)
 		{
 			array3[num3].SetActive(false);
 			num3++;
 		}
 		GameObject[] array4 = smoke2;
 		int num4 = 0;
-		while (num4 < ((Array)array4).Length)
+		while (num4 < array4.Length)
 		{
 			array4[num4].SetActive(false);
 			num4++;
