@@ -12,12 +12,12 @@ public class crystalExplode : MonoBehaviour
 
 	public void AnimateWaves()
 	{
-		tk2dSpriteAnimator[] array = energyWaves;
-		int num = 0;
-		while (num < array.Length)
+		tk2dSpriteAnimator[] waves = energyWaves;
+		int i = 0;
+		while (i < waves.Length)
 		{
-			array[num].Play();
-			num++;
+			waves[i].Play();
+			i++;
 		}
 	}
 

@@ -7,8 +7,8 @@ public class crystalTrigger : MonoBehaviour
 {
 	public void Explode()
 	{
-		GameObject gameObject = SmartPool.Spawn("crystalExplosion");
-		gameObject.transform.position = transform.position;
+		GameObject explosion = SmartPool.Spawn("crystalExplosion");
+		explosion.transform.position = transform.position;
 		this.gameObject.SetActive(false);
 	}
 

@@ -27,17 +27,17 @@ public class damageController : MonoBehaviour
 		if (curExp >= explosions.Length)
 		{
 			curExp = 0;
-			GameObject[] array = smoke;
-			for (int i = 0; i < array.Length; i++)
+			GameObject[] smokePuffs = smoke;
+			for (int i = 0; i < smokePuffs.Length; i++)
 			{
-				array[i].SetActive(true);
+				smokePuffs[i].SetActive(true);
 				yield return new WaitForSeconds(0.1f);
 			}
 			yield return new WaitForSeconds(0.75f);
-			GameObject[] array2 = explosions;
-			for (int j = 0; j < array2.Length; j++)
+			GameObject[] blasts = explosions;
+			for (int j = 0; j < blasts.Length; j++)
 			{
-				array2[j].SetActive(false);
+				blasts[j].SetActive(false);
 			}
 		}
 	}
@@ -53,50 +53,50 @@ public class damageController : MonoBehaviour
 		if (curExp >= explosions2.Length)
 		{
 			curExp = 0;
-			GameObject[] array = smoke2;
-			for (int i = 0; i < array.Length; i++)
+			GameObject[] smokePuffs = smoke2;
+			for (int i = 0; i < smokePuffs.Length; i++)
 			{
-				array[i].SetActive(true);
+				smokePuffs[i].SetActive(true);
 				yield return new WaitForSeconds(0.1f);
 			}
 			yield return new WaitForSeconds(0.75f);
-			GameObject[] array2 = explosions2;
-			for (int j = 0; j < array2.Length; j++)
+			GameObject[] blasts = explosions2;
+			for (int j = 0; j < blasts.Length; j++)
 			{
-				array2[j].SetActive(false);
+				blasts[j].SetActive(false);
 			}
 		}
 	}
 
 	public void GameOver()
 	{
-		GameObject[] array = explosions;
-		int num = 0;
-		while (num < array.Length)
+		GameObject[] blasts = explosions;
+		int blastIndex = 0;
+		while (blastIndex < blasts.Length)
 		{
-			array[num].SetActive(false);
-			num++;
+			blasts[blastIndex].SetActive(false);
+			blastIndex++;
 		}
-		GameObject[] array2 = smoke;
-		int num2 = 0;
-		while (num2 < array2.Length)
+		GameObject[] smokePuffs = smoke;
+		int puffIndex = 0;
+		while (puffIndex < smokePuffs.Length)
 		{
-			array2[num2].SetActive(false);
-			num2++;
+			smokePuffs[puffIndex].SetActive(false);
+			puffIndex++;
 		}
-		GameObject[] array3 = explosions2;
-		int num3 = 0;
-		while (num3 < array3.Length)
+		GameObject[] blasts2 = explosions2;
+		int blast2Index = 0;
+		while (blast2Index < blasts2.Length)
 		{
-			array3[num3].SetActive(false);
-			num3++;
+			blasts2[blast2Index].SetActive(false);
+			blast2Index++;
 		}
-		GameObject[] array4 = smoke2;
-		int num4 = 0;
-		while (num4 < array4.Length)
+		GameObject[] smokePuffs2 = smoke2;
+		int puff2Index = 0;
+		while (puff2Index < smokePuffs2.Length)
 		{
-			array4[num4].SetActive(false);
-			num4++;
+			smokePuffs2[puff2Index].SetActive(false);
+			puff2Index++;
 		}
 	}
 
