@@ -113,8 +113,7 @@ public class lateNightAtWorkController : MonoBehaviour
 	public virtual void DialogueAdvance()
 	{
 		dialogueNum += 1;
-		int num = dialogueNum;
-		switch (num)
+		switch (dialogueNum)
 		{
 			case 1:
 			{
