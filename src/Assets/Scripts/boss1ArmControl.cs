@@ -140,8 +140,7 @@ public class boss1ArmControl : MonoBehaviour
 		float amt = (per * .15f/ 100) + 0.05f;
 		for(t = 0; t < arm.Length; t++)
 		{
-			float y = amt;
-			arm[t].localPosition = new Vector3(arm[t].localPosition.x, y, arm[t].localPosition.z);
+			arm[t].localPosition = new Vector3(arm[t].localPosition.x, amt, arm[t].localPosition.z);
 		}
 		if(arm == arm1)
 			arm1CurrentPer = per;
@@ -150,8 +149,8 @@ public class boss1ArmControl : MonoBehaviour
 		if(arm == arm3)
 		{
 			arm3CurrentPer = per;
-			float z = arm[0].localPosition.y + .1578f;
-			arm[0].localPosition = new Vector3(arm[0].localPosition.x, z, arm[0].localPosition.z);
+			float firstY = arm[0].localPosition.y + .1578f;
+			arm[0].localPosition = new Vector3(arm[0].localPosition.x, firstY, arm[0].localPosition.z);
 		}
 	}
 	public bool CalcArm1(Vector3 pt)
@@ -285,8 +284,7 @@ public class boss1ArmControl : MonoBehaviour
 				
 				if(Mathf.Abs(trolley.position.x - trolleyTarget.x) < 0.01f)
 				{
-					float finalTargetX = trolleyTarget.x;
-					trolley.position = new Vector3(finalTargetX, trolley.position.y, trolley.position.z);
+					trolley.position = new Vector3(trolleyTarget.x, trolley.position.y, trolley.position.z);
 					trolleyMoveComplete = true;
 				}
 				if(target != null)
@@ -412,8 +410,7 @@ public class boss1ArmControl : MonoBehaviour
 				
 				if(Mathf.Abs(trolley.position.x - trolleyTarget.x) < 0.01f)
 				{
-					float finalTargetX = trolleyTarget.x;
-					trolley.position = new Vector3(finalTargetX, trolley.position.y, trolley.position.z);
+					trolley.position = new Vector3(trolleyTarget.x, trolley.position.y, trolley.position.z);
 					trolleyMoveComplete = true;
 				}
 				yield return StartCoroutine(Wait.OnUnpaused());
@@ -560,8 +557,7 @@ public class boss1ArmControl : MonoBehaviour
 				
 				if(Mathf.Abs(trolley.position.x - trolleyTarget.x) < 0.01f)
 				{
-					float finalTargetX = trolleyTarget.x;
-					trolley.position = new Vector3(finalTargetX, trolley.position.y, trolley.position.z);
+					trolley.position = new Vector3(trolleyTarget.x, trolley.position.y, trolley.position.z);
 					trolleyMoveComplete = true;
 				}
 				yield return StartCoroutine(Wait.OnUnpaused());
