@@ -146,10 +146,9 @@ public class BounceyChicken : MonoBehaviour
 					
 					if(rigidbody.velocity.y < -4)
 					{
-						int tempY = -4;
-						Vector3 tempV3 = rigidbody.velocity;
-						tempV3.y = tempY;
-						rigidbody.velocity = tempV3;						
+						Vector3 velocity = rigidbody.velocity;
+						velocity.y = -4;
+						rigidbody.velocity = velocity;						
 					}
 				break;
 				
@@ -174,14 +173,12 @@ public class BounceyChicken : MonoBehaviour
 					}
 					
 					
-					float tempX = myDir * speed;
 					Vector3 tempV32 = rigidbody.velocity;
-					tempV32.x = tempX;
+					tempV32.x = myDir * speed;
 					rigidbody.velocity = tempV32;
 					
-					float tempY3 = Mathf.Sin(Time.time - flyStartTime + 1.57f) * maxFlyingPower;					
 					Vector3 tempV34 = rigidbody.velocity;
-					tempV34.y = tempY3;
+					tempV34.y = Mathf.Sin(Time.time - flyStartTime + 1.57f) * maxFlyingPower;
 					rigidbody.velocity = tempV34;
 				break;
 				
@@ -248,10 +245,9 @@ public class BounceyChicken : MonoBehaviour
 				jumpPower = Mathf.Sin(jumpCurve) * 0.5f;
 				jumpCurve += Time.deltaTime *3;
 				
-				float powY = jumpPower;
-				Vector3 tempV3 = rigidbody.velocity;
-				tempV3.y = powY;
-				rigidbody.velocity = tempV3;
+				Vector3 velocity = rigidbody.velocity;
+				velocity.y = jumpPower;
+				rigidbody.velocity = velocity;
 				
 				if(jumpPower <0.1f || Physics.Raycast(transform.position + new Vector3(0,0.08f,0), -Vector3.up, 0.16f, 132096))
 				{
@@ -393,10 +389,9 @@ public class BounceyChicken : MonoBehaviour
 		if(upsideDown)
 		{
 			sprite.SendMessage("FlipY");
-			float temp = sprite.transform.localPosition.y - flipYOffset;
-			Vector3 tempV3 = sprite.transform.localPosition;
-			tempV3.y = temp;
-			sprite.transform.localPosition = tempV3;			
+			Vector3 position = sprite.transform.localPosition;
+			position.y = sprite.transform.localPosition.y - flipYOffset;
+			sprite.transform.localPosition = position;			
 			upsideDown = false;
 		}
 		speed = originalSpeed;
@@ -430,10 +425,9 @@ public class BounceyChicken : MonoBehaviour
 		state = "spring";
 		
 		//zero out the x velocity
-		int tempX = 0;
-		Vector3 tempV3 = rigidbody.velocity;
-		tempV3.x = tempX;
-		rigidbody.velocity = tempV3;
+		Vector3 velocity = rigidbody.velocity;
+		velocity.x = 0;
+		rigidbody.velocity = velocity;
 	}
 	
 	public virtual void HitAWall()
@@ -537,10 +531,9 @@ public class BounceyChicken : MonoBehaviour
 		upsideDown = true;
 		audio.PlayOneShot(runAwaySound);
 		state = "upsideDown";
-		float temp = sprite.transform.localPosition.y + flipYOffset;
-		Vector3 tempV3 = sprite.transform.localPosition;
-		tempV3.y = temp;
-		sprite.transform.localPosition = tempV3;	
+		Vector3 position = sprite.transform.localPosition;
+		position.y = sprite.transform.localPosition.y + flipYOffset;
+		sprite.transform.localPosition = position;	
 		sprite.SendMessage("FlipY");
 		still = true;
 		rigidbody.AddForce(new Vector3(0,150,0));
@@ -551,9 +544,8 @@ public class BounceyChicken : MonoBehaviour
 		yield return new WaitForSeconds(3);
 		state = "walk";
 		upsideDown = false;
-		float temp2 = sprite.transform.localPosition.y - flipYOffset;
 		Vector3 tempV32 = sprite.transform.localPosition;
-		tempV32.y = temp2;
+		tempV32.y = sprite.transform.localPosition.y - flipYOffset;
 		sprite.transform.localPosition = tempV32;	
 		sprite.SendMessage("FlipY");
 		still = false;
