@@ -60,10 +60,9 @@ public class VenomChicken : BasicChicken
 					
 					if(rigidbody.velocity.y < -4)
 					{
-						int tempY = -4;
-						Vector3 tempV3 = rigidbody.velocity;
-						tempV3.y = tempY;
-						rigidbody.velocity = tempV3;						
+						Vector3 velocity = rigidbody.velocity;
+						velocity.y = -4;
+						rigidbody.velocity = velocity;						
 					}				
 				break;
 				
@@ -88,14 +87,12 @@ public class VenomChicken : BasicChicken
 					}
 					
 					
-					float tempX = myDir * speed;
 					Vector3 tempV32 = rigidbody.velocity;
-					tempV32.x = tempX;
+					tempV32.x = myDir * speed;
 					rigidbody.velocity = tempV32;
 					
-					float tempY3 = Mathf.Sin(Time.time - flyStartTime + 1.57f) * maxFlyingPower;					
 					Vector3 tempV34 = rigidbody.velocity;
-					tempV34.y = tempY3;
+					tempV34.y = Mathf.Sin(Time.time - flyStartTime + 1.57f) * maxFlyingPower;
 					rigidbody.velocity = tempV34;
 				break;
 				
@@ -144,10 +141,9 @@ public class VenomChicken : BasicChicken
 		if(upsideDown)
 		{
 			sprite.SendMessage("FlipY");
-			var temp = sprite.transform.localPosition.y - flipYOffset;
-			Vector3 tempV3 = sprite.transform.localPosition;
-			tempV3.y = temp;
-			sprite.transform.localPosition = tempV3;			
+			Vector3 position = sprite.transform.localPosition;
+			position.y = sprite.transform.localPosition.y - flipYOffset;
+			sprite.transform.localPosition = position;			
 			upsideDown = false;
 		}
 		speed = originalSpeed;
