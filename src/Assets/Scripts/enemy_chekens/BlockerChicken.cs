@@ -121,9 +121,8 @@ public class BlockerChicken : MonoBehaviour
                
                   
                 myDir = newDir;
-                float calcVel = myDir * speed;
                 Vector3 vel = rigidbody.velocity;
-                    vel.x = calcVel;
+                    vel.x = myDir * speed;
                     rigidbody.velocity = vel;
                 
                 break;
@@ -131,9 +130,8 @@ public class BlockerChicken : MonoBehaviour
             case "dash":
                 if(!anim.IsPlaying(color + "ChickenDash") && !running)
                     anim.Play(color + "ChickenDash");
-                calcVel = myDir * dashSpeed;
                 vel = rigidbody.velocity;
-                    vel.x = calcVel;
+                    vel.x = myDir * dashSpeed;
                     rigidbody.velocity = vel;
                     
                 break;
@@ -155,14 +153,12 @@ public class BlockerChicken : MonoBehaviour
                 if(Physics.Raycast(transform.position + new Vector3(0, .08f, 0), -Vector3.up, .16f, 1 << 10))
                     state = "walk";
                 
-                    float calc = myDir * speed;
                     Vector3 tempVel = rigidbody.velocity;
-                    tempVel.x = calc;
+                    tempVel.x = myDir * speed;
                     rigidbody.velocity = tempVel;
                     
-                    float calc2 = Mathf.Sin(Time.time - flyStartTime + 1.57f) * maxFlyingPower;
                     tempVel = rigidbody.velocity;
-                    tempVel.y = calc2;
+                    tempVel.y = Mathf.Sin(Time.time - flyStartTime + 1.57f) * maxFlyingPower;
                     rigidbody.velocity = tempVel;
                     
                 break;
@@ -227,9 +223,8 @@ public class BlockerChicken : MonoBehaviour
         {
             if(rigidbody.velocity.y < -2.75f)     
             {
-                float calcVel = -2.75f;
                 Vector3 vel = rigidbody.velocity;
-                    vel.y = calcVel;
+                    vel.y = -2.75f;
                     rigidbody.velocity = vel;
             }
                         
@@ -239,9 +234,8 @@ public class BlockerChicken : MonoBehaviour
                     jumpPower = Mathf.Sin(jumpCurve) * .5f;
                     jumpCurve += Time.deltaTime * 3;
                     
-                    float calcVel = jumpPower;
                     Vector3 vel = rigidbody.velocity;
-                        vel.y = calcVel;
+                        vel.y = jumpPower;
                         rigidbody.velocity = vel;
                         
                     if(jumpPower < .1f || Physics.Raycast(transform.position + new Vector3(0, .08f, 0), -Vector3.up, .16f + velRayCorrection, 1 << 17 | 1 << 15 | 1 << 10))
@@ -269,9 +263,8 @@ public class BlockerChicken : MonoBehaviour
                     for(float i = .01f; i < .15f; i += .04f)
                     {
                         bounceRay.origin = transform.position;
-                        float calc = bounceRay.origin.y + i;
                         var tempOri = bounceRay.origin;
-                        tempOri.y = calc;
+                        tempOri.y = bounceRay.origin.y + i;
                         bounceRay.origin = tempOri;
                         bounceRay.direction = new Vector3(myDir, 0, 0);
                         RaycastHit hit = new RaycastHit();
@@ -382,9 +375,8 @@ public class BlockerChicken : MonoBehaviour
         if(upsideDown)
         {
             sprite.SendMessage("FlipYNow");
-            float calc = sprite.transform.localPosition.y - flipYOffset;
             Vector3 tempPos = sprite.transform.localPosition;
-            tempPos.y = calc;
+            tempPos.y = sprite.transform.localPosition.y - flipYOffset;
                 sprite.transform.localPosition = tempPos;
             upsideDown = false;
         }
@@ -520,9 +512,8 @@ public class BlockerChicken : MonoBehaviour
                 state = "stunned";
                 SpawnFeathers(10);
                 rigidbody.AddForce(new Vector3(100 * control.instance.myDir, 50, 0));
-                float calc = rigidbody.velocity.y + .3f;
                 Vector3 vel = rigidbody.velocity;
-                    vel.y = calc;
+                    vel.y = rigidbody.velocity.y + .3f;
                     rigidbody.velocity = vel;
                 sprite.color = Color.red;
                 float biteTime = 0;
@@ -559,9 +550,8 @@ public class BlockerChicken : MonoBehaviour
             state = "stunned";
             SpawnFeathers(10);
             rigidbody.AddForce(new Vector3(100 * control.instance.myDir, 50, 0));
-            float calc = rigidbody.velocity.y + .3f;
             Vector3 vel = rigidbody.velocity;
-                vel.y = calc;
+                vel.y = rigidbody.velocity.y + .3f;
                 rigidbody.velocity = vel;
             sprite.color = Color.red;
             float biteTime = 0;
@@ -602,9 +592,8 @@ public class BlockerChicken : MonoBehaviour
         upsideDown = true;
         audio.PlayOneShot(runAwaySound);
         state = "upsideDown";
-        float calc = sprite.transform.localPosition.y + flipYOffset;
         Vector3 tempPos = sprite.transform.localPosition;
-            tempPos.y = calc;
+            tempPos.y = sprite.transform.localPosition.y + flipYOffset;
             sprite.transform.localPosition = tempPos;
         sprite.SendMessage("FlipYNow");
         still = true;
@@ -615,10 +604,9 @@ public class BlockerChicken : MonoBehaviour
         yield return new WaitForSeconds(3);
         state = "walk";
         upsideDown = false;
-        float calc1 = sprite.transform.localPosition.y - flipYOffset;
-        Vector3 tempPos1 = sprite.transform.localPosition;
-            tempPos1.y = calc1;
-            sprite.transform.localPosition = tempPos1;
+        Vector3 position = sprite.transform.localPosition;
+            position.y = sprite.transform.localPosition.y - flipYOffset;
+            sprite.transform.localPosition = position;
         sprite.SendMessage("FlipYNow");
         still = false;
         rigidbody.AddForce(new Vector3(0, 50, 0));
