@@ -134,9 +134,8 @@ public class devourerController : MonoBehaviour
         if(upsideDown)
         {
             upsideDown = false;
-            var newPos = anim.transform.localPosition.y - yOffset;
             var position = anim.transform.localPosition; 
-            position.y = newPos; 
+            position.y = anim.transform.localPosition.y - yOffset; 
             anim.transform.localPosition = position;
             
             anim.SendMessage("FlipY");
@@ -156,9 +155,8 @@ public class devourerController : MonoBehaviour
                 {
                     ray = new Ray();
                     ray.origin = this.transform.position;
-                    var y = ray.origin.y+0.1f;
                     var origin = ray.origin;
-                    origin.y = y;
+                    origin.y = ray.origin.y+0.1f;
                     ray.origin = origin;
                     ray.direction = new Vector3(myDir,0,0);
                     if(col.collider.Raycast(ray, out hit, 0.2f))
@@ -403,9 +401,8 @@ public class devourerController : MonoBehaviour
     public IEnumerator FlipUpsideDown() {
         upsideDown = true;
         state = "upsideDown";
-        var newPos = anim.transform.localPosition.y + yOffset;
         var position = anim.transform.localPosition; 
-        position.y = newPos; 
+        position.y = anim.transform.localPosition.y + yOffset; 
         anim.transform.localPosition = position;
         
         anim.SendMessage("FlipY");
@@ -418,9 +415,8 @@ public class devourerController : MonoBehaviour
         yield return new WaitForSeconds(3); 
         state = "walk";
         upsideDown = false;
-        var newPos2 = anim.transform.localPosition.y - yOffset;
         position = anim.transform.localPosition; 
-        position.y = newPos2; 
+        position.y = anim.transform.localPosition.y - yOffset; 
         anim.transform.localPosition = position;
         
         anim.SendMessage("FlipY");
